@@ -1,0 +1,45 @@
+using QuabeLor.BusinessLayer.Config;
+using QuabeLor.BusinessLayer.Consumption;
+using QuabeLor.Applications.SIGE3;
+using System;
+using System.Collections.Generic;
+using System.Web;
+using QuabeLor.Applications;
+using QuabeLor.Sige3.Business;
+using QuabeLor.Enums;
+
+namespace CarregamentoAPI
+{
+    public class BaseAPI
+    {
+        private static ConfigParamList _Parametros;
+        static ConfigParamList Parametros
+        {
+            get
+            {
+                if (_Parametros != null)
+                    return _Parametros;
+
+                _Parametros = new ConfigParamList(Sige3AppBase.Database);
+                _Parametros.SelectByChave("UrlRedirectAPI");
+
+                return _Parametros;
+            }
+        }
+
+        public static List<string> Urls
+        {
+            get {
+                List<string> Res = new List<string>();
+
+                foreach (ConfigParam p in Parametros)
+                {
+                    if (!String.IsNullOrEmpty(p.Valor))
+                        Res.Add(p.Valor);
+                }
+                return Res;
+
+            }
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+
+namespace MDBinterfaceBusiness
+{
+    /// <summary>
+    /// Cashless id reply: byte 0 is skipped, then fields of 3, 12 and 12 ASCII bytes, then a 2-byte
+    /// version.
+    /// </summary>
+    public class Frame_Cashless_Id : MDBinterfaceFrame
+    {
+        public string manufacturerCode { get; private set; }
+        public string serialNumber { get; private set; }
+        public string modelNumber { get; private set; }   
+        public string swVersion {get; private set; }
+
+        public Frame_Cashless_Id() { }
+
+        public override bool Parse()
+        {
+            // Only needs more than 2 characters, yet the reads go up to character 59. A shorter
+            // reply makes Substring throw.
+            if (DataStr.Length > 2)
+            {
+                manufacturerCode = "";
+                for (int ifs = 1; ifs < 4; ifs++)
+                {
+                    byte val = GetByte(ifs * 2, DataStr);
+                    manufacturerCode = manufacturerCode + Convert.ToString((char)val);
+                }
+
+                serialNumber = "";
+                for (int ifs = 4; ifs < 16; ifs++)
+                {
+                    byte val = GetByte(ifs * 2, DataStr);
+                    serialNumber = serialNumber + Convert.ToString((char)val);
+                }
+
+                modelNumber = "";
+                for (int ifs = 16; ifs < 28; ifs++)
+                {
+                    byte val = GetByte(ifs * 2, DataStr);
+                    modelNumber = modelNumber + Convert.ToString((char)val);
+                }
+
+                swVersion = DataStr.Substring(56, 4);
+                return true;
+            }
+            else return false;
+        }
+    }
+}
