@@ -214,8 +214,8 @@ namespace QuabeLor.Copyright
             int garbage, numero;
             for (int i = 0; i < parametro.Length; i++)
             {
-                numero = crypt.CharToIndex(parametro[i]) + crypt.CharToIndex(arrayResult[Math.DivRem(i, 8, out garbage)]);
-                arrayResult[Math.DivRem(i, 8, out garbage)] = crypt.IndexToChar(numero);
+                numero = crypt.CharToIndex(parametro[i]) + crypt.CharToIndex(arrayResult[i % 8]);
+                arrayResult[i % 8] = crypt.IndexToChar(numero);
             }
             for (int i = 0; i < arrayResult.Length; i++)
             {

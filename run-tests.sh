@@ -1,0 +1,19 @@
+#!/usr/bin/env bash
+# Installs what is missing, builds everything and runs all the tests; ends with "N passed, N failed".
+set -u
+cd "$(dirname "$0")"
+. ./services.sh
+dotnet build Backend.sln -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
+passed=0; failed=0
+results=$(mktemp -d)
+mono "$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)" \
+  tests/Tests/bin/Debug/net48/Backend.Tests.dll -noshadow -xml "$results/net48.xml"
+for f in "$results"/*.xml; do
+  [ -f "$f" ] || continue
+  p=$(grep -o 'passed="[0-9]*"' "$f" | head -1 | grep -o '[0-9]*'); passed=$((passed + ${p:-0}))
+  x=$(grep -o 'failed="[0-9]*"' "$f" | head -1 | grep -o '[0-9]*'); failed=$((failed + ${x:-0}))
+  e=$(grep -o 'errors="[0-9]*"' "$f" | head -1 | grep -o '[0-9]*'); failed=$((failed + ${e:-0}))
+done
+[ $((passed + failed)) -gt 0 ] || failed=1
+echo "$passed passed, $failed failed"
+[ "$failed" -eq 0 ]
