@@ -8,6 +8,17 @@ passed=0; failed=0
 results=$(mktemp -d)
 mono "$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)" \
   tests/Tests/bin/Debug/net48/Backend.Tests.dll -noshadow -xml "$results/net48.xml"
+# 006 runs on .NET (net10.0) against the MDB board stand-in
+MDB_BOARD="$PWD/stubs/MDBBoard/mdbboard.py" dotnet test tests/MDBinterfaceTests --no-build \
+  --logger "trx;LogFileName=$results/mdb.trx"
+if [ -f "$results/mdb.trx" ]; then
+  c=$(grep -o '<Counters [^>]*' "$results/mdb.trx")
+  p=$(echo "$c" | grep -o ' passed="[0-9]*"' | grep -o '[0-9]*'); passed=$((passed + ${p:-0}))
+  x=$(echo "$c" | grep -o ' failed="[0-9]*"' | grep -o '[0-9]*'); failed=$((failed + ${x:-0}))
+  echo "MDBinterfaceTests: ${p:-0} passed, ${x:-0} failed"
+else
+  failed=$((failed + 1))
+fi
 for f in "$results"/*.xml; do
   [ -f "$f" ] || continue
   p=$(grep -o 'passed="[0-9]*"' "$f" | head -1 | grep -o '[0-9]*'); passed=$((passed + ${p:-0}))

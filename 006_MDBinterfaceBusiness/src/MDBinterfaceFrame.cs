@@ -94,6 +94,9 @@ namespace MDBinterfaceBusiness
                     case 0x03:
                         frame = new Frame_MDBinterface_CardId();
                         break;
+                    case 0x05:
+                        frame = new Frame_MDBinterface_DoorStatus();
+                        break;
                     default:
                         return null;
                 }
@@ -167,6 +170,11 @@ namespace MDBinterfaceBusiness
             frame.TypeOfFrame = auxFrame.TypeOfFrame;
             if (frame.Parse()) return frame;
             return null;
+        }
+
+        public override string ToString()
+        {
+            return string.Format("Address {0:X2}, Type {1:X2}, Cmd {2:X2}, Content = \"{3}\"", DeviceAddress, TypeOfFrame, SubCommand, DataStr);
         }
 
         public virtual bool Parse(){
