@@ -4,10 +4,17 @@ set -u
 cd "$(dirname "$0")"
 . ./services.sh
 dotnet build Backend.sln -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
+# 008's tests: a database at version 3.12 and the update folder served by nginx
+su postgres -c "dropdb --if-exists --force backend_update_tests"
+backend_database backend_update_tests
+PGPASSWORD=postgres psql -q -h 127.0.0.1 -U postgres -d backend_update_tests \
+  -c "INSERT INTO corVersao (Revisao, Versao) VALUES ('12', '3')"
+export UPDATE_TEST_DB="$BACKEND_PG;Database=backend_update_tests"
+
 passed=0; failed=0
 results=$(mktemp -d)
 mono "$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)" \
-  tests/Tests/bin/Debug/net48/Backend.Tests.dll -noshadow -xml "$results/net48.xml"
+  tests/Tests/bin/Debug/net48/Backend.Tests.dll -noappdomain -xml "$results/net48.xml"
 # 006 runs on .NET (net10.0) against the MDB board stand-in
 MDB_BOARD="$PWD/stubs/MDBBoard/mdbboard.py" dotnet test tests/MDBinterfaceTests --no-build \
   --logger "trx;LogFileName=$results/mdb.trx"

@@ -1,8 +1,46 @@
-# Sourced by run-tests.sh and the start scripts: installs with apt-get what is missing and starts the services.
+# Sourced by run-tests.sh and the start scripts: installs with apt-get what is missing and starts
+# the services (X display for WinForms' DoEvents, PostgreSQL, nginx with the update folder).
+# Settings: BACKEND_PG (connection string it exports), UPDATE_DIR and UPDATE_PORT (update server).
 need=""
 command -v mono >/dev/null || need="$need mono-complete"
-[ -n "$need" ] || [ ! -e /dev/null ]
+command -v Xvfb >/dev/null || need="$need xvfb xauth"
+command -v nginx >/dev/null || need="$need nginx-light"
+command -v pg_ctlcluster >/dev/null || need="$need postgresql"
 if [ -n "$need" ]; then
   export DEBIAN_FRONTEND=noninteractive
   apt-get update -qq && apt-get install -y -qq $need >/dev/null
 fi
+
+# X display (a killed Xvfb leaves its lock behind)
+export DISPLAY="${DISPLAY:-:99}"
+if ! pgrep -x Xvfb >/dev/null; then
+  rm -f "/tmp/.X${DISPLAY#:}-lock" "/tmp/.X11-unix/X${DISPLAY#:}"
+  (Xvfb "$DISPLAY" -screen 0 1024x768x16 >/dev/null 2>&1 &)
+  sleep 1
+fi
+
+# PostgreSQL: the first cluster, password authentication for postgres on 127.0.0.1
+pg_version=$(ls /etc/postgresql 2>/dev/null | sort -n | tail -1)
+if ! pg_isready -q -h 127.0.0.1; then
+  pg_ctlcluster "$pg_version" main start 2>/dev/null || { pg_ctlcluster "$pg_version" main stop -m immediate 2>/dev/null; pg_ctlcluster "$pg_version" main start; }
+  for i in $(seq 30); do pg_isready -q -h 127.0.0.1 && break; sleep 1; done
+fi
+su postgres -c "psql -q -c \"ALTER USER postgres PASSWORD 'postgres'\"" >/dev/null
+export BACKEND_PG="${BACKEND_PG:-Host=127.0.0.1;Port=5432;Username=postgres;Password=postgres}"
+
+# backend_database NAME: creates the database from QuabeLor/Database/schema.sql when it is missing
+backend_database() {
+  if ! su postgres -c "psql -lqt" | cut -d'|' -f1 | grep -qw "$1"; then
+    su postgres -c "createdb '$1'"
+    PGPASSWORD=postgres psql -q -h 127.0.0.1 -U postgres -d "$1" -v ON_ERROR_STOP=1 \
+      -f "$(dirname "${BASH_SOURCE[0]}")/QuabeLor/Database/schema.sql" >/dev/null
+  fi
+}
+
+# nginx: the update server is a plain folder on 127.0.0.1
+export UPDATE_DIR="${UPDATE_DIR:-/srv/backend-updates}" UPDATE_PORT="${UPDATE_PORT:-8089}"
+mkdir -p "$UPDATE_DIR"
+cat > /etc/nginx/conf.d/backend-updates.conf <<NGINX
+server { listen 127.0.0.1:$UPDATE_PORT; root $UPDATE_DIR; }
+NGINX
+if pgrep -x nginx >/dev/null; then nginx -s reload; else rm -f /run/nginx.pid; nginx; fi

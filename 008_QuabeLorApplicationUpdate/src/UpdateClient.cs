@@ -319,7 +319,7 @@ namespace QuabeLor.ApplicationUpdate
                     Report(string.Format("O Ficheiro Não Existe:" + FileName));
                     return;
                 }
-                string NewGhost = Path.ChangeExtension(Filename, "UPD");
+                string NewGhost = Path.ChangeExtension(Filename, "upd");
                 if (File.Exists(NewGhost))
                     File.Delete(NewGhost);
                 FI.MoveTo(NewGhost);
@@ -570,7 +570,7 @@ namespace QuabeLor.ApplicationUpdate
                 Report(_ServerUrl + applicationFileName);
 
                 wr.Method = "GET";
-                WebResponse resp = wr.GetResponse();
+                using WebResponse resp = wr.GetResponse();
                 if (resp == null)
                     return 0;
                 HttpWebResponse hr = resp as HttpWebResponse;
@@ -612,7 +612,7 @@ namespace QuabeLor.ApplicationUpdate
                 Report(_ServerUrl + applicationFileName);
 
                 wr.Method = "GET";
-                WebResponse resp = wr.GetResponse();
+                using WebResponse resp = wr.GetResponse();
                 if (resp == null)
                     return false;
                 HttpWebResponse hr = resp as HttpWebResponse;
@@ -700,7 +700,7 @@ namespace QuabeLor.ApplicationUpdate
                 WebRequest wr = WebRequest.CreateDefault(new Uri(_ServerUrl + _Aplicacao.Name + ".xml"));
                 wr.Timeout = 3000;
                 wr.Method = "GET";
-                WebResponse resp = wr.GetResponse();
+                using WebResponse resp = wr.GetResponse();
                 if (resp == null)
                     return null;
                 HttpWebResponse hr = resp as HttpWebResponse;
