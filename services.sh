@@ -4,6 +4,7 @@
 need=""
 command -v mono >/dev/null || need="$need mono-complete"
 command -v Xvfb >/dev/null || need="$need xvfb xauth"
+command -v xdpyinfo >/dev/null || need="$need x11-utils"
 command -v nginx >/dev/null || need="$need nginx-light"
 command -v pg_ctlcluster >/dev/null || need="$need postgresql"
 if [ -n "$need" ]; then
@@ -13,10 +14,11 @@ fi
 
 # X display (a killed Xvfb leaves its lock behind)
 export DISPLAY="${DISPLAY:-:99}"
-if ! pgrep -x Xvfb >/dev/null; then
+if ! xdpyinfo -display "$DISPLAY" >/dev/null 2>&1; then
+  pkill -f "Xvfb $DISPLAY" 2>/dev/null
   rm -f "/tmp/.X${DISPLAY#:}-lock" "/tmp/.X11-unix/X${DISPLAY#:}"
   (Xvfb "$DISPLAY" -screen 0 1024x768x16 >/dev/null 2>&1 &)
-  sleep 1
+  for i in $(seq 20); do xdpyinfo -display "$DISPLAY" >/dev/null 2>&1 && break; sleep 0.5; done
 fi
 
 # PostgreSQL: the first cluster, password authentication for postgres on 127.0.0.1
