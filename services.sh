@@ -13,7 +13,7 @@ if [ -n "$need" ]; then
 fi
 
 # X display (a killed Xvfb leaves its lock behind)
-export DISPLAY="${DISPLAY:-:99}"
+export DISPLAY=:99
 if ! xdpyinfo -display "$DISPLAY" >/dev/null 2>&1; then
   pkill -f "Xvfb $DISPLAY" 2>/dev/null
   rm -f "/tmp/.X${DISPLAY#:}-lock" "/tmp/.X11-unix/X${DISPLAY#:}"

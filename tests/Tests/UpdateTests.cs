@@ -155,12 +155,15 @@ namespace Backend.Tests
             var local = Describe("UpdateExample", 1, "3.12", updater.Concat(new[] { File("UpdateExample.xml", 1), File("data.txt", 1) }).ToArray());
             using (var w = System.IO.File.CreateText(Path.Combine(_app, "UpdateExample.xml")))
                 new System.Xml.Serialization.XmlSerializer(typeof(UpdateApplication)).Serialize(w, local);
-            Publish(Describe("UpdateExample", 2, "3.12", updater.Concat(new[] { File("UpdateExample.xml", 2), File("data.txt", 2) }).ToArray()), "data.txt");
+            var newerUpdater = new[] { File("Updater.exe", 9), File("ApplicationUpdate.dll", 1) };
+            Publish(Describe("UpdateExample", 2, "3.12", newerUpdater.Concat(new[] { File("UpdateExample.xml", 2), File("data.txt", 2) }).ToArray()), "data.txt");
 
             Assert.Contains("Updater.exe takes over", RunExample());
             Assert.Equal(new[] { "1", "2" }, System.IO.File.ReadAllLines(Path.Combine(_app, "runs.log")));
             Assert.Equal("data.txt from server", System.IO.File.ReadAllText(Path.Combine(_app, "data.txt")));
-            Assert.Empty(Directory.GetFiles(_app, "*.upd"));     // ghosts cleaned by the restarted application
+            // the replaced files' ghosts are cleaned by the restarted application, which ghosts the updater it fetches again
+            Assert.Equal(new[] { "Updater.upd" }, Directory.GetFiles(_app, "*.upd").Select(Path.GetFileName));
+            Assert.Contains("Updater.exeActualizado.", System.IO.File.ReadAllText(Path.Combine(_app, "Update.log")));
 
             // A forced update: a new sequence in ForceUpdate fetches every file again, once
             System.IO.File.WriteAllText(Path.Combine(_server, "ForceUpdate"), "7");
