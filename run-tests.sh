@@ -13,7 +13,8 @@ export UPDATE_TEST_DB="$BACKEND_PG;Database=backend_update_tests"
 
 passed=0; failed=0
 results=$(mktemp -d)
-mono "$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)" \
+packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
   tests/Tests/bin/Debug/net48/Backend.Tests.dll -noappdomain -xml "$results/net48.xml"
 # 006 runs on .NET (net10.0) against the MDB board stand-in
 MDB_BOARD="$PWD/stubs/MDBBoard/mdbboard.py" dotnet test tests/MDBinterfaceTests --no-build \
@@ -26,12 +27,11 @@ if [ -f "$results/mdb.trx" ]; then
 else
   failed=$((failed + 1))
 fi
-for f in "$results"/*.xml; do
-  [ -f "$f" ] || continue
+for f in "$results/net48.xml"; do
+  [ -f "$f" ] || { echo "no results from $f"; failed=$((failed + 1)); continue; }
   p=$(grep -o 'passed="[0-9]*"' "$f" | head -1 | grep -o '[0-9]*'); passed=$((passed + ${p:-0}))
   x=$(grep -o 'failed="[0-9]*"' "$f" | head -1 | grep -o '[0-9]*'); failed=$((failed + ${x:-0}))
   e=$(grep -o 'errors="[0-9]*"' "$f" | head -1 | grep -o '[0-9]*'); failed=$((failed + ${e:-0}))
 done
-[ $((passed + failed)) -gt 0 ] || failed=1
 echo "$passed passed, $failed failed"
 [ "$failed" -eq 0 ]
