@@ -61,12 +61,13 @@ namespace Backend.Tests
         [Fact]
         public void UpdatesAreFoundOnlyForTheRightDatabaseAndANewerServer()
         {
-            Publish(Describe("App", 2, "3.12", File("lib.dll", 1)));
-
-            var wrongDb = Client(Describe("App", 1, "3.12"), "Host=127.0.0.1;Port=1;Username=x;Password=x");
+            Publish(Describe("App", 2, "3.13", File("lib.dll", 1)));     // the database is at 3.12
+            var wrongDb = Client(Describe("App", 1, "3.12"));
             Assert.False(wrongDb.AsUpdates());
             Assert.Equal(UpdateClientState.BasDbVersion, wrongDb.UpdateClientState);
             Assert.True(wrongDb.AsUpdatesWithoutDBCheck());
+
+            Publish(Describe("App", 2, "3.12", File("lib.dll", 1)));
 
             Assert.True(Client(Describe("App", 1, "3.12")).AsUpdates());
             var same = Client(Describe("App", 2, "3.12", File("lib.dll", 1)));
