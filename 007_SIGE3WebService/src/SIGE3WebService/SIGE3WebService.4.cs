@@ -13,35 +13,24 @@ using QuabeLor.Applications;
 using QuabeLor.Business;
 using QuabeLor.Business.Disciplinas;
 using QuabeLor.Business.Escaloes;
-using QuabeLor.Business.IO;
-using QuabeLor.Business.CalteviaApplication;
 using QuabeLor.Business.Refeicoes;
 using QuabeLor.Business.Utilizadores;
 using QuabeLor.Resources;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Business.Armazems;
-using QuabeLor.Business.Emails;
-using QuabeLor.Business.IO;
-using QuabeLor.Business.IOs;
 using QuabeLor.Business.Produtos;
 using QuabeLor.Business.Produtos.IOs;
-using QuabeLor.Business.Menu;
-using QuabeLor.Business.Avisos;
 using QuabeLor.Business.Utilizadores.Grupos;
-using QuabeLor.Collections;
 using QuabeLor.Data;
 using QuabeLor.Data.Sige3;
 using QuabeLor.SIGE3.Reports;
 using QuabeLor.Resources;
-using QuabeLor.Reports;
-using QuabeLor.BusinessLayer.IOs;
 using QuabeLor.WebServices.DataClasses;
 
 using System.Collections.Generic;
 using QuabeLor.Applications;
 using QuabeLor.Business.Turmas;
 using QuabeLor.Data;
-using QuabeLor.Objects;
 using Newtonsoft.Json;
 using NLog;
 using NLog.Config;
@@ -54,12 +43,8 @@ namespace SIGE3WebService
     /// <summary>
     /// Summary description for SIGE3WebService
     /// </summary>
-    [WebService(Namespace = "http://tempuri.org/")]
-    [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
-    [System.ComponentModel.ToolboxItem(false)]
     public partial class SIGE3WebService : System.Web.Services.WebService
     {
-        private Logger Log;
         private static object rlog = new object();
 
         public static void WriteLog(string texto)

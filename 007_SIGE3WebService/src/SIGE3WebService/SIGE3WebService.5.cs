@@ -1,6 +1,5 @@
 using QuabeLor;
 using QuabeLor.Applications;
-using QuabeLor.Applications.MioService;
 using QuabeLor.Business;
 using QuabeLor.Business.Acessos;
 using QuabeLor.Business.Actividades;
@@ -9,16 +8,13 @@ using QuabeLor.Business.ActividadeTurmaHorarios;
 using QuabeLor.Business.ActividadeTurmas;
 using QuabeLor.Business.Cartoes;
 using QuabeLor.Business.Documentos;
-using QuabeLor.Business.Recibos;
 using QuabeLor.Business.UtilizadorIncricaoActividades;
 using QuabeLor.Business.Utilizadores;
-using QuabeLor.Business.Web;
 using QuabeLor.Resources;
 using QuabeLor.Sige3.Business;
 using QuabeLor.SIGE3.Reports.Financeiros.Documentos;
 using QuabeLor.WebServices.DataClasses;
 using NLog;
-using Reporting.SIGE;
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
@@ -30,7 +26,6 @@ namespace SIGE3WebService
     public partial class SIGE3WebService : System.Web.Services.WebService
     {
         static bool Started = false;
-        static object rlog = new object();
 
         #region Login
 

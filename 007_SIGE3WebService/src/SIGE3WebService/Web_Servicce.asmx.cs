@@ -1,7 +1,6 @@
 using QuabeLor.Applications;
 using QuabeLor.Applications.SIGE3;
 using QuabeLor.Business.Images;
-using QuabeLor.Business.Monitorizacoes;
 using QuabeLor.Business.Relatorios;
 using QuabeLor.Business.Relatorios.Enums;
 using QuabeLor.Business.Relatorios.Filters;
@@ -25,7 +24,6 @@ using BusinessLayer.ViewModels;
 using QuabeLor;
 using NLog;
 using SIGEWebService.DataClasses;
-using QuabeLor.Relatorios.FilterForm;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Print;
 using QuabeLor.Resources;

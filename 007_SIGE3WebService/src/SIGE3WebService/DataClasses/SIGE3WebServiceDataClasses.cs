@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using QuabeLor;
+using QuabeLor.Applications;
+using QuabeLor.Business.Acessos;
+using QuabeLor.Business.Armazems;
+using QuabeLor.Business.Documentos;
+using QuabeLor.Business.Produtos;
+using QuabeLor.Business.Refeicoes;
+using QuabeLor.Business.RegimeEnsinos;
+using QuabeLor.Business.Utilizadores;
+using QuabeLor.Business.Utilizadores.Grupos;
+using QuabeLor.Business.Zonas;
+using QuabeLor.Sige3.Business;
+using SIGEWebService;
+
+namespace SIGE3WebService.DataClasses
+{
+    public class WSUtilizadorGrupo : WSEntity<WSUtilizadorGrupo, UtilizadorGrupo>
+    {
+        public string Nome { get; set; }
+        public string Descricao { get; set; }
+        public string ExternalID { get; set; }
+
+        public static explicit operator WSUtilizadorGrupo(UtilizadorGrupo g)
+        {
+            return From(g);
+        }
+    }
+
+    public class WSProduto : WSEntity<WSProduto, Produto>
+    {
+        public string Codigo { get; set; }
+        public string Descricao { get; set; }
+        public decimal Preco { get; set; }
+        public long refFamilia { get; set; }
+        public string ExternalID { get; set; }
+
+        public static explicit operator WSProduto(Produto p)
+        {
+            return From(p);
+        }
+
+        public static List<WSProduto> GetWithExternalID()
+        {
+            return FromList(Produto.SelectList("deleted = 0 AND COALESCE(ExternalID, '') <> ''"));
+        }
+
+        public static List<WSProduto> GetWithoutExternalID()
+        {
+            return FromList(Produto.SelectList("deleted = 0 AND COALESCE(ExternalID, '') = ''"));
+        }
+    }
+
+    public class WSRegimeEnsino : WSEntity<WSRegimeEnsino, RegimeEnsino>
+    {
+        public string Nome { get; set; }
+    }
+
+    public class WSFamilia : WSEntity<WSFamilia, Familia>
+    {
+        public string Codigo { get; set; }
+        public string Nome { get; set; }
+        public string ExternalID { get; set; }
+    }
+
+    public class WSArmazem : WSEntity<WSArmazem, Armazem>
+    {
+        public string Nome { get; set; }
+        public string ExternalID { get; set; }
+    }
+
+    public class WSPeriodo : WSEntity<WSPeriodo, Periodo>
+    {
+        public string Nome { get; set; }
+        public DateTime HoraInicio { get; set; }
+        public DateTime HoraFim { get; set; }
+        public string ExternalID { get; set; }
+
+        public static List<WSPeriodo> GetAllPeriodos()
+        {
+            return GetAll();
+        }
+    }
+
+    public class WSEmenta : WSEntity<WSEmenta, Ementa>
+    {
+        public DateTime Data { get; set; }
+        public long refPeriodo { get; set; }
+        public long refRefeitorio { get; set; }
+        public string Sopa { get; set; }
+        public string Prato { get; set; }
+        public string Sobremesa { get; set; }
+
+        public static List<WSEmenta> GetByDatas(DateTime dataInicio, DateTime dataFim)
+        {
+            return FromList(Ementa.SelectList("deleted = 0 AND Data BETWEEN @p0 AND @p1", dataInicio.Date, dataFim.Date));
+        }
+    }
+
+    /// <summary>A user's access to the school in a period.</summary>
+    public class WSUtilizadorAcesso : WSEntity<WSUtilizadorAcesso, Acesso>
+    {
+        public long refUtilizador { get; set; }
+        public long refSala { get; set; }
+        public long refPosto { get; set; }
+        public DateTime Data { get; set; }
+        public bool Entrada { get; set; }
+
+        public static List<WSUtilizadorAcesso> GetByExternalIDEntreDatas(Utilizador u, DateTime inicio, DateTime fim)
+        {
+            if (u == null) return new List<WSUtilizadorAcesso>();
+            return FromList(Acesso.SelectList("deleted = 0 AND refUtilizador = @p0 AND Data BETWEEN @p1 AND @p2", u.ID, inicio, fim));
+        }
+    }
+
+    /// <summary>A user's name and numbers only.</summary>
+    public class WSSimpleUser : WSEntity<WSSimpleUser, Utilizador>
+    {
+        public string Nome { get; set; }
+        public long Processo { get; set; }
+        public UtilizadorTipos Tipo { get; set; }
+        public string ExternalID { get; set; }
+    }
+
+    public class WSDocumento : WSEntity<WSDocumento, Documento>
+    {
+        public DocumentoTipos Tipo { get; set; }
+        public string Serie { get; set; }
+        public long Numero { get; set; }
+        public DateTime Data { get; set; }
+        public long refUtilizador { get; set; }
+        public long refPosto { get; set; }
+        public decimal Total { get; set; }
+        public bool Subsidiado { get; set; }
+        public string Descricao { get; set; }
+
+        public static List<WSDocumento> GetSubsidiadosByDatas(DateTime inicio, DateTime fim)
+        {
+            return FromList(Documento.SelectList("deleted = 0 AND Subsidiado AND Data BETWEEN @p0 AND @p1", inicio, fim));
+        }
+
+        public static List<WSDocumento> GetDocumentosVendasByDatas(DateTime inicio, DateTime fim)
+        {
+            return FromList(Documento.SelectList("deleted = 0 AND Tipo IN (0, 2) AND Data BETWEEN @p0 AND @p1", inicio, fim));
+        }
+    }
+
+    /// <summary>A meal of a user on a day and period, booked at no cost and exported to the outside system.</summary>
+    public class WSMarcarRefeicao : WSEntity<WSMarcarRefeicao, Refeicao>
+    {
+        public long refUtilizador { get; set; }
+        public DateTime Data { get; set; }
+        public long refPeriodo { get; set; }
+        public bool Exportada { get; set; }
+
+        private static Refeicao Find(Utilizador u, DateTime data, long periodo)
+        {
+            return Refeicao.GetWhere("deleted = 0 AND refUtilizador = @p0 AND Data = @p1 AND refPeriodo = @p2", u.ID, data.Date, periodo);
+        }
+
+        /// <summary>Books each meal with the zero-cost product; the errors of those that could not be booked.</summary>
+        public static List<Result> CompraRefeicaoPeriodosSemCusto(Utilizador utilizador, List<WSMarcarRefeicao> refeicoes)
+        {
+            var erros = new List<Result>();
+            var produto = CalteviaApplication.SIGE.Gestor.Params.IntegracaoProdutoCustoZero;
+            foreach (var r in refeicoes)
+            {
+                if (Periodo.GetByID(r.refPeriodo) == null) { erros.Add(Result.Error("Período inválido: " + r.refPeriodo)); continue; }
+                if (Find(utilizador, r.Data, r.refPeriodo) != null) { erros.Add(Result.Error("Refeição já marcada: " + r.Data.ToString("yyyy-MM-dd") + " " + r.refPeriodo)); continue; }
+                var refeicao = new Refeicao(Sige3AppBase.Database) { refUtilizador = utilizador.ID, Data = r.Data.Date, refPeriodo = r.refPeriodo, refProduto = produto.ID, Valor = 0 };
+                if (refeicao.Insert() == 0) erros.Add(Result.Error(refeicao.ErrorMsg()));
+            }
+            return erros;
+        }
+
+        /// <summary>Marks the user's meals as exported; the errors of those not found.</summary>
+        public static List<Result> SetRefeicaoExportada(Utilizador utilizador, List<WSMarcarRefeicao> refeicoes)
+        {
+            var erros = new List<Result>();
+            foreach (var r in refeicoes)
+            {
+                var refeicao = Find(utilizador, r.Data, r.refPeriodo);
+                if (refeicao == null) { erros.Add(Result.Error("Refeição não existe: " + r.Data.ToString("yyyy-MM-dd") + " " + r.refPeriodo)); continue; }
+                refeicao.Exportada = true;
+                if (!refeicao.Update()) erros.Add(Result.Error(refeicao.ErrorMsg()));
+            }
+            return erros;
+        }
+
+        public static List<WSMarcarRefeicao> GetRefeicaoNaoExportada(DateTime datai, DateTime dataf)
+        {
+            return FromList(Refeicao.SelectList("deleted = 0 AND NOT Exportada AND Data BETWEEN @p0 AND @p1", datai.Date, dataf.Date));
+        }
+    }
+
+    public class WSCancelarRefeicao
+    {
+        public DateTime Data { get; set; }
+        public long refPeriodo { get; set; }
+
+        /// <summary>Cancels each of the user's meals; the errors of those not found.</summary>
+        public static List<Result> CancelarRefeicaoPeriodos(Utilizador utilizador, List<WSCancelarRefeicao> refeicoes)
+        {
+            var erros = new List<Result>();
+            foreach (var r in refeicoes)
+            {
+                var refeicao = Refeicao.GetWhere("deleted = 0 AND refUtilizador = @p0 AND Data = @p1 AND refPeriodo = @p2", utilizador.ID, r.Data.Date, r.refPeriodo);
+                if (refeicao == null) { erros.Add(Result.Error("Refeição não existe: " + r.Data.ToString("yyyy-MM-dd") + " " + r.refPeriodo)); continue; }
+                refeicao.deleted = QuabeLor.Data.Deleteds.Deleted;
+                if (!refeicao.Update()) erros.Add(Result.Error(refeicao.ErrorMsg()));
+            }
+            return erros;
+        }
+    }
+
+    /// <summary>Whether a user may go into a zone.</summary>
+    public class WSUtilizadorZona
+    {
+        public string UtilizadorExternalID { get; set; }
+        public string ZonaExternalID { get; set; }
+        public bool Permitido { get; set; }
+
+        public static List<Result> SalvarLista(List<WSUtilizadorZona> zonas)
+        {
+            var erros = new List<Result>();
+            foreach (var z in zonas)
+            {
+                var u = Utilizador.GetByExternalID(z.UtilizadorExternalID);
+                var zona = Zona.GetByExternalID(z.ZonaExternalID);
+                if (u == null) { erros.Add(Result.Error("Não existe utilizador com o external ID:" + z.UtilizadorExternalID)); continue; }
+                if (zona == null) { erros.Add(Result.Error("Não existe zona com o external ID:" + z.ZonaExternalID)); continue; }
+                var uz = UtilizadorZona.GetWhere("deleted = 0 AND refUtilizador = @p0 AND refZona = @p1", u.ID, zona.ID)
+                    ?? new UtilizadorZona(Sige3AppBase.Database) { refUtilizador = u.ID, refZona = zona.ID };
+                uz.Permitido = z.Permitido;
+                if (!uz.UpdateOrInsert()) erros.Add(Result.Error(uz.ErrorMsg()));
+            }
+            return erros;
+        }
+    }
+}

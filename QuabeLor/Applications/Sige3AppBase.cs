@@ -1,0 +1,49 @@
+using System.Configuration;
+using QuabeLor.Applications;
+using QuabeLor.Data.Sige3;
+
+namespace QuabeLor.Sige3.Business
+{
+    /// <summary>The school system's application: its database, from the connection string "Sige3".</summary>
+    public class Sige3AppBase : MioApplicationBase
+    {
+        public static Sige3Database Database { get; set; }
+
+        public static System.DateTime Now
+        {
+            get { return System.DateTime.Now; }
+        }
+
+        /// <summary>The school year of today (tblAnoLectivo), 0 when none is set up.</summary>
+        public static long AnoLectivoID
+        {
+            get
+            {
+                var id = Database.ExecuteScalar("SELECT ID FROM tblAnoLectivo WHERE now() BETWEEN DataInicio AND DataFim ORDER BY ID DESC LIMIT 1");
+                return id == null ? 0 : System.Convert.ToInt64(id);
+            }
+        }
+
+        /// <summary>Sets the database's current establishment to the default one when none is set.</summary>
+        public static void SetEntidadeIfNull()
+        {
+            if (Database.EntidadeActual == null)
+                Database.EntidadeActual = QuabeLor.Business.Entidades.Establecimento.GetByID(Database, QuabeLor.Business.Entidades.Establecimento.GetDefaultEntidade())
+                    ?? new QuabeLor.Business.Entidades.Establecimento(Database);
+        }
+
+        public static void SetConnection()
+        {
+            Database = new Sige3Database(ConfigurationManager.ConnectionStrings["Sige3"].ConnectionString);
+        }
+    }
+}
+
+namespace QuabeLor.Applications.SIGE3
+{
+    /// <summary>The web service application.</summary>
+    public class SIGE3WebServiceApp : QuabeLor.Sige3.Business.Sige3AppBase
+    {
+        public static bool Started { get; set; }
+    }
+}

@@ -1,0 +1,33 @@
+using QuabeLor.Data;
+using QuabeLor.Data.Sige3;
+
+namespace QuabeLor.Business.Turmas
+{
+    /// <summary>A class of students: tblTurma.</summary>
+    public class Turma : DBEntityExternal<Turma>
+    {
+        public Turma(Sige3Database db) : base(db) { }
+
+        public string Nome { get; set; }
+        public long refAno { get; set; }
+        public long refCiclo { get; set; }
+        public long refEstablecimento { get; set; }
+        public long refRegime { get; set; }
+
+        public long TurmaID
+        {
+            get { return ID; }
+        }
+    }
+
+    public class TurmaList : DBEntityList<Turma>
+    {
+        public TurmaList(Sige3Database db) : base(db) { }
+
+        /// <summary>The classes the user is in.</summary>
+        public void SelectRowByUtilizador(long utilizadorID)
+        {
+            SelectWhere("ID IN (SELECT refTurma FROM tblUtilizadorTurma WHERE refUtilizador = @p0)", utilizadorID);
+        }
+    }
+}

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Npgsql;
+
+namespace QuabeLor.Data.Sige3
+{
+    /// <summary>
+    /// The school database: a connection per call from Npgsql's pool, or the thread's open
+    /// transaction when one was started with StartTransactionIfStartedByMe.
+    /// </summary>
+    public class Sige3Database
+    {
+        [ThreadStatic] private static NpgsqlConnection _tranConnection;
+        [ThreadStatic] private static NpgsqlTransaction _transaction;
+
+        public Sige3Database(string connectionString)
+        {
+            ConnectionString = connectionString;
+            PropertiesProvider = new Sige3PropertiesProvider(this);
+            MioDatabase = new MioDatabase(this);
+        }
+
+        public string ConnectionString { get; private set; }
+
+        public Sige3PropertiesProvider PropertiesProvider { get; private set; }
+
+        public MioDatabase MioDatabase { get; private set; }
+
+        /// <summary>The establishment the application works for (Sige3AppBase.SetEntidadeIfNull sets it).</summary>
+        public QuabeLor.Business.Entidades.Establecimento EntidadeActual { get; set; }
+
+        /// <summary>Starts a transaction on this thread unless one is open; true when this call started it.</summary>
+        public bool StartTransactionIfStartedByMe()
+        {
+            if (_transaction != null) return false;
+            _tranConnection = new NpgsqlConnection(ConnectionString);
+            _tranConnection.Open();
+            _transaction = _tranConnection.BeginTransaction();
+            return true;
+        }
+
+        public void CommitIfStartedByMe(bool startedByMe)
+        {
+            if (!startedByMe || _transaction == null) return;
+            _transaction.Commit();
+            EndTransaction();
+        }
+
+        public void RollbackIfStartedByMe(bool startedByMe)
+        {
+            if (!startedByMe || _transaction == null) return;
+            _transaction.Rollback();
+            EndTransaction();
+        }
+
+        private static void EndTransaction()
+        {
+            _transaction.Dispose();
+            _tranConnection.Dispose();
+            _transaction = null;
+            _tranConnection = null;
+        }
+
+        private T Run<T>(string sql, object[] args, Func<NpgsqlCommand, T> action)
+        {
+            bool own = _transaction == null;
+            var connection = own ? new NpgsqlConnection(ConnectionString) : _tranConnection;
+            try
+            {
+                if (own) connection.Open();
+                using (var command = new NpgsqlCommand(sql, connection, _transaction))
+                {
+                    for (int i = 0; i < args.Length; i++)
+                        command.Parameters.AddWithValue("p" + i, args[i] ?? DBNull.Value);
+                    return action(command);
+                }
+            }
+            finally
+            {
+                if (own) connection.Dispose();
+            }
+        }
+
+        /// <summary>Runs a query whose values are the parameters @p0, @p1 ... and returns its rows.</summary>
+        public DataTable Select(string sql, params object[] args)
+        {
+            return Run(sql, args, command =>
+            {
+                var table = new DataTable();
+                using (var reader = command.ExecuteReader())
+                    table.Load(reader);
+                return table;
+            });
+        }
+
+        public object ExecuteScalar(string sql, params object[] args)
+        {
+            return Run(sql, args, command => command.ExecuteScalar());
+        }
+
+        public int ExecuteNonQuery(string sql, params object[] args)
+        {
+            return Run(sql, args, command => command.ExecuteNonQuery());
+        }
+
+        /// <summary>Calls the database function of that name with the arguments given.</summary>
+        public object CallFunction(string name, params object[] args)
+        {
+            var names = new List<string>();
+            for (int i = 0; i < args.Length; i++) names.Add("@p" + i);
+            return ExecuteScalar("SELECT " + name + "(" + string.Join(", ", names) + ")", args);
+        }
+    }
+
+    /// <summary>The database functions the code calls by name.</summary>
+    public class Sige3PropertiesProvider
+    {
+        private readonly Sige3Database _db;
+
+        public Sige3PropertiesProvider(Sige3Database db)
+        {
+            _db = db;
+        }
+
+        /// <summary>Failed logins of the user in the last 15 minutes (boxed Int32), or null when there are none.</summary>
+        public object GetIPCardBloqueado15(string user)
+        {
+            var n = _db.CallFunction("GetIPCardBloqueado15", user);
+            return n == null || n == System.DBNull.Value ? null : (object)System.Convert.ToInt32(n);
+        }
+
+        public object Horario_DeleteByExternalids(string externalIds)
+        {
+            return _db.CallFunction("Horario_DeleteByExternalids", externalIds);
+        }
+    }
+
+    /// <summary>Free SQL of the reports' filter queries.</summary>
+    public class MioDatabase
+    {
+        private readonly Sige3Database _db;
+
+        public MioDatabase(Sige3Database db)
+        {
+            _db = db;
+        }
+
+        public QuabeLor.Data.Reports.ReportList ExecuteSelect(string sql)
+        {
+            return new QuabeLor.Data.Reports.ReportList(_db.Select(sql));
+        }
+    }
+}
