@@ -1,12 +1,14 @@
 # Sourced by run-tests.sh and the start scripts: installs with apt-get what is missing and starts
 # the services (X display for WinForms' DoEvents, PostgreSQL, nginx with the update folder).
 # Settings: BACKEND_PG (connection string it exports), UPDATE_DIR and UPDATE_PORT (update server).
+# Functions: backend_database NAME, backend_webapp NAME FOLDER PROJECT DB PORT FCGI_PORT.
 need=""
 command -v mono >/dev/null || need="$need mono-complete"
 command -v Xvfb >/dev/null || need="$need xvfb xauth"
 command -v xdpyinfo >/dev/null || need="$need x11-utils"
 command -v nginx >/dev/null || need="$need nginx-light"
 command -v pg_ctlcluster >/dev/null || need="$need postgresql"
+command -v fastcgi-mono-server4 >/dev/null || need="$need mono-fastcgi-server4"
 if [ -n "$need" ]; then
   export DEBIAN_FRONTEND=noninteractive
   apt-get update -qq && apt-get install -y -qq $need >/dev/null
@@ -46,3 +48,35 @@ cat > /etc/nginx/conf.d/backend-updates.conf <<NGINX
 server { listen 127.0.0.1:$UPDATE_PORT; root $UPDATE_DIR; }
 NGINX
 if pgrep -x nginx >/dev/null; then nginx -s reload; else rm -f /run/nginx.pid; nginx; fi
+
+# backend_webapp NAME FOLDER PROJECT DB PORT FCGI_PORT: builds the web app, makes its database, writes
+# its connection string, and serves FOLDER through fastcgi-mono-server4 (FCGI_PORT) behind nginx
+# (PORT), both on 127.0.0.1. A second start of the same NAME replaces the first.
+backend_webapp() {
+  local name=$1 folder=$2 project=$3 db=$4 port=$5 fcgi=$6
+  [ -f "$folder/bin/$(basename "$project" .csproj).dll" ] || dotnet build "$project" -nologo -v q >/dev/null
+  backend_database "$db"
+  printf '<connectionStrings>\n  <add name="Sige3" connectionString="%s;Database=%s" />\n</connectionStrings>\n' \
+    "$BACKEND_PG" "$db" > "$folder/connections.config"
+  pkill -f "fastcgi-mono-server4.*tcp:127.0.0.1:$fcgi" 2>/dev/null
+  sleep 1
+  (cd "$folder" && exec fastcgi-mono-server4 /applications=/:"$folder" /socket=tcp:127.0.0.1:$fcgi) \
+    >"/tmp/backend-$name.log" 2>&1 </dev/null &
+  cat > "/etc/nginx/conf.d/backend-$name.conf" <<NGINX
+server {
+  listen 127.0.0.1:$port;
+  root $folder;
+  location / {
+    include /etc/nginx/fastcgi_params;
+    fastcgi_pass 127.0.0.1:$fcgi;
+    fastcgi_param PATH_INFO "";
+    fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+  }
+}
+NGINX
+  nginx -s reload
+  for i in $(seq 60); do
+    curl -sf -m 60 -o /dev/null "http://127.0.0.1:$port/UpdateInfo.asmx" && break
+    sleep 1
+  done
+}

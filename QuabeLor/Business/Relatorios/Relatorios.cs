@@ -31,7 +31,7 @@ namespace QuabeLor.Business.Relatorios.Enums
 
 namespace QuabeLor.Business.Relatorios.Filters
 {
-    /// <summary>A filter of a report: tblRelatorioFiltro (its values come from the query refFiltroQuery).</summary>
+    /// <summary>A filter of a report: tblFiltro (its values come from the query refFiltroQuery).</summary>
     public class Filtro : DBEntity<Filtro>
     {
         public Filtro(Sige3Database db) : base(db) { }

@@ -1,0 +1,1 @@
+<%@ Application Inherits="SIGE3WebService.Global" Language="C#" %>
