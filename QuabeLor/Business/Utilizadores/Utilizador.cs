@@ -12,11 +12,10 @@ namespace QuabeLor.Business.Utilizadores
 {
     public enum UtilizadorTipos
     {
-        Utilizador = 0,
-        Aluno = 1,
-        Funcionario = 2,
-        Professor = 3,
-        Cartao = 4
+        Aluno = 0,
+        Funcionario = 1,
+        Utilizador = 2,
+        Cartao = 3
     }
 
     /// <summary>A person of the school (student, staff, teacher ...): tblUtilizador.</summary>

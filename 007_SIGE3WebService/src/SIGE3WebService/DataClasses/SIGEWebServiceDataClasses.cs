@@ -122,15 +122,21 @@ namespace SIGEWebService.DataClasses
             return (WSUtilizador)u;
         }
 
-        /// <summary>The stored user these values are for: by ID, else by process number and type.</summary>
+        /// <summary>The stored user these values are for: by ID, else by external id, else by process number.</summary>
         public Utilizador GetUserInBD()
         {
-            return ID > 0 ? Utilizador.GetByID(ID) : Utilizador.GetByProcessoTipo(Processo, (int)Tipo);
+            if (ID > 0) return Utilizador.GetByID(ID);
+            return Utilizador.GetByExternalID(ExternalID) ?? Utilizador.GetWhere("Processo = @p0 AND deleted = 0", Processo);
         }
 
         /// <summary>Saves the user and this year's access settings and level.</summary>
         public override Result<long> InsertOrUpdate(bool novo)
         {
+            if (!novo && ID == 0)
+            {
+                var stored = GetUserInBD();
+                if (stored != null) ID = stored.ID;
+            }
             var r = base.InsertOrUpdate(novo);
             if (r.NotOk) return r;
             var u = Utilizador.GetByID(ID);
