@@ -11,6 +11,12 @@ PGPASSWORD=postgres psql -q -h 127.0.0.1 -U postgres -d backend_update_tests \
   -c "INSERT INTO corVersao (Revisao, Versao) VALUES ('12', '3')"
 export UPDATE_TEST_DB="$BACKEND_PG;Database=backend_update_tests"
 
+# 007's tests: their own database, and the web app on 8081 for the tests through the web host
+su postgres -c "dropdb --if-exists --force backend_web_tests"
+export SIGE3_TEST_DB="$BACKEND_PG;Database=backend_web_tests"
+SIGE3_DB=backend_web_tests SIGE3_PORT=8081 SIGE3_FCGI_PORT=9001 bash start-sige3.sh >/dev/null
+export SIGE3_URL=http://127.0.0.1:8081
+
 passed=0; failed=0
 results=$(mktemp -d)
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
