@@ -14,10 +14,11 @@ namespace BusinessLayer.ViewModels
                 registo, accao, tabela, "WebService");
         }
 
+        /// <summary>Records a user's creation (no user before) or change.</summary>
         public static void LogCreateOrUpdate(Utilizador antes, Utilizador depois)
         {
-            if (depois == null) return;
-            Log("Utilizador:" + depois.ID, antes == null ? "Criar" : "Alterar", "tblUtilizador");
+            var u = depois ?? antes;
+            Log("Utilizador" + (u == null ? "" : ":" + u.ID), antes == null ? "Criar" : "Alterar", "tblUtilizador");
         }
     }
 }

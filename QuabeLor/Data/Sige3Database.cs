@@ -130,6 +130,12 @@ namespace QuabeLor.Data.Sige3
             return n == null || n == System.DBNull.Value ? null : (object)System.Convert.ToInt32(n);
         }
 
+        /// <summary>Marks a document as sent to the outside system.</summary>
+        public object DocumentoTransferidoSetDataEnvio(long documentoId)
+        {
+            return _db.CallFunction("DocumentoTransferidoSetDataEnvio", documentoId);
+        }
+
         public object Horario_DeleteByExternalids(string externalIds)
         {
             return _db.CallFunction("Horario_DeleteByExternalids", externalIds);

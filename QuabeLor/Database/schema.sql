@@ -127,6 +127,8 @@ CREATE TABLE tblDocumento (
     refUtilizador bigint NOT NULL DEFAULT 0,
     refPosto bigint NOT NULL DEFAULT 0,
     refOperador bigint NOT NULL DEFAULT 0,
+    refTerceiro bigint NOT NULL DEFAULT 0,
+    DataEnvio timestamp,
     Subsidiado boolean NOT NULL DEFAULT false,
     Total numeric(18,4) NOT NULL DEFAULT 0,
     Descricao text,
@@ -236,9 +238,18 @@ CREATE TABLE tblProduto (
     Descricao text,
     Preco numeric(18,4) NOT NULL DEFAULT 0,
     refFamilia bigint NOT NULL DEFAULT 0,
+    refProdutoGrupo bigint NOT NULL DEFAULT 0,
+    refSectorIRS bigint NOT NULL DEFAULT 0,
     refImagem bigint NOT NULL DEFAULT 0,
     PrecoUltimaEntrada numeric(18,4) NOT NULL DEFAULT 0,
     DataUltimaEntrada timestamp,
+    ExternalID text,
+    deleted integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE tblProdutoGrupo (
+    ID bigserial PRIMARY KEY,
+    Nome text,
     ExternalID text,
     deleted integer NOT NULL DEFAULT 0
 );
@@ -298,6 +309,13 @@ CREATE TABLE tblSala (
     Nome text,
     Descricao text,
     ExternalID text,
+    deleted integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE tblSectorIRS (
+    ID bigserial PRIMARY KEY,
+    Codigo text,
+    Nome text,
     deleted integer NOT NULL DEFAULT 0
 );
 
@@ -424,6 +442,11 @@ CREATE TABLE tblRegistoAcessoInformacao (
 CREATE FUNCTION GetIPCardBloqueado15(p_user text) RETURNS integer AS $$
     SELECT COUNT(*)::integer FROM tblAcessoPortalInvalido
     WHERE Utilizador = p_user AND Data >= now() - interval '15 minutes'
+$$ LANGUAGE sql;
+
+-- Marks a document as sent to the outside system.
+CREATE FUNCTION DocumentoTransferidoSetDataEnvio(p_id bigint) RETURNS integer AS $$
+    UPDATE tblDocumento SET DataEnvio = now() WHERE ID = p_id RETURNING 1
 $$ LANGUAGE sql;
 
 -- Deletes the timetables taught by the teachers of the external ids (separated by |); how many.

@@ -11,7 +11,6 @@ namespace SIGE3WebService
     using QuabeLor.Business.Escaloes;
     using QuabeLor.Business.Utilizadores;
     using QuabeLor.Sige3.Business;
-    using QuabeLor.Sige3.Business.Componentes;
     using Newtonsoft.Json;
     using NLog;
     using SIGEWebService.DataClasses;

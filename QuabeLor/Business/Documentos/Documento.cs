@@ -32,6 +32,8 @@ namespace QuabeLor.Business.Documentos
         public long refUtilizador { get; set; }
         public long refPosto { get; set; }
         public long refOperador { get; set; }
+        public long refTerceiro { get; set; }
+        public DateTime? DataEnvio { get; set; }
         public bool Subsidiado { get; set; }
         public decimal Total { get; set; }
         public string Descricao { get; set; }

@@ -14,6 +14,8 @@ namespace QuabeLor.Business.Produtos
         public string Descricao { get; set; }
         public decimal Preco { get; set; }
         public long refFamilia { get; set; }
+        public long refProdutoGrupo { get; set; }
+        public long refSectorIRS { get; set; }
         public long refImagem { get; set; }
         public decimal PrecoUltimaEntrada { get; set; }
         public DateTime DataUltimaEntrada { get; set; }
@@ -37,5 +39,25 @@ namespace QuabeLor.Business.Produtos
         {
             SelectWhere("ExternalID = @p0 AND deleted = 0", externalID);
         }
+    }
+}
+
+namespace QuabeLor.Business.Produtos
+{
+    /// <summary>A group of products: tblProdutoGrupo.</summary>
+    public class ProdutoGrupo : DBEntityExternal<ProdutoGrupo>
+    {
+        public ProdutoGrupo(Sige3Database db) : base(db) { }
+
+        public string Nome { get; set; }
+    }
+
+    /// <summary>A tax sector of products: tblSectorIRS.</summary>
+    public class SectorIRS : DBEntity<SectorIRS>
+    {
+        public SectorIRS(Sige3Database db) : base(db) { }
+
+        public string Codigo { get; set; }
+        public string Nome { get; set; }
     }
 }

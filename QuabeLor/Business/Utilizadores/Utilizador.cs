@@ -51,15 +51,52 @@ namespace QuabeLor.Business.Utilizadores
             get { return new UtilizadorTurmas(this); }
         }
 
+        private UtilizadorAnoLectivo _anoLectivo;
+
         /// <summary>This year's enrolment (access settings and level), made when missing.</summary>
         public UtilizadorAnoLectivo UtilizadorAnoLectivo
         {
             get
             {
-                return DBEntityBase.GetWhere<UtilizadorAnoLectivo>(Database, "refUtilizador = @p0 AND refAnoLectivo = @p1", ID, Sige3AppBase.AnoLectivoID)
+                return _anoLectivo
+                    ?? DBEntityBase.GetWhere<UtilizadorAnoLectivo>(Database, "refUtilizador = @p0 AND refAnoLectivo = @p1", ID, Sige3AppBase.AnoLectivoID)
                     ?? new UtilizadorAnoLectivo(Database) { refUtilizador = ID, refAnoLectivo = Sige3AppBase.AnoLectivoID, refEscalao = refEscalao };
             }
         }
+
+        /// <summary>The year's access settings, set on the user and saved with it.</summary>
+        private UtilizadorAnoLectivo Ano
+        {
+            get { return _anoLectivo ?? (_anoLectivo = UtilizadorAnoLectivo); }
+        }
+
+        [NoColumn] public bool AcessoEscolar { get { return UtilizadorAnoLectivo.UsaAcessoEscolar; } set { Ano.UsaAcessoEscolar = value; } }
+        [NoColumn] public bool AutorizaSaidaAlmoco { get { return UtilizadorAnoLectivo.AcessoAlmoco; } set { Ano.AcessoAlmoco = value; } }
+        [NoColumn] public bool SaidaFuros { get { return UtilizadorAnoLectivo.AcessoFuros; } set { Ano.AcessoFuros = value; } }
+        [NoColumn] public bool SaidaIntervalos { get { return UtilizadorAnoLectivo.AcessoIntervalos; } set { Ano.AcessoIntervalos = value; } }
+        [NoColumn] public bool SaidaLivre { get { return UtilizadorAnoLectivo.AcessoLivre; } set { Ano.AcessoLivre = value; } }
+        [NoColumn] public bool SaidaUltimoTempo { get { return UtilizadorAnoLectivo.AcessoUltimoTempo; } set { Ano.AcessoUltimoTempo = value; } }
+
+        /// <summary>Saves the access settings on the year's row; a new row is left to whoever enrols the user.</summary>
+        private bool SaveAno()
+        {
+            if (_anoLectivo == null || _anoLectivo.ID == 0) return true;
+            var ok = _anoLectivo.Update();
+            _anoLectivo = null;
+            return ok;
+        }
+
+        public override long Insert()
+        {
+            var id = base.Insert();
+            return id > 0 && SaveAno() ? id : 0;
+        }
+
+        public override bool Update()
+        {
+            return base.Update() && SaveAno();
+        }
+
 
         public static Utilizador GetByProcessoTipo(long processo, int tipo)
         {

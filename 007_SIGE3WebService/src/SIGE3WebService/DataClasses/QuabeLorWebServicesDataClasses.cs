@@ -112,7 +112,7 @@ namespace QuabeLor.WebServices.DataClasses
 
         public WSActividadeTurma(ActividadeTurma entity)
         {
-            if (entity != null) ObjectCopy.CopyObject(entity, this);
+            if (entity != null) ObjectCopy.CopyProperties(entity, this);
         }
 
         public long refActividade { get; set; }
@@ -128,7 +128,7 @@ namespace QuabeLor.WebServices.DataClasses
 
         public WSActividadeTurmaHorario(ActividadeTurmaHorario entity)
         {
-            if (entity != null) ObjectCopy.CopyObject(entity, this);
+            if (entity != null) ObjectCopy.CopyProperties(entity, this);
         }
 
         public long refActividadeTurma { get; set; }
@@ -144,7 +144,7 @@ namespace QuabeLor.WebServices.DataClasses
 
         public WSUtilizadorActividade(UtilizadorInscricaoActividade entity)
         {
-            if (entity != null) ObjectCopy.CopyObject(entity, this);
+            if (entity != null) ObjectCopy.CopyProperties(entity, this);
         }
 
         public long refUtilizador { get; set; }

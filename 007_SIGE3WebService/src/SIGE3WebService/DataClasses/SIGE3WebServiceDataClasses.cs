@@ -54,6 +54,58 @@ namespace SIGE3WebService.DataClasses
         }
     }
 
+    /// <summary>A user's process number at an establishment.</summary>
+    public class WSProcessoEstablecimento
+    {
+        public long Processo { get; set; }
+        public long EstablecimentoID { get; set; }
+    }
+
+    public class WSProdutoGrupo : WSEntity<WSProdutoGrupo, ProdutoGrupo>
+    {
+        public string Nome { get; set; }
+        public string ExternalID { get; set; }
+    }
+
+    public class WSSectorIRS : WSEntity<WSSectorIRS, SectorIRS>
+    {
+        public string Codigo { get; set; }
+        public string Nome { get; set; }
+    }
+
+    /// <summary>A stock movement of a product.</summary>
+    public class WSProdutoIO : WSEntity<WSProdutoIO, QuabeLor.Business.Produtos.IOs.ProdutoIO>
+    {
+        public long refProduto { get; set; }
+        public long refArmazem { get; set; }
+        public QuabeLor.Business.Produtos.IOs.ProdutoIOTipo Tipo { get; set; }
+        public float Quant { get; set; }
+        public string Descricao { get; set; }
+        public decimal PrecoUnitario { get; set; }
+        public DateTime Data { get; set; }
+
+        private static List<WSProdutoIO> Select(string produtos, long id, DateTime dataInicio, DateTime dataFim)
+        {
+            return FromList(QuabeLor.Business.Produtos.IOs.ProdutoIO.SelectList(
+                "deleted = 0 AND Data BETWEEN @p1 AND @p2 AND refProduto IN (SELECT ID FROM tblProduto WHERE " + produtos + " = @p0)", id, dataInicio, dataFim));
+        }
+
+        public static List<WSProdutoIO> GetByGrupoDatas(WSProdutoGrupo grupo, DateTime dataInicio, DateTime dataFim)
+        {
+            return Select("refProdutoGrupo", grupo.ID, dataInicio, dataFim);
+        }
+
+        public static List<WSProdutoIO> GetByProdutoDatas(WSProduto produto, DateTime dataInicio, DateTime dataFim)
+        {
+            return Select("ID", produto.ID, dataInicio, dataFim);
+        }
+
+        public static List<WSProdutoIO> GetBySectorDatas(WSSectorIRS sector, DateTime dataInicio, DateTime dataFim)
+        {
+            return Select("refSectorIRS", sector.ID, dataInicio, dataFim);
+        }
+    }
+
     public class WSRegimeEnsino : WSEntity<WSRegimeEnsino, RegimeEnsino>
     {
         public string Nome { get; set; }
@@ -136,6 +188,15 @@ namespace SIGE3WebService.DataClasses
         public decimal Total { get; set; }
         public bool Subsidiado { get; set; }
         public string Descricao { get; set; }
+
+        public long refTerceiro { get; set; }
+
+        /// <summary>The documents of the period not sent yet, of the user and third party given (0 for any).</summary>
+        public static List<WSDocumento> GetAllNotExported(DateTime dataInicio, DateTime dataFim, long utilizadorID, long terceiroID)
+        {
+            return FromList(Documento.SelectList("deleted = 0 AND DataEnvio IS NULL AND Data BETWEEN @p0 AND @p1 AND (@p2 = 0 OR refUtilizador = @p2) AND (@p3 = 0 OR refTerceiro = @p3)",
+                dataInicio, dataFim, utilizadorID, terceiroID));
+        }
 
         public static List<WSDocumento> GetSubsidiadosByDatas(DateTime inicio, DateTime fim)
         {

@@ -48,14 +48,8 @@ namespace SIGEWebService.DataClasses
 
         public WSUtilizador(Utilizador u)
         {
-            QuabeLor.ObjectCopy.CopyObject(u, this);
+            QuabeLor.ObjectCopy.CopyProperties(u, this);
             var ual = u.UtilizadorAnoLectivo;
-            AcessoEscolar = ual.UsaAcessoEscolar;
-            AutorizaSaidaAlmoco = ual.AcessoAlmoco;
-            SaidaFuros = ual.AcessoFuros;
-            SaidaIntervalos = ual.AcessoIntervalos;
-            SaidaLivre = ual.AcessoLivre;
-            SaidaUltimoTempo = ual.AcessoUltimoTempo;
             EstablecimentoID = ual.refEstabelecimento;
             AnolectivoID = ual.refAnoLectivo;
             Escalao = WSEscalao.GetByID(u.refEscalao);
@@ -145,13 +139,8 @@ namespace SIGEWebService.DataClasses
                 u.refEscalao = Escalao.ID;
                 u.Update();
             }
+            QuabeLor.ObjectCopy.CopyProperties(this, u, new List<string> { "ID", "deleted" });   // the access settings, onto the year's row
             var ual = u.UtilizadorAnoLectivo;
-            ual.UsaAcessoEscolar = AcessoEscolar;
-            ual.AcessoAlmoco = AutorizaSaidaAlmoco;
-            ual.AcessoFuros = SaidaFuros;
-            ual.AcessoIntervalos = SaidaIntervalos;
-            ual.AcessoLivre = SaidaLivre;
-            ual.AcessoUltimoTempo = SaidaUltimoTempo;
             if (EstablecimentoID > 0) ual.refEstabelecimento = EstablecimentoID;
             if (Escalao != null) ual.refEscalao = Escalao.ID;
             if (!ual.UpdateOrInsert()) return Result<long>.Error(ual.ErrorMsg());
@@ -207,7 +196,7 @@ namespace SIGEWebService.DataClasses
 
         public WSCartao(Cartao c)
         {
-            QuabeLor.ObjectCopy.CopyObject(c, this);
+            QuabeLor.ObjectCopy.CopyProperties(c, this);
         }
 
         public string Serial { get; set; }

@@ -20,7 +20,7 @@ namespace SIGEWebService
         {
             if (entity == null) return null;
             var ws = new TWS();
-            ObjectCopy.CopyObject(entity, ws);
+            ObjectCopy.CopyProperties(entity, ws);
             return ws;
         }
 
@@ -47,9 +47,7 @@ namespace SIGEWebService
                 entity = (TEntity)System.Activator.CreateInstance(typeof(TEntity), Sige3AppBase.Database);
             else if ((entity = DBEntity<TEntity>.GetByID(ID)) == null)
                 return Result<long>.Error("Não existe o registo com o ID: " + ID);
-            var id = entity.ID;
-            ObjectCopy.CopyObject((TWS)this, entity, new List<string> { "ID", "deleted" });
-            entity.ID = id;
+            ObjectCopy.CopyProperties(this, entity, new List<string> { "ID", "deleted" });
             if (!entity.UpdateOrInsert()) return Result<long>.Error(entity.ErrorMsg());
             ID = entity.ID;
             return Result<long>.NewOk(entity.ID);
