@@ -32,10 +32,31 @@ namespace QuabeLor.Sige3.Business
                     ?? new QuabeLor.Business.Entidades.Establecimento(Database);
         }
 
+        /// <summary>Where the application runs.</summary>
+        public static Sige3AppInfo Info
+        {
+            get { return new Sige3AppInfo(Database); }
+        }
+
         public static void SetConnection()
         {
             Database = new Sige3Database(ConfigurationManager.ConnectionStrings["Sige3"].ConnectionString);
         }
+    }
+}
+
+namespace QuabeLor.Sige3.Business
+{
+    /// <summary>The application's machine: the workstation (corPosto) of this machine's name, a new one when not registered.</summary>
+    public class Sige3AppInfo
+    {
+        public Sige3AppInfo(Sige3Database db)
+        {
+            Computer = QuabeLor.Data.DBEntityBase.GetWhere<QuabeLor.Data.Comum.corPosto>(db, "Codigo = @p0 AND deleted = 0", System.Environment.MachineName)
+                ?? new QuabeLor.Data.Comum.corPosto(db) { Codigo = System.Environment.MachineName, Nome = System.Environment.MachineName };
+        }
+
+        public QuabeLor.Data.Comum.corPosto Computer { get; private set; }
     }
 }
 

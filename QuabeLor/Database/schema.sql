@@ -100,6 +100,14 @@ CREATE TABLE tblConfigParam (
     deleted integer NOT NULL DEFAULT 0
 );
 
+CREATE TABLE corPosto (
+    ID bigserial PRIMARY KEY,
+    Codigo text,
+    Nome text,
+    refLocal bigint NOT NULL DEFAULT 0,
+    deleted integer NOT NULL DEFAULT 0
+);
+
 CREATE TABLE tblEscalao (
     ID bigserial PRIMARY KEY,
     Nome text,
@@ -216,19 +224,29 @@ CREATE TABLE tblImagem (
     deleted integer NOT NULL DEFAULT 0
 );
 
+CREATE TABLE tblNotasPeriodo (
+    ID bigserial PRIMARY KEY,
+    Nome text,
+    deleted integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE tblNotasUtilizador (
+    ID bigserial PRIMARY KEY,
+    refNotasPeriodo bigint NOT NULL DEFAULT 0,
+    refUtilizadorAnoLectivo bigint NOT NULL DEFAULT 0,
+    refDisciplina bigint NOT NULL DEFAULT 0,
+    Nota double precision NOT NULL DEFAULT 0,
+    FaltasInjustificadas integer NOT NULL DEFAULT 0,
+    FaltasJustificadas integer NOT NULL DEFAULT 0,
+    deleted integer NOT NULL DEFAULT 0
+);
+
 CREATE TABLE tblPeriodo (
     ID bigserial PRIMARY KEY,
     Nome text,
     HoraInicio timestamp,
     HoraFim timestamp,
     ExternalID text,
-    deleted integer NOT NULL DEFAULT 0
-);
-
-CREATE TABLE tblPosto (
-    ID bigserial PRIMARY KEY,
-    Codigo text,
-    Nome text,
     deleted integer NOT NULL DEFAULT 0
 );
 
@@ -417,6 +435,13 @@ CREATE TABLE tblUtilizadorTurma (
     refUtilizador bigint NOT NULL,
     refTurma bigint NOT NULL,
     PRIMARY KEY (refUtilizador, refTurma)
+);
+
+-- A user's groups.
+CREATE TABLE tblUtilizadorGrupos (
+    refUtilizador bigint NOT NULL,
+    refGrupo bigint NOT NULL,
+    PRIMARY KEY (refUtilizador, refGrupo)
 );
 
 -- School years; the current one holds today.

@@ -69,15 +69,21 @@ namespace QuabeLor.Business.Zonas
     }
 }
 
-namespace QuabeLor.Business.Config.RedeSIGE.Postos
+namespace QuabeLor.Data.Comum
 {
-    /// <summary>A workstation of the network (kiosk, canteen till, door): tblPosto.</summary>
-    public class Posto : DBEntity<Posto>
+    /// <summary>A workstation of the network (kiosk, canteen till, door): corPosto.</summary>
+    public class corPosto : DBEntity<corPosto>
     {
-        public Posto(Sige3Database db) : base(db) { }
+        public corPosto(Sige3Database db) : base(db) { }
+
+        public override string TableName
+        {
+            get { return "corPosto"; }
+        }
 
         public string Codigo { get; set; }
         public string Nome { get; set; }
+        public long refLocal { get; set; }
     }
 }
 

@@ -38,6 +38,16 @@ namespace QuabeLor.Business.Utilizadores
         public string Pin { get; set; }
         public string AcesoWeb { get; set; }
 
+        public long UtilizadorID
+        {
+            get { return ID; }
+        }
+
+        public int TipoAsInt
+        {
+            get { return (int)Tipo; }
+        }
+
         private Imagem _imagem;
 
         public Imagem Imagem
@@ -120,6 +130,13 @@ namespace QuabeLor.Business.Utilizadores
     public class UtilizadorList : DBEntityList<Utilizador>
     {
         public UtilizadorList(Sige3Database db) : base(db) { }
+
+        public static UtilizadorList GetByTipo(UtilizadorTipos tipo)
+        {
+            var list = new UtilizadorList(Sige3AppBase.Database);
+            list.SelectWhere("deleted = 0 AND Tipo = @p0", (int)tipo);
+            return list;
+        }
 
         public static UtilizadorList GetAll()
         {

@@ -6,7 +6,7 @@ using QuabeLor.Business.ActividadeNivels;
 using QuabeLor.Business.ActividadeTurmaHorarios;
 using QuabeLor.Business.ActividadeTurmas;
 using QuabeLor.Business.Actividades;
-using QuabeLor.Business.Config.RedeSIGE.Postos;
+using QuabeLor.Data.Comum;
 using QuabeLor.Business.Salas;
 using QuabeLor.Business.Turmas;
 using QuabeLor.Business.UtilizadorIncricaoActividades;
@@ -24,7 +24,7 @@ namespace QuabeLor.WebServices.DataClasses
         public string ExternalID { get; set; }
     }
 
-    public class WSPosto : WSEntity<WSPosto, Posto>
+    public class WSPosto : WSEntity<WSPosto, corPosto>
     {
         public string Codigo { get; set; }
         public string Nome { get; set; }

@@ -90,6 +90,41 @@ namespace SIGE3WebService.DataClasses
                 "deleted = 0 AND Data BETWEEN @p1 AND @p2 AND refProduto IN (SELECT ID FROM tblProduto WHERE " + produtos + " = @p0)", id, dataInicio, dataFim));
         }
 
+        public static List<WSProdutoIO> GetByFamiliaDatas(WSFamilia familia, DateTime dataInicio, DateTime dataFim)
+        {
+            return Select("refFamilia", familia.ID, dataInicio, dataFim);
+        }
+
+        private const string Saldo = "SELECT COALESCE(SUM(CASE WHEN Tipo = 1 THEN -Quant ELSE Quant END), 0) FROM tblProdutoIO WHERE deleted = 0 AND refProduto = @p0 AND Data <= @p1";
+
+        /// <summary>The product's stock at the date: entries less exits, plus the inventory adjustments.</summary>
+        public static double GetStock(WSProduto produto, DateTime data)
+        {
+            return System.Convert.ToDouble(Sige3AppBase.Database.ExecuteScalar(Saldo, produto.ID, data));
+        }
+
+        public static double GetStock(WSProduto produto, long armazemID, DateTime data)
+        {
+            return System.Convert.ToDouble(Sige3AppBase.Database.ExecuteScalar(Saldo + " AND refArmazem = @p2", produto.ID, data, armazemID));
+        }
+
+        /// <summary>Brings the product's stock in the store to the value at the date, by an inventory movement of the difference.</summary>
+        public static bool SetStock(long produtoID, long armazemID, string descricao, double valor, DateTime data)
+        {
+            var io = new QuabeLor.Business.Produtos.IOs.ProdutoIO(Sige3AppBase.Database)
+            {
+                refProduto = produtoID, refArmazem = armazemID, Descricao = descricao, Data = data,
+                Tipo = QuabeLor.Business.Produtos.IOs.ProdutoIOTipo.Inventario,
+                Quant = (float)(valor - GetStock(new WSProduto { ID = produtoID }, armazemID, data))
+            };
+            return Produto.GetByID(produtoID) != null && io.Insert() > 0;
+        }
+
+        public static bool SetStockDataArmazem(long produtoID, long armazemID, string descricao, double valor, DateTime data)
+        {
+            return SetStock(produtoID, armazemID, descricao, valor, data);
+        }
+
         public static List<WSProdutoIO> GetByGrupoDatas(WSProdutoGrupo grupo, DateTime dataInicio, DateTime dataFim)
         {
             return Select("refProdutoGrupo", grupo.ID, dataInicio, dataFim);
@@ -104,6 +139,51 @@ namespace SIGE3WebService.DataClasses
         {
             return Select("refSectorIRS", sector.ID, dataInicio, dataFim);
         }
+    }
+
+    /// <summary>How many rows of a table outside systems know (with an external id) and how many they do not.</summary>
+    public class WSTotaisExternalID
+    {
+        public string Tabela { get; set; }
+        public long Total { get; set; }
+        public long ComExternalID { get; set; }
+        public long SemExternalID { get; set; }
+
+        private static List<WSTotaisExternalID> Totais(string tabela, string where = "deleted = 0", params object[] args)
+        {
+            var r = Sige3AppBase.Database.Select("SELECT COUNT(*), COUNT(NULLIF(ExternalID, '')) FROM " + tabela + " WHERE " + where, args).Rows[0];
+            var total = Convert.ToInt64(r[0]);
+            var com = Convert.ToInt64(r[1]);
+            return new List<WSTotaisExternalID> { new WSTotaisExternalID { Tabela = tabela, Total = total, ComExternalID = com, SemExternalID = total - com } };
+        }
+
+        public static List<WSTotaisExternalID> GetTotaisAno() { return Totais("tblAno"); }
+        public static List<WSTotaisExternalID> GetTotaisCiclo() { return Totais("tblTurmaCiclo"); }
+        public static List<WSTotaisExternalID> GetTotaisGrupo() { return Totais("tblUtilizadorGrupo"); }
+        public static List<WSTotaisExternalID> GetTotaisHorario() { return Totais("tblHorario"); }
+        public static List<WSTotaisExternalID> GetTotaisTurma() { return Totais("tblTurma"); }
+        public static List<WSTotaisExternalID> GetTotaisUtilizador() { return Totais("tblUtilizador"); }
+
+        /// <summary>The users of a group.</summary>
+        public static List<WSTotaisExternalID> GetTotaisUtilizadorByGrupo(long grupoid)
+        {
+            return Totais("tblUtilizador", "deleted = 0 AND ID IN (SELECT refUtilizador FROM tblUtilizadorGrupos WHERE refGrupo = @p0)", grupoid);
+        }
+    }
+
+    /// <summary>A student's marks and absences in a subject over the three terms.</summary>
+    public class WSNotasDisciplinas
+    {
+        public SIGEWebService.DataClasses.WSDisciplina Disciplina { get; set; }
+        public double NotaPrimeiroPeriodo { get; set; }
+        public double NotaSegundoPeriodo { get; set; }
+        public double NotaTerceiroPeriodo { get; set; }
+        public int FIPrimeiroPeriodo { get; set; }
+        public int FISegundoPeriodo { get; set; }
+        public int FITerceiroPeriodo { get; set; }
+        public int FJPrimeiroPeriodo { get; set; }
+        public int FJSegundoPeriodo { get; set; }
+        public int FJTerceiroPeriodo { get; set; }
     }
 
     public class WSRegimeEnsino : WSEntity<WSRegimeEnsino, RegimeEnsino>
