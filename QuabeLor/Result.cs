@@ -38,6 +38,12 @@ namespace QuabeLor
             return Error(name + " inválido: " + id);
         }
 
+        /// <summary>Saves the entity: ok, or its error.</summary>
+        public static Result DoUpdateOrInsert(Data.IDBEntityBase entity)
+        {
+            return entity.UpdateOrInsert() ? NewOk() : Error(entity.ErrorMsg());
+        }
+
         /// <summary>Updates the entity: ok, or its error.</summary>
         public static Result DoUpdate(Data.IDBEntityBase entity)
         {

@@ -130,6 +130,17 @@ namespace QuabeLor.Data.Sige3
             return n == null || n == System.DBNull.Value ? null : (object)System.Convert.ToInt32(n);
         }
 
+        private decimal Total(string function, long postoID, DateTime data)
+        {
+            return Convert.ToDecimal(_db.CallFunction(function, postoID, data.Date));
+        }
+
+        /// <summary>The day's totals of a workstation.</summary>
+        public decimal VendasNormaisByPostoData(long postoID, DateTime data) { return Total("VendasNormaisByPostoData", postoID, data); }
+        public decimal VendasSubsidiadasByPostoData(long postoID, DateTime data) { return Total("VendasSubsidiadasByPostoData", postoID, data); }
+        public decimal VendasRefeicoesByPostoData(long postoID, DateTime data) { return Total("VendasRefeicoesByPostoData", postoID, data); }
+        public decimal MultasRefeicoesByPostoData(long postoID, DateTime data) { return Total("MultasRefeicoesByPostoData", postoID, data); }
+
         /// <summary>Marks a document as sent to the outside system.</summary>
         public object DocumentoTransferidoSetDataEnvio(long documentoId)
         {

@@ -74,6 +74,14 @@ CREATE TABLE tblAno (
     deleted integer NOT NULL DEFAULT 0
 );
 
+CREATE TABLE tblAnoLectivo (
+    ID bigserial PRIMARY KEY,
+    Nome text,
+    DataInicio timestamp,
+    DataFim timestamp,
+    deleted integer NOT NULL DEFAULT 0
+);
+
 CREATE TABLE tblArmazem (
     ID bigserial PRIMARY KEY,
     Nome text,
@@ -87,6 +95,9 @@ CREATE TABLE tblCartao (
     CardNumber bigint NOT NULL DEFAULT 0,
     Estado integer NOT NULL DEFAULT 0,
     refUtilizador bigint NOT NULL DEFAULT 0,
+    Tipo integer NOT NULL DEFAULT 0,
+    refEstablecimento bigint NOT NULL DEFAULT 0,
+    DataEmissao timestamp,
     DataAtribuicao timestamp,
     DataValidade timestamp,
     ValidadeActiva boolean NOT NULL DEFAULT false,
@@ -180,6 +191,17 @@ CREATE TABLE tblFamilia (
     deleted integer NOT NULL DEFAULT 0
 );
 
+CREATE TABLE tblFechoCaixa (
+    ID bigserial PRIMARY KEY,
+    refPosto bigint NOT NULL DEFAULT 0,
+    Data timestamp,
+    TotalNumerario numeric(18,4) NOT NULL DEFAULT 0,
+    TotalCarregamentos numeric(18,4) NOT NULL DEFAULT 0,
+    TotalVendas numeric(18,4) NOT NULL DEFAULT 0,
+    Operador text,
+    deleted integer NOT NULL DEFAULT 0
+);
+
 CREATE TABLE tblFiltro (
     ID bigserial PRIMARY KEY,
     refRelatorio bigint NOT NULL DEFAULT 0,
@@ -247,6 +269,23 @@ CREATE TABLE tblPeriodo (
     HoraInicio timestamp,
     HoraFim timestamp,
     ExternalID text,
+    deleted integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE tblPlano (
+    ID bigserial PRIMARY KEY,
+    Data timestamp,
+    Descricao text,
+    Igonar boolean NOT NULL DEFAULT false,
+    IsSaldoInicial boolean NOT NULL DEFAULT false,
+    Mes integer NOT NULL DEFAULT 0,
+    PC text,
+    refDocumento bigint NOT NULL DEFAULT 0,
+    refFechoCaixa bigint NOT NULL DEFAULT 0,
+    refPlano bigint NOT NULL DEFAULT 0,
+    UPD timestamp,
+    USR text,
+    Valor numeric(18,4) NOT NULL DEFAULT 0,
     deleted integer NOT NULL DEFAULT 0
 );
 
@@ -371,6 +410,8 @@ CREATE TABLE tblUtilizador (
     refImagem bigint NOT NULL DEFAULT 0,
     Pin text,
     AcesoWeb text,
+    Sexo integer NOT NULL DEFAULT 0,
+    DataActualizacao timestamp,
     ExternalID text,
     deleted integer NOT NULL DEFAULT 0
 );
@@ -390,10 +431,19 @@ CREATE TABLE tblUtilizadorAnoLectivo (
     deleted integer NOT NULL DEFAULT 0
 );
 
+CREATE TABLE tblConta (
+    ID bigserial PRIMARY KEY,
+    refUtilizador bigint NOT NULL DEFAULT 0,
+    Tipo integer NOT NULL DEFAULT 0,
+    Saldo numeric(18,4) NOT NULL DEFAULT 0,
+    deleted integer NOT NULL DEFAULT 0
+);
+
 CREATE TABLE tblUtilizadorGrupo (
     ID bigserial PRIMARY KEY,
     Nome text,
     Descricao text,
+    Tipo integer NOT NULL DEFAULT 0,
     ExternalID text,
     deleted integer NOT NULL DEFAULT 0
 );
@@ -444,15 +494,6 @@ CREATE TABLE tblUtilizadorGrupos (
     PRIMARY KEY (refUtilizador, refGrupo)
 );
 
--- School years; the current one holds today.
-CREATE TABLE tblAnoLectivo (
-    ID bigserial PRIMARY KEY,
-    Nome text,
-    DataInicio timestamp,
-    DataFim timestamp,
-    deleted integer NOT NULL DEFAULT 0
-);
-
 -- Every read and change of personal data.
 CREATE TABLE tblRegistoAcessoInformacao (
     ID bigserial PRIMARY KEY,
@@ -467,6 +508,20 @@ CREATE TABLE tblRegistoAcessoInformacao (
 CREATE FUNCTION GetIPCardBloqueado15(p_user text) RETURNS integer AS $$
     SELECT COUNT(*)::integer FROM tblAcessoPortalInvalido
     WHERE Utilizador = p_user AND Data >= now() - interval '15 minutes'
+$$ LANGUAGE sql;
+
+-- The day's totals of a workstation: normal and subsidised sales, meals, meal fines.
+CREATE FUNCTION VendasNormaisByPostoData(p_posto bigint, p_dia timestamp) RETURNS numeric AS $$
+    SELECT COALESCE(SUM(Total), 0) FROM tblDocumento WHERE deleted = 0 AND Tipo = 0 AND NOT Subsidiado AND refPosto = p_posto AND Data >= p_dia AND Data < p_dia + interval '1 day'
+$$ LANGUAGE sql;
+CREATE FUNCTION VendasSubsidiadasByPostoData(p_posto bigint, p_dia timestamp) RETURNS numeric AS $$
+    SELECT COALESCE(SUM(Total), 0) FROM tblDocumento WHERE deleted = 0 AND Tipo = 0 AND Subsidiado AND refPosto = p_posto AND Data >= p_dia AND Data < p_dia + interval '1 day'
+$$ LANGUAGE sql;
+CREATE FUNCTION VendasRefeicoesByPostoData(p_posto bigint, p_dia timestamp) RETURNS numeric AS $$
+    SELECT COALESCE(SUM(Total), 0) FROM tblDocumento WHERE deleted = 0 AND Tipo = 2 AND refPosto = p_posto AND Data >= p_dia AND Data < p_dia + interval '1 day'
+$$ LANGUAGE sql;
+CREATE FUNCTION MultasRefeicoesByPostoData(p_posto bigint, p_dia timestamp) RETURNS numeric AS $$
+    SELECT COALESCE(SUM(Total), 0) FROM tblDocumento WHERE deleted = 0 AND Tipo = 3 AND refPosto = p_posto AND Data >= p_dia AND Data < p_dia + interval '1 day'
 $$ LANGUAGE sql;
 
 -- Marks a document as sent to the outside system.

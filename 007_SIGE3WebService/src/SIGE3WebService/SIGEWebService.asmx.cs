@@ -9,21 +9,17 @@ using System.Web;
 using System.Web.Services;
 using QuabeLor.WebServices;
 using QuabeLor.WebServices.DataClasses;
-using QuabeLor.Business.Filters;
 using QuabeLor.Business;
 using QuabeLor.Business.Cartoes;
 using QuabeLor.Business.Entidades;
 using QuabeLor.Business.Turmas;
 using QuabeLor.Types;
-using QuabeLor.Types.Enums;
 using QuabeLor.Data.Sige3;
 using QuabeLor.Sige3.Business;
-using QuabeLor.Business.RefeicoesLivres;
 using SIGEWebService.DataClasses;
 using QuabeLor.Applications;
 using QuabeLor.Types.Enums2;
 using QuabeLor.Business.Utilizadores.Grupos;
-using QuabeLor.Business.Productos;
 using NLog;
 using System.Web.UI;
 
@@ -391,6 +387,7 @@ namespace SIGE3WebService
                 }
                 t.Insert();
             }
+            u.Turmas.AddTurma(t);
             BusinessLayer.ViewModels.RegistoAcessoInformacaoHelper.LogCreateOrUpdate(uOld, u);
             return Result.DoUpdateOrInsert(u);
         }

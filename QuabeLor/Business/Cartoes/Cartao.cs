@@ -14,6 +14,17 @@ namespace QuabeLor.Types.Enums2
         Cancelado = 3
     }
 
+    public enum CartaoTipo
+    {
+        Default = 0
+    }
+
+    public enum Sexos
+    {
+        Masculino = 0,
+        Feminino = 1
+    }
+
     public enum ImageTipos
     {
         Foto = 0,
@@ -43,6 +54,9 @@ namespace QuabeLor.Business.Cartoes
         public long CardNumber { get; set; }
         public CartaoEstados Estado { get; set; }
         public long refUtilizador { get; set; }
+        public CartaoTipo Tipo { get; set; }
+        public long refEstablecimento { get; set; }
+        public DateTime DataEmissao { get; set; }
         public DateTime DataAtribuicao { get; set; }
         public DateTime DataValidade { get; set; }
 
@@ -63,9 +77,31 @@ namespace QuabeLor.Business.Cartoes
             get { return refUtilizador == 0 ? null : Utilizador.GetByID(Database, refUtilizador); }
         }
 
+        /// <summary>Assigns the card to the user.</summary>
+        public bool Atribuir(Utilizador u)
+        {
+            refUtilizador = u.ID;
+            DataAtribuicao = DateTime.Now;
+            return Update();
+        }
+
         public static Cartao GetBySerial(string serial)
         {
             return GetWhere("Serial = @p0 AND deleted = 0", serial);
+        }
+    }
+}
+
+namespace QuabeLor.Business.Cartoes
+{
+    public class CartaoList : DBEntityList<Cartao>
+    {
+        public CartaoList(Sige3Database db) : base(db) { }
+
+        /// <summary>The cards in use whose user changed after the date.</summary>
+        public void SelectActivosComUtilizadorAtualizadosDepoisDe(DateTime data)
+        {
+            SelectWhere("deleted = 0 AND Estado = 0 AND refUtilizador IN (SELECT ID FROM tblUtilizador WHERE DataActualizacao > @p0)", data);
         }
     }
 }

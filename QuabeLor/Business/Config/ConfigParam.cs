@@ -56,6 +56,18 @@ namespace QuabeLor.Business.MioApplication.SIGE
     }
 }
 
+namespace QuabeLor.Business.MioApplication.SIGE
+{
+    using QuabeLor.Business.Config;
+
+    /// <summary>The parameters of the integrations with outside systems.</summary>
+    public class Integracoes
+    {
+        /// <summary>Synchronising students leaves their level alone.</summary>
+        public bool SyncNaoAlteraEscalao { get { return ConfigParamList.GetBool("Integracoes.SyncNaoAlteraEscalao"); } }
+    }
+}
+
 namespace QuabeLor.Business.MioApplication.SIGE.Web
 {
     using QuabeLor.Business.Config;
@@ -70,6 +82,34 @@ namespace QuabeLor.Business.MioApplication.SIGE.Web
 namespace QuabeLor.Applications
 {
     using QuabeLor.Business.Config;
+
+    /// <summary>The application's parameters.</summary>
+    public static class MioApplication
+    {
+        public static class Params
+        {
+            /// <summary>Years a new card is valid (MioApplication.ValidadeCartoes), 1 when not set.</summary>
+            public static int ValidadeCartoes
+            {
+                get
+                {
+                    int anos;
+                    return int.TryParse(ConfigParamList.Get("MioApplication.ValidadeCartoes"), out anos) ? anos : 1;
+                }
+            }
+        }
+
+        public static class SIGE
+        {
+            public static class Params
+            {
+                public static QuabeLor.Business.MioApplication.SIGE.Integracoes Integracoes
+                {
+                    get { return new QuabeLor.Business.MioApplication.SIGE.Integracoes(); }
+                }
+            }
+        }
+    }
 
     /// <summary>The back office application (Gestor) and its logs.</summary>
     public class CalteviaApplicationBase : MioApplicationBase { }

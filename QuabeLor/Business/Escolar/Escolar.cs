@@ -49,6 +49,38 @@ namespace QuabeLor.Business.NotasFaltas
 
         public string Nome { get; set; }
     }
+
+    public class AnoList : DBEntityList<Ano>
+    {
+        public AnoList(Sige3Database db) : base(db) { }
+
+        public static Ano GetByNome(string nome)
+        {
+            return Ano.GetWhere("Nome = @p0 AND deleted = 0", nome);
+        }
+    }
+
+    /// <summary>A school year: tblAnoLectivo.</summary>
+    public class AnoLectivo : DBEntity<AnoLectivo>
+    {
+        public AnoLectivo(Sige3Database db) : base(db) { }
+
+        public string Nome { get; set; }
+        public System.DateTime DataInicio { get; set; }
+        public System.DateTime DataFim { get; set; }
+    }
+
+    public class AnoLectivoList : DBEntityList<AnoLectivo>
+    {
+        public AnoLectivoList(Sige3Database db) : base(db) { }
+
+        public static AnoLectivoList SelectAll(Sige3Database db)
+        {
+            var list = new AnoLectivoList(db);
+            list.SelectAll();
+            return list;
+        }
+    }
 }
 
 namespace QuabeLor.Business.Turmas.Ciclos

@@ -95,6 +95,13 @@ namespace QuabeLor.Business.RegimeEnsinos
         public RegimeEnsino(Sige3Database db) : base(db) { }
 
         public string Nome { get; set; }
+
+        /// <summary>The id of the regime of that name, 0 when there is none.</summary>
+        public static long GetIDByNome(string nome)
+        {
+            var r = GetWhere("Nome = @p0 AND deleted = 0", nome);
+            return r == null ? 0 : r.ID;
+        }
     }
 }
 

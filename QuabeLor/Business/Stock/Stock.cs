@@ -90,6 +90,13 @@ namespace QuabeLor.Business.Refeicoes
 
 namespace QuabeLor.Business.Utilizadores.Grupos
 {
+    public enum UtilizadorGrupoTipos
+    {
+        Outros = 0,
+        Alunos = 1,
+        Funcionarios = 2
+    }
+
     /// <summary>A group of users: tblUtilizadorGrupo.</summary>
     public class UtilizadorGrupo : DBEntityExternal<UtilizadorGrupo>
     {
@@ -97,5 +104,12 @@ namespace QuabeLor.Business.Utilizadores.Grupos
 
         public string Nome { get; set; }
         public string Descricao { get; set; }
+        public UtilizadorGrupoTipos Tipo { get; set; }
+
+        /// <summary>The group of that kind, null when there is none.</summary>
+        public static UtilizadorGrupo GetGrupoByTipo(Sige3Database db, UtilizadorGrupoTipos tipo)
+        {
+            return GetWhere<UtilizadorGrupo>(db, "Tipo = @p0 AND deleted = 0", (int)tipo);
+        }
     }
 }

@@ -14,6 +14,18 @@ namespace QuabeLor.Business.Turmas
         public long refEstablecimento { get; set; }
         public long refRegime { get; set; }
 
+        public QuabeLor.Business.NotasFaltas.Ano Ano
+        {
+            get { return QuabeLor.Business.NotasFaltas.Ano.GetByID(Database, refAno); }
+            set { refAno = value == null ? 0 : value.ID; }
+        }
+
+        /// <summary>The class of that name in the year of that name.</summary>
+        public static Turma GetByAnoNome(Sige3Database db, string ano, string nome)
+        {
+            return GetWhere<Turma>(db, "deleted = 0 AND Nome = @p1 AND refAno IN (SELECT ID FROM tblAno WHERE Nome = @p0 AND deleted = 0)", ano, nome);
+        }
+
         public long TurmaID
         {
             get { return ID; }

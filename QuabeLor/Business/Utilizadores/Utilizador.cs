@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using QuabeLor.Business.Cartoes;
 using QuabeLor.Business.Images;
 using QuabeLor.Business.Turmas;
+using QuabeLor.Business.Utilizadores.Contas;
+using QuabeLor.Business.Utilizadores.Grupos;
 using QuabeLor.Business.Utilizadores.Horarios;
+using QuabeLor.Types.Enums2;
 using QuabeLor.Data;
 using QuabeLor.Data.Sige3;
 using QuabeLor.Sige3.Business;
@@ -37,6 +40,32 @@ namespace QuabeLor.Business.Utilizadores
         public long refImagem { get; set; }
         public string Pin { get; set; }
         public string AcesoWeb { get; set; }
+        public Sexos Sexo { get; set; }
+        public DateTime DataActualizacao { get; set; }
+
+        /// <summary>The user's normal account, null when there is none.</summary>
+        public UtilizadorConta Conta
+        {
+            get { return GetConta(ContaTipos.Normal); }
+        }
+
+        public UtilizadorConta GetConta(ContaTipos tipo)
+        {
+            return DBEntityBase.GetWhere<UtilizadorConta>(Database, "refUtilizador = @p0 AND Tipo = @p1 AND deleted = 0", ID, (int)tipo);
+        }
+
+        private Cartao _cartao;
+
+        /// <summary>The card assigned to the user, null when there is none.</summary>
+        public Cartao Cartao
+        {
+            get { return _cartao ?? (_cartao = DBEntityBase.GetWhere<Cartao>(Database, "refUtilizador = @p0 AND deleted = 0", ID)); }
+        }
+
+        public UtilizadorGrupos Grupos
+        {
+            get { return new UtilizadorGrupos(this); }
+        }
 
         public long UtilizadorID
         {
@@ -68,42 +97,47 @@ namespace QuabeLor.Business.Utilizadores
         {
             get
             {
-                return _anoLectivo
-                    ?? DBEntityBase.GetWhere<UtilizadorAnoLectivo>(Database, "refUtilizador = @p0 AND refAnoLectivo = @p1", ID, Sige3AppBase.AnoLectivoID)
-                    ?? new UtilizadorAnoLectivo(Database) { refUtilizador = ID, refAnoLectivo = Sige3AppBase.AnoLectivoID, refEscalao = refEscalao };
+                return _anoLectivo ?? (_anoLectivo =
+                    DBEntityBase.GetWhere<UtilizadorAnoLectivo>(Database, "refUtilizador = @p0 AND refAnoLectivo = @p1", ID, Sige3AppBase.AnoLectivoID)
+                    ?? new UtilizadorAnoLectivo(Database) { refAnoLectivo = Sige3AppBase.AnoLectivoID });
             }
         }
 
-        /// <summary>The year's access settings, set on the user and saved with it.</summary>
-        private UtilizadorAnoLectivo Ano
-        {
-            get { return _anoLectivo ?? (_anoLectivo = UtilizadorAnoLectivo); }
-        }
+        [NoColumn] public bool AcessoEscolar { get { return UtilizadorAnoLectivo.UsaAcessoEscolar; } set { UtilizadorAnoLectivo.UsaAcessoEscolar = value; } }
+        [NoColumn] public bool AutorizaSaidaAlmoco { get { return UtilizadorAnoLectivo.AcessoAlmoco; } set { UtilizadorAnoLectivo.AcessoAlmoco = value; } }
+        [NoColumn] public bool SaidaFuros { get { return UtilizadorAnoLectivo.AcessoFuros; } set { UtilizadorAnoLectivo.AcessoFuros = value; } }
+        [NoColumn] public bool SaidaIntervalos { get { return UtilizadorAnoLectivo.AcessoIntervalos; } set { UtilizadorAnoLectivo.AcessoIntervalos = value; } }
+        [NoColumn] public bool SaidaLivre { get { return UtilizadorAnoLectivo.AcessoLivre; } set { UtilizadorAnoLectivo.AcessoLivre = value; } }
+        [NoColumn] public bool SaidaUltimoTempo { get { return UtilizadorAnoLectivo.AcessoUltimoTempo; } set { UtilizadorAnoLectivo.AcessoUltimoTempo = value; } }
 
-        [NoColumn] public bool AcessoEscolar { get { return UtilizadorAnoLectivo.UsaAcessoEscolar; } set { Ano.UsaAcessoEscolar = value; } }
-        [NoColumn] public bool AutorizaSaidaAlmoco { get { return UtilizadorAnoLectivo.AcessoAlmoco; } set { Ano.AcessoAlmoco = value; } }
-        [NoColumn] public bool SaidaFuros { get { return UtilizadorAnoLectivo.AcessoFuros; } set { Ano.AcessoFuros = value; } }
-        [NoColumn] public bool SaidaIntervalos { get { return UtilizadorAnoLectivo.AcessoIntervalos; } set { Ano.AcessoIntervalos = value; } }
-        [NoColumn] public bool SaidaLivre { get { return UtilizadorAnoLectivo.AcessoLivre; } set { Ano.AcessoLivre = value; } }
-        [NoColumn] public bool SaidaUltimoTempo { get { return UtilizadorAnoLectivo.AcessoUltimoTempo; } set { Ano.AcessoUltimoTempo = value; } }
-
-        /// <summary>Saves the access settings on the year's row; a new row is left to whoever enrols the user.</summary>
+        /// <summary>
+        /// Saves the year's row read or changed through the user; a new one is made at the default
+        /// establishment with the user's level.
+        /// </summary>
         private bool SaveAno()
         {
-            if (_anoLectivo == null || _anoLectivo.ID == 0) return true;
-            var ok = _anoLectivo.Update();
+            if (_anoLectivo == null) return true;
+            _anoLectivo.refUtilizador = ID;
+            if (_anoLectivo.ID == 0)
+            {
+                if (_anoLectivo.refEstabelecimento == 0) _anoLectivo.refEstabelecimento = QuabeLor.Business.Entidades.Establecimento.GetDefaultEntidade();
+                if (_anoLectivo.refEscalao == 0) _anoLectivo.refEscalao = refEscalao;
+            }
+            var ok = _anoLectivo.UpdateOrInsert();
             _anoLectivo = null;
             return ok;
         }
 
         public override long Insert()
         {
+            DataActualizacao = DateTime.Now;
             var id = base.Insert();
             return id > 0 && SaveAno() ? id : 0;
         }
 
         public override bool Update()
         {
+            DataActualizacao = DateTime.Now;
             return base.Update() && SaveAno();
         }
 
@@ -143,6 +177,29 @@ namespace QuabeLor.Business.Utilizadores
             var list = new UtilizadorList(Sige3AppBase.Database);
             list.SelectAll();
             return list;
+        }
+    }
+
+    /// <summary>The groups a user is in (tblUtilizadorGrupos).</summary>
+    public class UtilizadorGrupos : List<UtilizadorGrupo>
+    {
+        private readonly Utilizador _utilizador;
+
+        public UtilizadorGrupos(Utilizador utilizador)
+        {
+            _utilizador = utilizador;
+            AddRange(UtilizadorGrupo.SelectList("deleted = 0 AND ID IN (SELECT refGrupo FROM tblUtilizadorGrupos WHERE refUtilizador = @p0)", utilizador.ID));
+        }
+
+        public void AddGrupo(UtilizadorGrupo grupo)
+        {
+            if (grupo == null) return;
+            _utilizador.Database.ExecuteNonQuery("INSERT INTO tblUtilizadorGrupos (refUtilizador, refGrupo) SELECT @p0, @p1 WHERE NOT EXISTS (SELECT 1 FROM tblUtilizadorGrupos WHERE refUtilizador = @p0 AND refGrupo = @p1)", _utilizador.ID, grupo.ID);
+        }
+
+        public void RemoveGrupo(UtilizadorGrupo grupo)
+        {
+            _utilizador.Database.ExecuteNonQuery("DELETE FROM tblUtilizadorGrupos WHERE refUtilizador = @p0 AND refGrupo = @p1", _utilizador.ID, grupo.ID);
         }
     }
 

@@ -186,6 +186,12 @@ namespace SIGE3WebService.DataClasses
         public int FJTerceiroPeriodo { get; set; }
     }
 
+    public class WSEstablecimento : WSEntity<WSEstablecimento, QuabeLor.Business.Entidades.Establecimento>
+    {
+        public string Nome { get; set; }
+        public int IDMISI { get; set; }
+    }
+
     public class WSRegimeEnsino : WSEntity<WSRegimeEnsino, RegimeEnsino>
     {
         public string Nome { get; set; }

@@ -147,6 +147,32 @@ namespace SIGEWebService.DataClasses
             return r;
         }
 
+        /// <summary>Sets the money available in the user's account of that type.</summary>
+        public static Result<bool> SetSaldo(long utilizadorID, QuabeLor.Business.Utilizadores.Contas.ContaTipos tipo, decimal valor)
+        {
+            var u = Utilizador.GetByID(utilizadorID);
+            if (u == null) return Result<bool>.Error("Não existe utilizador com o id: " + utilizadorID);
+            var conta = QuabeLor.Business.Utilizadores.Contas.UtilizadorConta.GetOrCreate(Sige3AppBase.Database, utilizadorID, tipo);
+            return conta.Movimentar(-valor - conta.Saldo, "Saldo definido") ? Result<bool>.NewOk(true) : Result<bool>.Error(conta.ErrorMsg());
+        }
+
+        /// <summary>Takes back what is left in the user's account of that type.</summary>
+        public static Result<bool> RetornarSaldo(long utilizadorID, QuabeLor.Business.Utilizadores.Contas.ContaTipos tipo)
+        {
+            var u = Utilizador.GetByID(utilizadorID);
+            if (u == null) return Result<bool>.Error("Não existe utilizador com o id: " + utilizadorID);
+            var conta = u.GetConta(tipo);
+            if (conta == null || conta.Saldo == 0) return Result<bool>.NewOk(true);
+            return conta.Movimentar(-conta.Saldo, "Saldo retornado") ? Result<bool>.NewOk(true) : Result<bool>.Error(conta.ErrorMsg());
+        }
+
+        /// <summary>Charges the value to the user's normal account.</summary>
+        public Result<bool> Multar(decimal valor, string descricao)
+        {
+            var conta = QuabeLor.Business.Utilizadores.Contas.UtilizadorConta.GetOrCreate(Sige3AppBase.Database, ID, QuabeLor.Business.Utilizadores.Contas.ContaTipos.Normal);
+            return conta.Movimentar(valor, descricao) ? Result<bool>.NewOk(true) : Result<bool>.Error(conta.ErrorMsg());
+        }
+
         public Result<bool> Update()
         {
             var r = InsertOrUpdate(false);
@@ -319,5 +345,110 @@ namespace SIGEWebService.DataClasses
     {
         public string Nome { get; set; }
         public string ExternalID { get; set; }
+    }
+}
+
+namespace SIGEWebService.DataClasses
+{
+    using QuabeLor.Business.Caixas;
+    using QuabeLor.Business.Refeicoes;
+    using QuabeLor.Business.Utilizadores.Contas;
+
+    public class WSFechoCaixa : WSEntity<WSFechoCaixa, FechoCaixa>
+    {
+        public long refPosto { get; set; }
+        public DateTime Data { get; set; }
+        public decimal TotalNumerario { get; set; }
+        public decimal TotalCarregamentos { get; set; }
+        public decimal TotalVendas { get; set; }
+        public string Operador { get; set; }
+
+        public static List<WSFechoCaixa> GetByDatasPosto(DateTime inicio, DateTime fim, long postoID)
+        {
+            return FromList(FechoCaixa.SelectList("deleted = 0 AND refPosto = @p0 AND Data BETWEEN @p1 AND @p2", postoID, inicio, fim));
+        }
+    }
+
+    /// <summary>An entry of a user's account.</summary>
+    public class WSMovimento : WSEntity<WSMovimento, Plano>
+    {
+        public DateTime Data { get; set; }
+        public string Descricao { get; set; }
+        public decimal Valor { get; set; }
+        public long refDocumento { get; set; }
+
+        public static List<WSMovimento> GetMovimentos(long utilizadorID, ContaTipos tipoConta, DateTime dataInicio, DateTime dataFim)
+        {
+            return FromList(Plano.SelectList("deleted = 0 AND Data BETWEEN @p2 AND @p3 AND refPlano IN (SELECT ID FROM tblConta WHERE refUtilizador = @p0 AND Tipo = @p1)",
+                utilizadorID, (int)tipoConta, dataInicio, dataFim));
+        }
+    }
+
+    /// <summary>The balances of a user's accounts.</summary>
+    public class WSSaldos
+    {
+        public decimal SaldoNormal { get; set; }
+        public decimal SaldoSubsidiado { get; set; }
+        public decimal SaldoArtigosApoio { get; set; }
+        public decimal SaldoManuais { get; set; }
+        public decimal SaldoVisitasEstudo { get; set; }
+    }
+
+    /// <summary>A meal booked by a user.</summary>
+    public class WSRefeicao : WSEntity<WSRefeicao, Refeicao>
+    {
+        public long refUtilizador { get; set; }
+        public DateTime Data { get; set; }
+        public long refPeriodo { get; set; }
+        public decimal Valor { get; set; }
+
+        public static List<WSRefeicao> GetByDates(long utilizadorID, DateTime dataInicio, DateTime dataFim)
+        {
+            return FromList(Refeicao.SelectList("deleted = 0 AND refUtilizador = @p0 AND Data BETWEEN @p1 AND @p2", utilizadorID, dataInicio, dataFim));
+        }
+
+        public static List<WSRefeicao> GetByDates(DateTime dia)
+        {
+            return FromList(Refeicao.SelectList("deleted = 0 AND Data = @p0", dia.Date));
+        }
+
+        /// <summary>The day's meals of the users of a level in classes of a cycle.</summary>
+        public static List<WSRefeicao> GetByDatesEscalaoCiclo(DateTime dia, long escalaoID, long cicloID)
+        {
+            return FromList(Refeicao.SelectList("deleted = 0 AND Data = @p0 AND refUtilizador IN (SELECT u.ID FROM tblUtilizador u " +
+                "JOIN tblUtilizadorTurma ut ON ut.refUtilizador = u.ID JOIN tblTurma t ON t.ID = ut.refTurma WHERE u.refEscalao = @p1 AND t.refCiclo = @p2)",
+                dia.Date, escalaoID, cicloID));
+        }
+    }
+
+    /// <summary>How many meals a period of the day has.</summary>
+    public class WSTotaisRefeicao
+    {
+        public long refPeriodo { get; set; }
+        public string Periodo { get; set; }
+        public int Total { get; set; }
+
+        public static List<WSTotaisRefeicao> GetByDia(DateTime dia)
+        {
+            var list = new List<WSTotaisRefeicao>();
+            foreach (System.Data.DataRow r in Sige3AppBase.Database.Select(
+                "SELECT p.ID, p.Nome, COUNT(r.ID) FROM tblPeriodo p JOIN tblRefeicao r ON r.refPeriodo = p.ID AND r.deleted = 0 AND r.Data = @p0 GROUP BY p.ID, p.Nome ORDER BY p.ID", dia.Date).Rows)
+                list.Add(new WSTotaisRefeicao { refPeriodo = (long)r[0], Periodo = r[1] as string, Total = System.Convert.ToInt32(r[2]) });
+            return list;
+        }
+    }
+
+    public class WSAnoLectivo : WSEntity<WSAnoLectivo, AnoLectivo>
+    {
+        public WSAnoLectivo() { }
+
+        public WSAnoLectivo(AnoLectivo a)
+        {
+            QuabeLor.ObjectCopy.CopyProperties(a, this);
+        }
+
+        public string Nome { get; set; }
+        public DateTime DataInicio { get; set; }
+        public DateTime DataFim { get; set; }
     }
 }
