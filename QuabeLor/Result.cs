@@ -2,6 +2,8 @@ using System;
 
 namespace QuabeLor
 {
+    public delegate T Func<T>();
+
     /// <summary>The outcome of an operation (the same design as CashHardware.ResultCash).</summary>
     public class Result
     {
@@ -36,6 +38,12 @@ namespace QuabeLor
         public static Result IDInvalido(long id, string name)
         {
             return Error(name + " inválido: " + id);
+        }
+
+        /// <summary>Inserts the entity: ok, or its error.</summary>
+        public static Result DoInsert(Data.IDBEntityBase entity)
+        {
+            return entity.Insert() > 0 ? NewOk() : Error(entity.ErrorMsg());
         }
 
         /// <summary>Saves the entity: ok, or its error.</summary>

@@ -82,6 +82,12 @@ namespace QuabeLor.Data.Sige3
             }
         }
 
+        /// <summary>A new entity of that type on this database.</summary>
+        public object CreateInstance(Type type)
+        {
+            return Activator.CreateInstance(type, this);
+        }
+
         /// <summary>Runs a query whose values are the parameters @p0, @p1 ... and returns its rows.</summary>
         public DataTable Select(string sql, params object[] args)
         {
@@ -140,6 +146,17 @@ namespace QuabeLor.Data.Sige3
         public decimal VendasSubsidiadasByPostoData(long postoID, DateTime data) { return Total("VendasSubsidiadasByPostoData", postoID, data); }
         public decimal VendasRefeicoesByPostoData(long postoID, DateTime data) { return Total("VendasRefeicoesByPostoData", postoID, data); }
         public decimal MultasRefeicoesByPostoData(long postoID, DateTime data) { return Total("MultasRefeicoesByPostoData", postoID, data); }
+
+        /// <summary>Marks a user and a document as sent to the ERP.</summary>
+        public object UtilizadorPrimaveraSetDataEnvio(long utilizadorId)
+        {
+            return _db.CallFunction("UtilizadorPrimaveraSetDataEnvio", utilizadorId);
+        }
+
+        public object DocumentoPrimaveraSetDataEnvio(long documentoId)
+        {
+            return _db.CallFunction("DocumentoPrimaveraSetDataEnvio", documentoId);
+        }
 
         /// <summary>Marks a document as sent to the outside system.</summary>
         public object DocumentoTransferidoSetDataEnvio(long documentoId)

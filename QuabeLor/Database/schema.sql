@@ -18,6 +18,7 @@ CREATE TABLE tblAcesso (
     refUtilizador bigint NOT NULL DEFAULT 0,
     refSala bigint NOT NULL DEFAULT 0,
     refPosto bigint NOT NULL DEFAULT 0,
+    refZona bigint NOT NULL DEFAULT 0,
     Data timestamp,
     Entrada boolean NOT NULL DEFAULT false,
     deleted integer NOT NULL DEFAULT 0
@@ -104,6 +105,21 @@ CREATE TABLE tblCartao (
     deleted integer NOT NULL DEFAULT 0
 );
 
+CREATE TABLE tblCentroCusto (
+    ID bigserial PRIMARY KEY,
+    Codigo text,
+    Descricao text,
+    deleted integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE tblCondicaoPagamento (
+    ID bigserial PRIMARY KEY,
+    Codigo text,
+    Nome text,
+    Dias integer NOT NULL DEFAULT 0,
+    deleted integer NOT NULL DEFAULT 0
+);
+
 CREATE TABLE tblConfigParam (
     ID bigserial PRIMARY KEY,
     Chave text,
@@ -141,13 +157,16 @@ CREATE TABLE tblDocumento (
     ID bigserial PRIMARY KEY,
     Tipo integer NOT NULL DEFAULT 0,
     Serie text,
-    Numero bigint NOT NULL DEFAULT 0,
+    Num bigint NOT NULL DEFAULT 0,
     Data timestamp,
     refUtilizador bigint NOT NULL DEFAULT 0,
     refPosto bigint NOT NULL DEFAULT 0,
     refOperador bigint NOT NULL DEFAULT 0,
     refTerceiro bigint NOT NULL DEFAULT 0,
+    refConta bigint NOT NULL DEFAULT 0,
+    refTipoDocumento bigint NOT NULL DEFAULT 0,
     DataEnvio timestamp,
+    DataEnvioPrimavera timestamp,
     Subsidiado boolean NOT NULL DEFAULT false,
     Total numeric(18,4) NOT NULL DEFAULT 0,
     Descricao text,
@@ -159,9 +178,18 @@ CREATE TABLE tblDocumentoLinha (
     refDocumento bigint NOT NULL DEFAULT 0,
     refProduto bigint NOT NULL DEFAULT 0,
     Descricao text,
-    Quantidade numeric(18,4) NOT NULL DEFAULT 0,
+    Quant numeric(18,4) NOT NULL DEFAULT 0,
     PrecoUnitario numeric(18,4) NOT NULL DEFAULT 0,
     Total numeric(18,4) NOT NULL DEFAULT 0,
+    deleted integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE tblDocumentoPagamento (
+    ID bigserial PRIMARY KEY,
+    refDocumento bigint NOT NULL DEFAULT 0,
+    refModoPagamento bigint NOT NULL DEFAULT 0,
+    Total numeric(18,4) NOT NULL DEFAULT 0,
+    NumeroCheque text,
     deleted integer NOT NULL DEFAULT 0
 );
 
@@ -246,6 +274,21 @@ CREATE TABLE tblImagem (
     deleted integer NOT NULL DEFAULT 0
 );
 
+CREATE TABLE tblIva (
+    ID bigserial PRIMARY KEY,
+    Codigo text,
+    Taxa numeric(18,4) NOT NULL DEFAULT 0,
+    deleted integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE tblModoPagamento (
+    ID bigserial PRIMARY KEY,
+    Codigo text,
+    Nome text,
+    TipoEnum integer NOT NULL DEFAULT 0,
+    deleted integer NOT NULL DEFAULT 0
+);
+
 CREATE TABLE tblNotasPeriodo (
     ID bigserial PRIMARY KEY,
     Nome text,
@@ -293,12 +336,18 @@ CREATE TABLE tblProduto (
     ID bigserial PRIMARY KEY,
     Codigo text,
     Descricao text,
-    Preco numeric(18,4) NOT NULL DEFAULT 0,
+    PrecoBase numeric(18,4) NOT NULL DEFAULT 0,
     refFamilia bigint NOT NULL DEFAULT 0,
     refProdutoGrupo bigint NOT NULL DEFAULT 0,
     refSectorIRS bigint NOT NULL DEFAULT 0,
     refImagem bigint NOT NULL DEFAULT 0,
     PrecoUltimaEntrada numeric(18,4) NOT NULL DEFAULT 0,
+    EAN text,
+    Unidade text,
+    refIva bigint NOT NULL DEFAULT 0,
+    refProdutoPlanoProfile bigint NOT NULL DEFAULT 0,
+    Tipo integer NOT NULL DEFAULT 0,
+    Activo boolean NOT NULL DEFAULT false,
     DataUltimaEntrada timestamp,
     ExternalID text,
     deleted integer NOT NULL DEFAULT 0
@@ -376,6 +425,13 @@ CREATE TABLE tblSectorIRS (
     deleted integer NOT NULL DEFAULT 0
 );
 
+CREATE TABLE tblTipoDocumento (
+    ID bigserial PRIMARY KEY,
+    Nome text,
+    Tipo integer NOT NULL DEFAULT 0,
+    deleted integer NOT NULL DEFAULT 0
+);
+
 CREATE TABLE tblTurma (
     ID bigserial PRIMARY KEY,
     Nome text,
@@ -412,6 +468,7 @@ CREATE TABLE tblUtilizador (
     AcesoWeb text,
     Sexo integer NOT NULL DEFAULT 0,
     DataActualizacao timestamp,
+    DataEnvioPrimavera timestamp,
     ExternalID text,
     deleted integer NOT NULL DEFAULT 0
 );
@@ -436,6 +493,7 @@ CREATE TABLE tblConta (
     refUtilizador bigint NOT NULL DEFAULT 0,
     Tipo integer NOT NULL DEFAULT 0,
     Saldo numeric(18,4) NOT NULL DEFAULT 0,
+    Substituida boolean NOT NULL DEFAULT false,
     deleted integer NOT NULL DEFAULT 0
 );
 
@@ -522,6 +580,14 @@ CREATE FUNCTION VendasRefeicoesByPostoData(p_posto bigint, p_dia timestamp) RETU
 $$ LANGUAGE sql;
 CREATE FUNCTION MultasRefeicoesByPostoData(p_posto bigint, p_dia timestamp) RETURNS numeric AS $$
     SELECT COALESCE(SUM(Total), 0) FROM tblDocumento WHERE deleted = 0 AND Tipo = 3 AND refPosto = p_posto AND Data >= p_dia AND Data < p_dia + interval '1 day'
+$$ LANGUAGE sql;
+
+-- Marks a user and a document as sent to the ERP.
+CREATE FUNCTION UtilizadorPrimaveraSetDataEnvio(p_id bigint) RETURNS integer AS $$
+    UPDATE tblUtilizador SET DataEnvioPrimavera = now() WHERE ID = p_id RETURNING 1
+$$ LANGUAGE sql;
+CREATE FUNCTION DocumentoPrimaveraSetDataEnvio(p_id bigint) RETURNS integer AS $$
+    UPDATE tblDocumento SET DataEnvioPrimavera = now() WHERE ID = p_id RETURNING 1
 $$ LANGUAGE sql;
 
 -- Marks a document as sent to the outside system.

@@ -16,8 +16,8 @@ namespace Backend.Tests
             var fim = dia.AddDays(1);
             var func = Insert("tblUtilizador", "Nome", "Funcionária Rosa");
             var u = Insert("tblUtilizador", "Nome, Processo", "Rita", 777L);
-            var venda = Insert("tblDocumento", "Tipo, Serie, Numero, Data, refUtilizador, Total", 0, "V", 1L, dia.AddHours(10), u, 1.30m);
-            Insert("tblDocumentoLinha", "refDocumento, Descricao, Quantidade, PrecoUnitario, Total", venda, "Sumo natural", 1m, 1.30m, 1.30m);
+            var venda = Insert("tblDocumento", "Tipo, Serie, Num, Data, refUtilizador, Total", 0, "V", 1L, dia.AddHours(10), u, 1.30m);
+            Insert("tblDocumentoLinha", "refDocumento, Descricao, Quant, PrecoUnitario, Total", venda, "Sumo natural", 1m, 1.30m, 1.30m);
             Insert("tblDocumento", "Tipo, Data, refOperador, Total", 1, dia.AddHours(9), func, 10m);
             Insert("tblDocumento", "Tipo, Data, refOperador, Total", 1, dia.AddHours(9.5), func, 5m);
             var sub = Insert("tblDocumento", "Tipo, Data, Total, Subsidiado", 2, dia.AddHours(12), 0.73m, true);

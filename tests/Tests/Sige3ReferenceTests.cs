@@ -35,13 +35,13 @@ namespace Backend.Tests
             var ws = Service;
             var codigo = Unique("C");
             var ext = Unique("PX");
-            var id = Insert("tblProduto", "Codigo, Descricao, Preco, ExternalID", codigo, "Água", 0.5m, ext);
+            var id = Insert("tblProduto", "Codigo, Descricao, PrecoBase, ExternalID", codigo, "Água", 0.5m, ext);
             Assert.Equal(id, ws.GetProdutoByCodigo(codigo).ID);
             Assert.Equal(id, ws.GetByCodigo(codigo).ID);
             Assert.Equal(codigo, ws.GetProdutoByExternalID(ext).Codigo);
             Assert.Equal(codigo, ws.GetByExternalID(ext).Codigo);
             Assert.Null(ws.GetProdutoByCodigo(Unique("NADA")));
-            Assert.Equal(0.5m, ws.GetProduto(id).Preco);
+            Assert.Equal(0.5m, ws.GetProduto(id).PrecoBase);
         }
 
         [Fact]

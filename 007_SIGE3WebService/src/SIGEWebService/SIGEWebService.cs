@@ -35,7 +35,7 @@ namespace SIGEWebService
         {
             return itemList.ConvertAll<J>(delegate(T item)
             {
-                J result = new J();
+                J result = (J)(typeof(J).GetConstructor(new[] { typeof(T) })?.Invoke(new object[] { item }) ?? new J());
                 result.Entity = item;
                 return result;
             });

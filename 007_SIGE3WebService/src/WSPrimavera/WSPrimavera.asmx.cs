@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.Services;
 using System.Web.UI;
 using BusinessLayer;
-using BusinessLayer.Artigo;
 using NLog;
 using SIGEWebService;
 using SIGEToPrimavera;

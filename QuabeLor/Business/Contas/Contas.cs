@@ -34,6 +34,7 @@ namespace QuabeLor.Business.Utilizadores.Contas
         public long refUtilizador { get; set; }
         public ContaTipos Tipo { get; set; }
         public decimal Saldo { get; set; }
+        public bool Substituida { get; set; }
 
         public decimal SaldoInv
         {

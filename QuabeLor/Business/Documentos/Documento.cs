@@ -27,13 +27,37 @@ namespace QuabeLor.Business.Documentos
 
         public DocumentoTipos Tipo { get; set; }
         public string Serie { get; set; }
-        public long Numero { get; set; }
+        public long Num { get; set; }
         public DateTime Data { get; set; }
         public long refUtilizador { get; set; }
         public long refPosto { get; set; }
         public long refOperador { get; set; }
         public long refTerceiro { get; set; }
+        public long refConta { get; set; }
+        public long refTipoDocumento { get; set; }
         public DateTime? DataEnvio { get; set; }
+        public DateTime? DataEnvioPrimavera { get; set; }
+
+        public long DocumentoID
+        {
+            get { return ID; }
+        }
+
+        public QuabeLor.Business.Utilizadores.Utilizador Utilizador
+        {
+            get { return QuabeLor.Business.Utilizadores.Utilizador.GetByID(Database, refUtilizador); }
+        }
+
+        /// <summary>The account the document moved.</summary>
+        public QuabeLor.Business.Utilizadores.Contas.UtilizadorConta Conta
+        {
+            get { return QuabeLor.Business.Utilizadores.Contas.UtilizadorConta.GetByID(Database, refConta); }
+        }
+
+        public TipoDocumento TipoDocumento
+        {
+            get { return TipoDocumento.GetByID(Database, refTipoDocumento); }
+        }
         public bool Subsidiado { get; set; }
         public decimal Total { get; set; }
         public string Descricao { get; set; }
@@ -41,6 +65,54 @@ namespace QuabeLor.Business.Documentos
         public List<DocumentoLinha> Linhas
         {
             get { return DocumentoLinha.SelectList("refDocumento = @p0 AND deleted = 0", ID); }
+        }
+    }
+
+    /// <summary>A kind of document (invoice, debit note ...): tblTipoDocumento.</summary>
+    public class TipoDocumento : DBEntity<TipoDocumento>
+    {
+        public TipoDocumento(Sige3Database db) : base(db) { }
+
+        public string Nome { get; set; }
+        public QuabeLor.Types.Enums2.TiposDocumento Tipo { get; set; }
+    }
+
+    /// <summary>A way of paying: tblModoPagamento.</summary>
+    public class ModoPagamento : DBEntity<ModoPagamento>
+    {
+        public ModoPagamento(Sige3Database db) : base(db) { }
+
+        public string Codigo { get; set; }
+        public string Nome { get; set; }
+        public QuabeLor.Types.Enums.ModoPagamentoTipos TipoEnum { get; set; }
+    }
+
+    /// <summary>A payment of a document: tblDocumentoPagamento.</summary>
+    public class DocumentoPagamento : DBEntity<DocumentoPagamento>
+    {
+        public DocumentoPagamento(Sige3Database db) : base(db) { }
+
+        public long refDocumento { get; set; }
+        public long refModoPagamento { get; set; }
+        public decimal Total { get; set; }
+        public string NumeroCheque { get; set; }
+
+        public ModoPagamento Modo
+        {
+            get { return ModoPagamento.GetByID(Database, refModoPagamento); }
+        }
+    }
+
+    public class DocumentoList : DBEntityList<Documento>
+    {
+        public DocumentoList(Sige3Database db) : base(db) { }
+
+        /// <summary>The documents not sent to the ERP yet.</summary>
+        public static DocumentoList GetToPrimavera()
+        {
+            var list = new DocumentoList(QuabeLor.Sige3.Business.Sige3AppBase.Database);
+            list.SelectWhere("deleted = 0 AND DataEnvioPrimavera IS NULL");
+            return list;
         }
     }
 
@@ -52,9 +124,64 @@ namespace QuabeLor.Business.Documentos
         public long refDocumento { get; set; }
         public long refProduto { get; set; }
         public string Descricao { get; set; }
-        public decimal Quantidade { get; set; }
+        public decimal Quant { get; set; }
         public decimal PrecoUnitario { get; set; }
         public decimal Total { get; set; }
+
+        public string Total1ComIvaAsStr
+        {
+            get { return PrecoUnitario.ToString("0.00", CultureInfo.InvariantCulture); }
+        }
+    }
+}
+
+namespace QuabeLor.Business.Documentos.Tipos
+{
+    public class ModoPagamentoList : DBEntityList<ModoPagamento>
+    {
+        public ModoPagamentoList(Sige3Database db) : base(db) { }
+
+        public void SelectByCodigo(string codigo)
+        {
+            SelectWhere("Codigo = @p0 AND deleted = 0", codigo);
+        }
+    }
+
+    public class DocumentoPagamentoList : DBEntityList<DocumentoPagamento>
+    {
+        public DocumentoPagamentoList(Sige3Database db) : base(db) { }
+
+        public static DocumentoPagamentoList GetByDocumento(Documento doc)
+        {
+            var list = new DocumentoPagamentoList(doc.Database);
+            list.SelectWhere("refDocumento = @p0 AND deleted = 0", doc.ID);
+            return list;
+        }
+    }
+}
+
+namespace QuabeLor.Types.Enums
+{
+    public enum ModoPagamentoTipos
+    {
+        Dinheiro = 0,
+        Cheque = 1,
+        CartaoCredito = 2,
+        CartaoOferta = 3,
+        DebitoContaIndividual = 4
+    }
+}
+
+namespace QuabeLor.Types.Enums2
+{
+    public enum TiposDocumento
+    {
+        Outro = 0,
+        Fatura = 1,
+        NotaDebito = 2,
+        NotaCredito = 3,
+        NotaCreditoNota = 4,
+        RegistoBanco = 5
     }
 }
 
@@ -75,10 +202,10 @@ namespace QuabeLor.SIGE3.Reports.Financeiros.Documentos
             var rows = new List<IList<string>> { new[] { "Descrição", "Quantidade", "Preço", "Total" } };
             rows.AddRange(doc.Linhas.Select(l => (IList<string>)new[]
             {
-                l.Descricao, l.Quantidade.ToString("0.##", CultureInfo.InvariantCulture),
+                l.Descricao, l.Quant.ToString("0.##", CultureInfo.InvariantCulture),
                 l.PrecoUnitario.ToString("0.00", CultureInfo.InvariantCulture), l.Total.ToString("0.00", CultureInfo.InvariantCulture)
             }));
-            return ReportRenderer.PdfRenderer.Render("Documento " + doc.Serie + "/" + doc.Numero, header, rows);
+            return ReportRenderer.PdfRenderer.Render("Documento " + doc.Serie + "/" + doc.Num, header, rows);
         }
     }
 }

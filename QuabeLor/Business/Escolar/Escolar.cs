@@ -68,6 +68,12 @@ namespace QuabeLor.Business.NotasFaltas
         public string Nome { get; set; }
         public System.DateTime DataInicio { get; set; }
         public System.DateTime DataFim { get; set; }
+
+        /// <summary>The school year of today.</summary>
+        public static AnoLectivo GetActivo()
+        {
+            return GetWhere("deleted = 0 AND now() BETWEEN DataInicio AND DataFim");
+        }
     }
 
     public class AnoLectivoList : DBEntityList<AnoLectivo>

@@ -5,6 +5,12 @@ using QuabeLor.Data.Sige3;
 
 namespace QuabeLor.Business.Produtos
 {
+    public enum ProdutoTipos
+    {
+        Artigo = 0,
+        Servico = 1
+    }
+
     /// <summary>A product of the shop, canteen or stock: tblProduto.</summary>
     public class Produto : DBEntityExternal<Produto>
     {
@@ -12,12 +18,30 @@ namespace QuabeLor.Business.Produtos
 
         public string Codigo { get; set; }
         public string Descricao { get; set; }
-        public decimal Preco { get; set; }
+        public decimal PrecoBase { get; set; }
         public long refFamilia { get; set; }
         public long refProdutoGrupo { get; set; }
         public long refSectorIRS { get; set; }
         public long refImagem { get; set; }
         public decimal PrecoUltimaEntrada { get; set; }
+        public string EAN { get; set; }
+        public string Unidade { get; set; }
+        public long refIva { get; set; }
+        public long refProdutoPlanoProfile { get; set; }
+        public ProdutoTipos Tipo { get; set; }
+        public bool Activo { get; set; }
+
+        public QuabeLor.Business.Taxes.IVA.Iva Iva
+        {
+            get { return QuabeLor.Business.Taxes.IVA.Iva.GetByID(Database, refIva); }
+            set { refIva = value == null ? 0 : value.ID; }
+        }
+
+        public QuabeLor.Business.Familias.Familia Familia
+        {
+            get { return QuabeLor.Business.Familias.Familia.GetByID(Database, refFamilia); }
+            set { refFamilia = value == null ? 0 : value.ID; }
+        }
         public DateTime DataUltimaEntrada { get; set; }
 
         public Imagem Imagem
@@ -59,5 +83,73 @@ namespace QuabeLor.Business.Produtos
 
         public string Codigo { get; set; }
         public string Nome { get; set; }
+    }
+}
+
+namespace QuabeLor.Business.Taxes.IVA
+{
+    /// <summary>A VAT rate: tblIva.</summary>
+    public class Iva : DBEntity<Iva>
+    {
+        public Iva(Sige3Database db) : base(db) { }
+
+        public string Codigo { get; set; }
+        public decimal Taxa { get; set; }
+    }
+
+    public class IvaList : DBEntityList<Iva>
+    {
+        public IvaList(Sige3Database db) : base(db) { }
+
+        public void SelectByCodigo(string codigo)
+        {
+            SelectWhere("Codigo = @p0 AND deleted = 0", codigo);
+        }
+    }
+}
+
+namespace QuabeLor.Business.CentroCustos
+{
+    /// <summary>A cost centre: tblCentroCusto.</summary>
+    public class CentroCusto : DBEntity<CentroCusto>
+    {
+        public CentroCusto(Sige3Database db) : base(db) { }
+
+        public string Codigo { get; set; }
+        public string Descricao { get; set; }
+    }
+
+    public class CentroCustoList : DBEntityList<CentroCusto>
+    {
+        public CentroCustoList(Sige3Database db) : base(db) { }
+
+        /// <summary>The cost centre of that code, inactive ones too.</summary>
+        public void SelectByCodigo(string codigo)
+        {
+            SelectWhere("Codigo = @p0", codigo);
+        }
+    }
+}
+
+namespace QuabeLor.Business.Terceiros.CondicoesPagamentos
+{
+    /// <summary>A payment term: tblCondicaoPagamento.</summary>
+    public class CondicaoPagamento : DBEntity<CondicaoPagamento>
+    {
+        public CondicaoPagamento(Sige3Database db) : base(db) { }
+
+        public string Codigo { get; set; }
+        public string Nome { get; set; }
+        public int Dias { get; set; }
+    }
+
+    public class CondicaoPagamentoList : DBEntityList<CondicaoPagamento>
+    {
+        public CondicaoPagamentoList(Sige3Database db) : base(db) { }
+
+        public void SelectByCodigo(string codigo)
+        {
+            SelectWhere("Codigo = @p0 AND deleted = 0", codigo);
+        }
     }
 }

@@ -105,7 +105,7 @@ namespace QuabeLor.Business.RegimeEnsinos
     }
 }
 
-namespace QuabeLor.Business.Produtos
+namespace QuabeLor.Business.Familias
 {
     /// <summary>A family of products: tblFamilia.</summary>
     public class Familia : DBEntityExternal<Familia>
@@ -114,6 +114,31 @@ namespace QuabeLor.Business.Produtos
 
         public string Codigo { get; set; }
         public string Nome { get; set; }
+
+        public Result InsertWeb()
+        {
+            return Result.DoInsert(this);
+        }
+
+        public Result UpdateWeb()
+        {
+            return Result.DoUpdate(this);
+        }
+    }
+
+    public class FamiliaList : DBEntityList<Familia>
+    {
+        public FamiliaList(Sige3Database db) : base(db) { }
+
+        public void SelectRowByCodigo(string codigo)
+        {
+            SelectWhere("Codigo = @p0 AND deleted = 0", codigo);
+        }
+
+        public static Familia GetByCodigo(string codigo)
+        {
+            return Familia.GetWhere("Codigo = @p0 AND deleted = 0", codigo);
+        }
     }
 }
 
@@ -127,8 +152,32 @@ namespace QuabeLor.Business.Acessos
         public long refUtilizador { get; set; }
         public long refSala { get; set; }
         public long refPosto { get; set; }
+        public long refZona { get; set; }
         public DateTime Data { get; set; }
         public bool Entrada { get; set; }
+    }
+
+    /// <summary>The count of a zone (the member that cannot be declared in UtilizadoresDentro itself).</summary>
+    public class dbUtilizadoresDentro
+    {
+        public long refZona { get; set; }
+        public int UtilizadoresDentro { get; set; }
+    }
+
+    /// <summary>How many people are inside an access zone: those whose last pass there was an entry.</summary>
+    public class UtilizadoresDentro : dbUtilizadoresDentro { }
+
+    public class UtilizadoresDentroList : System.Collections.Generic.List<UtilizadoresDentro>
+    {
+        public static UtilizadoresDentroList GetAll()
+        {
+            var list = new UtilizadoresDentroList();
+            foreach (System.Data.DataRow r in QuabeLor.Sige3.Business.Sige3AppBase.Database.Select(
+                "SELECT refZona, COUNT(*) FROM (SELECT DISTINCT ON (refZona, refUtilizador) refZona, refUtilizador, Entrada FROM tblAcesso " +
+                "WHERE deleted = 0 AND refZona <> 0 ORDER BY refZona, refUtilizador, Data DESC) ultimos WHERE Entrada GROUP BY refZona ORDER BY refZona").Rows)
+                list.Add(new UtilizadoresDentro { refZona = (long)r[0], UtilizadoresDentro = System.Convert.ToInt32(r[1]) });
+            return list;
+        }
     }
 }
 

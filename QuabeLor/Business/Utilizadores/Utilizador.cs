@@ -42,6 +42,7 @@ namespace QuabeLor.Business.Utilizadores
         public string AcesoWeb { get; set; }
         public Sexos Sexo { get; set; }
         public DateTime DataActualizacao { get; set; }
+        public DateTime? DataEnvioPrimavera { get; set; }
 
         /// <summary>The user's normal account, null when there is none.</summary>
         public UtilizadorConta Conta

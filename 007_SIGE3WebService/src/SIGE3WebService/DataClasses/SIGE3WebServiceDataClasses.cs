@@ -34,7 +34,7 @@ namespace SIGE3WebService.DataClasses
     {
         public string Codigo { get; set; }
         public string Descricao { get; set; }
-        public decimal Preco { get; set; }
+        public decimal PrecoBase { get; set; }
         public long refFamilia { get; set; }
         public string ExternalID { get; set; }
 
@@ -197,7 +197,7 @@ namespace SIGE3WebService.DataClasses
         public string Nome { get; set; }
     }
 
-    public class WSFamilia : WSEntity<WSFamilia, Familia>
+    public class WSFamilia : WSEntity<WSFamilia, QuabeLor.Business.Familias.Familia>
     {
         public string Codigo { get; set; }
         public string Nome { get; set; }
@@ -267,7 +267,7 @@ namespace SIGE3WebService.DataClasses
     {
         public DocumentoTipos Tipo { get; set; }
         public string Serie { get; set; }
-        public long Numero { get; set; }
+        public long Num { get; set; }
         public DateTime Data { get; set; }
         public long refUtilizador { get; set; }
         public long refPosto { get; set; }

@@ -54,3 +54,9 @@ namespace SIGEWebService
         }
     }
 }
+
+namespace SIGEWebService
+{
+    /// <summary>Base of the ERP's view of an entity (PrimaveraAluno).</summary>
+    public class UpdatableEntity<T> : EntityWrapper<T> { }
+}

@@ -1,4 +1,3 @@
-using BusinessLayer.Documentos.Tipos;
 using SIGEWebService;
 using QuabeLor.Business.Documentos;
 using QuabeLor.Types.Enums;
