@@ -13,6 +13,8 @@ namespace QuabeLor.Data.Sige3
     {
         [ThreadStatic] private static NpgsqlConnection _tranConnection;
         [ThreadStatic] private static NpgsqlTransaction _transaction;
+        [ThreadStatic] private static int _depth;
+        [ThreadStatic] private static bool _rollbackOnly;
 
         public Sige3Database(string connectionString)
         {
@@ -30,36 +32,47 @@ namespace QuabeLor.Data.Sige3
         /// <summary>The establishment the application works for (Sige3AppBase.SetEntidadeIfNull sets it).</summary>
         public QuabeLor.Business.Entidades.Establecimento EntidadeActual { get; set; }
 
-        /// <summary>Starts a transaction on this thread unless one is open; true when this call started it.</summary>
+        /// <summary>
+        /// Starts a transaction on this thread, or joins the open one; true when this call started it.
+        /// Each start is ended by a commit or a rollback; the outermost one ends the transaction, which
+        /// is rolled back if any joined part rolled back.
+        /// </summary>
         public bool StartTransactionIfStartedByMe()
         {
+            _depth++;
             if (_transaction != null) return false;
             _tranConnection = new NpgsqlConnection(ConnectionString);
             _tranConnection.Open();
             _transaction = _tranConnection.BeginTransaction();
+            _rollbackOnly = false;
             return true;
         }
 
-        public void CommitIfStartedByMe(bool startedByMe)
+        public void CommitIfStartedByMe()
         {
-            if (!startedByMe || _transaction == null) return;
-            _transaction.Commit();
-            EndTransaction();
+            if (_transaction == null || --_depth > 0) return;
+            if (_rollbackOnly) _transaction.Rollback();
+            else _transaction.Commit();
+            Reset();
         }
 
-        public void RollbackIfStartedByMe(bool startedByMe)
+        public void RollbackIfStartedByMe()
         {
-            if (!startedByMe || _transaction == null) return;
+            if (_transaction == null) return;
+            _rollbackOnly = true;
+            if (--_depth > 0) return;
             _transaction.Rollback();
-            EndTransaction();
+            Reset();
         }
 
-        private static void EndTransaction()
+        /// <summary>Drops this thread's transaction, if any, without committing it.</summary>
+        public void Reset()
         {
-            _transaction.Dispose();
-            _tranConnection.Dispose();
+            if (_transaction != null) _transaction.Dispose();
+            if (_tranConnection != null) _tranConnection.Dispose();
             _transaction = null;
             _tranConnection = null;
+            _depth = 0;
         }
 
         private T Run<T>(string sql, object[] args, Func<NpgsqlCommand, T> action)
@@ -146,6 +159,13 @@ namespace QuabeLor.Data.Sige3
         public decimal VendasSubsidiadasByPostoData(long postoID, DateTime data) { return Total("VendasSubsidiadasByPostoData", postoID, data); }
         public decimal VendasRefeicoesByPostoData(long postoID, DateTime data) { return Total("VendasRefeicoesByPostoData", postoID, data); }
         public decimal MultasRefeicoesByPostoData(long postoID, DateTime data) { return Total("MultasRefeicoesByPostoData", postoID, data); }
+
+        /// <summary>Inserts a plan entry with the id it had in another instance.</summary>
+        public object Plano_InsertWithID(long id, DateTime data, string descricao, bool igonar, bool isSaldoInicial, int mes, string pc,
+            long refDocumento, long refFechoCaixa, long refPlano, DateTime upd, string usr, decimal valor)
+        {
+            return _db.CallFunction("Plano_InsertWithID", id, data, descricao, igonar, isSaldoInicial, mes, pc, refDocumento, refFechoCaixa, refPlano, upd, usr, valor);
+        }
 
         /// <summary>Marks a user and a document as sent to the ERP.</summary>
         public object UtilizadorPrimaveraSetDataEnvio(long utilizadorId)

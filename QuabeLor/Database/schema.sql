@@ -170,6 +170,21 @@ CREATE TABLE tblDocumento (
     Subsidiado boolean NOT NULL DEFAULT false,
     Total numeric(18,4) NOT NULL DEFAULT 0,
     Descricao text,
+    refSerie bigint NOT NULL DEFAULT 0,
+    deleted integer NOT NULL DEFAULT 0
+);
+
+CREATE TABLE tblDocumentoAPI (
+    ID bigserial PRIMARY KEY,
+    TransactionID text,
+    refDocumento bigint NOT NULL DEFAULT 0,
+    Data timestamp,
+    Telemovel text,
+    Identificador text,
+    refUtilizador bigint NOT NULL DEFAULT 0,
+    Valor integer NOT NULL DEFAULT 0,
+    Tipo integer NOT NULL DEFAULT 0,
+    Provider integer NOT NULL DEFAULT 0,
     deleted integer NOT NULL DEFAULT 0
 );
 
@@ -425,6 +440,15 @@ CREATE TABLE tblSectorIRS (
     deleted integer NOT NULL DEFAULT 0
 );
 
+CREATE TABLE tblSerieDocumento (
+    ID bigserial PRIMARY KEY,
+    Codigo text,
+    Tipo integer NOT NULL DEFAULT 0,
+    Ano integer NOT NULL DEFAULT 0,
+    UltimoNumero bigint NOT NULL DEFAULT 0,
+    deleted integer NOT NULL DEFAULT 0
+);
+
 CREATE TABLE tblTipoDocumento (
     ID bigserial PRIMARY KEY,
     Nome text,
@@ -580,6 +604,14 @@ CREATE FUNCTION VendasRefeicoesByPostoData(p_posto bigint, p_dia timestamp) RETU
 $$ LANGUAGE sql;
 CREATE FUNCTION MultasRefeicoesByPostoData(p_posto bigint, p_dia timestamp) RETURNS numeric AS $$
     SELECT COALESCE(SUM(Total), 0) FROM tblDocumento WHERE deleted = 0 AND Tipo = 3 AND refPosto = p_posto AND Data >= p_dia AND Data < p_dia + interval '1 day'
+$$ LANGUAGE sql;
+
+-- Inserts a plan entry with the id it had in another instance.
+CREATE FUNCTION Plano_InsertWithID(p_id bigint, p_data timestamp, p_descricao text, p_igonar boolean, p_saldoinicial boolean, p_mes integer,
+    p_pc text, p_refdocumento bigint, p_reffechocaixa bigint, p_refplano bigint, p_upd timestamp, p_usr text, p_valor numeric) RETURNS bigint AS $$
+    INSERT INTO tblPlano (ID, Data, Descricao, Igonar, IsSaldoInicial, Mes, PC, refDocumento, refFechoCaixa, refPlano, UPD, USR, Valor)
+    VALUES (p_id, p_data, p_descricao, p_igonar, p_saldoinicial, p_mes, p_pc, p_refdocumento, p_reffechocaixa, p_refplano, p_upd, p_usr, p_valor)
+    RETURNING ID
 $$ LANGUAGE sql;
 
 -- Marks a user and a document as sent to the ERP.

@@ -272,6 +272,248 @@ namespace CarregamentoAPI.RedirectAPI {
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(WSPlanoCC))]
     public partial class EntityWrapperOfPlanoCC : WSBase {
     }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.7.2612.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://tempuri.org/")]
+    public partial class WSPlanoCC : EntityWrapperOfPlanoCC {
+        private long iDField;
+        
+        private System.DateTime dataField;
+        
+        private string descricaoField;
+        
+        private bool igonarField;
+        
+        private bool isSaldoInicialField;
+        
+        private int mesField;
+        
+        private string pCField;
+        
+        private long refDocumentoField;
+        
+        private long refFechoCaixaField;
+        
+        private long refPlanoField;
+        
+        private System.DateTime uPDField;
+        
+        private string uSRField;
+        
+        private decimal valorField;
+        
+        /// <remarks/>
+        public long ID {
+            get {
+                return this.iDField;
+            }
+            set {
+                this.iDField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public System.DateTime Data {
+            get {
+                return this.dataField;
+            }
+            set {
+                this.dataField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string Descricao {
+            get {
+                return this.descricaoField;
+            }
+            set {
+                this.descricaoField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public bool Igonar {
+            get {
+                return this.igonarField;
+            }
+            set {
+                this.igonarField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public bool IsSaldoInicial {
+            get {
+                return this.isSaldoInicialField;
+            }
+            set {
+                this.isSaldoInicialField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public int Mes {
+            get {
+                return this.mesField;
+            }
+            set {
+                this.mesField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string PC {
+            get {
+                return this.pCField;
+            }
+            set {
+                this.pCField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public long refDocumento {
+            get {
+                return this.refDocumentoField;
+            }
+            set {
+                this.refDocumentoField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public long refFechoCaixa {
+            get {
+                return this.refFechoCaixaField;
+            }
+            set {
+                this.refFechoCaixaField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public long refPlano {
+            get {
+                return this.refPlanoField;
+            }
+            set {
+                this.refPlanoField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public System.DateTime UPD {
+            get {
+                return this.uPDField;
+            }
+            set {
+                this.uPDField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string USR {
+            get {
+                return this.uSRField;
+            }
+            set {
+                this.uSRField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public decimal Valor {
+            get {
+                return this.valorField;
+            }
+            set {
+                this.valorField = value;
+            }
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.2556.0")]
+    public delegate void AskRechargeCompletedEventHandler(object sender, AskRechargeCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.2556.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class AskRechargeCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        
+        private object[] results;
+        
+        internal AskRechargeCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        
+        /// <remarks/>
+        public Result Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((Result)(this.results[0]));
+            }
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.2556.0")]
+    public delegate void TransferInfoCompletedEventHandler(object sender, TransferInfoCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.2556.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class TransferInfoCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        
+        private object[] results;
+        
+        internal TransferInfoCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        
+        /// <remarks/>
+        public Result Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((Result)(this.results[0]));
+            }
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.2556.0")]
+    public delegate void setRechargeCompletedEventHandler(object sender, setRechargeCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.2556.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class setRechargeCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        
+        private object[] results;
+        
+        internal setRechargeCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        
+        /// <remarks/>
+        public int Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((int)(this.results[0]));
+            }
+        }
+    }
 }
 
 #pragma warning restore 1591

@@ -6,7 +6,6 @@ using System.Web;
 using System.Web.Services;
 using QuabeLor.Applications;
 using QuabeLor.Applications.SIGE3;
-using QuabeLor.Config;
 using QuabeLor.Business.MioApplication;
 
 namespace PrintAnyWay
@@ -114,7 +113,7 @@ namespace PrintAnyWay
                 var serie = QuabeLor.Business.MioApplication.SIGE.Params.Serie.GetSerie(now, QuabeLor.Types.Enums.TipoConfiguracaoSerie.Loja);
                 documento.FillUtilizador(serie, now, utilizador.GetContaPrioritaria((decimal)model.Amount / (decimal)(int)Math.Pow(10, model.Decimals), QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, null));
 
-                var c = utilizador.GetContaPrioritaria((decimal)model.Amount, QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, null); //aqui não usa a decimal do equipamento
+                var c = utilizador.GetContaPrioritaria((decimal)model.Amount / (decimal)(int)Math.Pow(10, model.Decimals), QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, null);
                 if (c.Tipo == ContaTipos.Premios)
                     documento.Linhas.AddNormal(QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, 1, new QuabeLor.Business.Produtos.PrecoProduto(0, (decimal)model.Amount / (decimal)(int)Math.Pow(10, model.Decimals)));
                 else

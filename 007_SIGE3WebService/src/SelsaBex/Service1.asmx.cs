@@ -11,7 +11,6 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Services;
-using QuabeLor.Config;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 using NLog;

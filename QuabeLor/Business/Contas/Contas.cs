@@ -56,53 +56,39 @@ namespace QuabeLor.Business.Utilizadores.Contas
             return conta.Insert() > 0 ? conta : null;
         }
 
-        /// <summary>Adds the value to what the user owes (a charge is positive) and records the entry.</summary>
-        public bool Movimentar(decimal valor, string descricao)
+        /// <summary>
+        /// A recharge of the account: a recharge document of the value on the series, the money credited
+        /// and its plan entry, in the caller's transaction; null when it fails.
+        /// </summary>
+        public QuabeLor.Business.Documentos.Documento CarregamentoMB(bool imprimir, decimal valor, DateTime data, QuabeLor.Business.Documentos.SerieDocumento serie, string modoCarregamento)
         {
-            bool mine = Database.StartTransactionIfStartedByMe();
+            var doc = new QuabeLor.Business.Documentos.Documento(Database) { Tipo = QuabeLor.Business.Documentos.DocumentoTipos.Carregamento, Descricao = "Carregamento " + modoCarregamento };
+            doc.FillUtilizador(serie, data, this);
+            doc.Linhas.AddNormal(null, "Carregamento " + modoCarregamento, 1, new QuabeLor.Business.Produtos.PrecoProduto(valor, valor));
+            return doc.InsertAndIntegrate(true, null, null).IsOk() ? doc : null;
+        }
+
+        /// <summary>Adds the value to what the user owes (a charge is positive) and records the entry.</summary>
+        public bool Movimentar(decimal valor, string descricao, long refDocumento = 0)
+        {
+            Database.StartTransactionIfStartedByMe();
             try
             {
                 Saldo += valor;
-                if (!Update() || new Plano(Database) { refPlano = refPlano, Valor = valor, Descricao = descricao }.Insert() == 0)
+                if (!Update() || new QuabeLor.Business.Planos.PlanoCC(Database) { refPlano = refPlano, Valor = valor, Descricao = descricao, refDocumento = refDocumento }.Insert() == 0)
                 {
-                    Database.RollbackIfStartedByMe(mine);
+                    Database.RollbackIfStartedByMe();
                     return false;
                 }
-                Database.CommitIfStartedByMe(mine);
+                Database.CommitIfStartedByMe();
                 return true;
             }
             catch
             {
-                Database.RollbackIfStartedByMe(mine);
+                Database.RollbackIfStartedByMe();
                 throw;
             }
         }
-    }
-
-    /// <summary>An entry of an account in the plan (plano de conta corrente): tblPlano.</summary>
-    public class Plano : DBEntity<Plano>
-    {
-        public Plano(Sige3Database db) : base(db)
-        {
-            Data = DateTime.Now;
-            UPD = DateTime.Now;
-            Mes = Data.Month;
-            USR = "WebService";
-            PC = Environment.MachineName;
-        }
-
-        public DateTime Data { get; set; }
-        public string Descricao { get; set; }
-        public bool Igonar { get; set; }
-        public bool IsSaldoInicial { get; set; }
-        public int Mes { get; set; }
-        public string PC { get; set; }
-        public long refDocumento { get; set; }
-        public long refFechoCaixa { get; set; }
-        public long refPlano { get; set; }
-        public DateTime UPD { get; set; }
-        public string USR { get; set; }
-        public decimal Valor { get; set; }
     }
 }
 
@@ -119,5 +105,49 @@ namespace QuabeLor.Business.Caixas
         public decimal TotalCarregamentos { get; set; }
         public decimal TotalVendas { get; set; }
         public string Operador { get; set; }
+    }
+}
+
+namespace QuabeLor.Business.Planos
+{
+    /// <summary>An entry of an account in the plan (plano de conta corrente): tblPlano.</summary>
+    public class PlanoCC : DBEntity<PlanoCC>
+    {
+        public PlanoCC(Sige3Database db) : base(db)
+        {
+            Data = DateTime.Now;
+            UPD = DateTime.Now;
+            Mes = Data.Month;
+            USR = "WebService";
+            PC = Environment.MachineName;
+        }
+
+        public override string TableName
+        {
+            get { return "tblPlano"; }
+        }
+
+        public DateTime Data { get; set; }
+        public string Descricao { get; set; }
+        public bool Igonar { get; set; }
+        public bool IsSaldoInicial { get; set; }
+        public int Mes { get; set; }
+        public string PC { get; set; }
+        public long refDocumento { get; set; }
+        public long refFechoCaixa { get; set; }
+        public long refPlano { get; set; }
+        public DateTime UPD { get; set; }
+        public string USR { get; set; }
+        public decimal Valor { get; set; }
+    }
+
+    public class PlanoCCList : DBEntityList<PlanoCC>
+    {
+        public PlanoCCList(Sige3Database db) : base(db) { }
+
+        public void SelectByDocumento(QuabeLor.Business.Documentos.Documento doc)
+        {
+            SelectWhere("refDocumento = @p0 AND deleted = 0", doc.ID);
+        }
     }
 }

@@ -62,9 +62,76 @@ namespace QuabeLor.Business.Documentos
         public decimal Total { get; set; }
         public string Descricao { get; set; }
 
-        public List<DocumentoLinha> Linhas
+        public long refSerie { get; set; }
+
+        private DocumentoLinhaList _linhas;
+
+        /// <summary>The document's lines: the stored ones, or those being added before it is stored.</summary>
+        public DocumentoLinhaList Linhas
         {
-            get { return DocumentoLinha.SelectList("refDocumento = @p0 AND deleted = 0", ID); }
+            get
+            {
+                if (_linhas == null)
+                {
+                    _linhas = new DocumentoLinhaList(this);
+                    if (ID > 0) _linhas.AddRange(DocumentoLinha.SelectList("refDocumento = @p0 AND deleted = 0", ID));
+                }
+                return _linhas;
+            }
+        }
+
+        /// <summary>A document of the user's account on the series at the date.</summary>
+        public void FillUtilizador(SerieDocumento serie, DateTime data, QuabeLor.Business.Utilizadores.Contas.UtilizadorConta conta)
+        {
+            Data = data;
+            if (serie != null)
+            {
+                refSerie = serie.ID;
+                Serie = serie.Codigo;
+            }
+            if (conta != null)
+            {
+                refConta = conta.ID;
+                refUtilizador = conta.refUtilizador;
+            }
+        }
+
+        /// <summary>
+        /// Numbers the document in its series, stores it and its lines, charges its total to the account
+        /// and writes the account's plan entry, in one transaction. With an analysis, the account's
+        /// balance after the charge decides first.
+        /// </summary>
+        public IntegrateResult InsertAndIntegrate(bool movimentar = true, Func<QuabeLor.Business.Utilizadores.Contas.UtilizadorConta, QuabeLor.Business.Pos.AnaliseSaldoResult> analiseSaldo = null, object p3 = null)
+        {
+            var conta = Conta;
+            if (conta == null) return new IntegrateResult(this, "Conta inválida");
+            Total = 0;
+            foreach (var l in Linhas) Total += l.Total;
+            var charge = Tipo == DocumentoTipos.Carregamento ? -Total : Total;
+            if (analiseSaldo != null)
+            {
+                var depois = new QuabeLor.Business.Utilizadores.Contas.UtilizadorConta(Database) { Tipo = conta.Tipo, Saldo = conta.Saldo + charge };
+                if (!analiseSaldo(depois).IsOk) return new IntegrateResult(this, "Saldo insuficiente");
+            }
+            Database.StartTransactionIfStartedByMe();
+            try
+            {
+                if (refSerie > 0) Num = SerieDocumento.GetByID(Database, refSerie).ProximoNumero();
+                if (Insert() == 0) { Database.RollbackIfStartedByMe(); return new IntegrateResult(this, ErrorMsg()); }
+                foreach (var l in Linhas)
+                {
+                    l.refDocumento = ID;
+                    if (l.Insert() == 0) { Database.RollbackIfStartedByMe(); return new IntegrateResult(this, l.ErrorMsg()); }
+                }
+                if (movimentar && !conta.Movimentar(charge, Descricao ?? Serie + "/" + Num, ID)) { Database.RollbackIfStartedByMe(); return new IntegrateResult(this, conta.ErrorMsg()); }
+                Database.CommitIfStartedByMe();
+                return new IntegrateResult(this, null);
+            }
+            catch (Exception ex)
+            {
+                Database.RollbackIfStartedByMe();
+                return new IntegrateResult(this, ex.Message);
+            }
         }
     }
 

@@ -1,4 +1,4 @@
-using QuabeLor.Business.Config;
+using QuabeLor.BusinessLayer.Config;
 using QuabeLor.Data;
 using QuabeLor.Data.Sige3;
 

@@ -59,6 +59,11 @@ namespace QuabeLor.Business.Produtos
             SelectWhere("Codigo = @p0 AND deleted = 0", codigo);
         }
 
+        public static Produto GetByCodigo(string codigo)
+        {
+            return string.IsNullOrEmpty(codigo) ? null : Produto.GetWhere("Codigo = @p0 AND deleted = 0", codigo);
+        }
+
         public void SelectByExternalID(string externalID)
         {
             SelectWhere("ExternalID = @p0 AND deleted = 0", externalID);

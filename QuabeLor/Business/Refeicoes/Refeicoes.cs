@@ -69,6 +69,15 @@ namespace QuabeLor.Business.Zonas
     }
 }
 
+namespace QuabeLor.Business.Config.RedeSIGE.Postos
+{
+    /// <summary>The workstation under the name the sale services use.</summary>
+    public class Posto : QuabeLor.Data.Comum.corPosto
+    {
+        public Posto(Sige3Database db) : base(db) { }
+    }
+}
+
 namespace QuabeLor.Data.Comum
 {
     /// <summary>A workstation of the network (kiosk, canteen till, door): corPosto.</summary>

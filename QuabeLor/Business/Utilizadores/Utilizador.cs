@@ -57,6 +57,34 @@ namespace QuabeLor.Business.Utilizadores
 
         private Cartao _cartao;
 
+        /// <summary>The accounts that pay, in their order: prizes, support items, supplements, normal.</summary>
+        private static readonly ContaTipos[] Prioridade = { ContaTipos.Premios, ContaTipos.ArtigoApoio, ContaTipos.Suplemento, ContaTipos.Normal };
+
+        /// <summary>
+        /// The account that pays a value for a product: the first, in priority, not blocked and with
+        /// money for it; else the last one not blocked; null when there is none.
+        /// </summary>
+        public UtilizadorConta GetContaPrioritaria(decimal valor, QuabeLor.Business.Produtos.Produto produto, List<ContaTipos> contasBloqueadas)
+        {
+            UtilizadorConta ultima = null;
+            foreach (var tipo in Prioridade)
+            {
+                if (contasBloqueadas != null && contasBloqueadas.Contains(tipo)) continue;
+                var conta = GetConta(tipo);
+                if (conta == null) continue;
+                if (conta.SaldoInv >= valor && conta.SaldoInv > 0) return conta;
+                ultima = conta;
+            }
+            return ultima;
+        }
+
+        /// <summary>The money of the account that pays first for the product (see GetContaPrioritaria).</summary>
+        public decimal GetSaldoPrioritario(QuabeLor.Business.Produtos.Produto produto, List<ContaTipos> contasBloqueadas)
+        {
+            var conta = GetContaPrioritaria(0, produto, contasBloqueadas);
+            return conta == null ? 0 : conta.SaldoInv;
+        }
+
         /// <summary>The card assigned to the user, null when there is none.</summary>
         public Cartao Cartao
         {

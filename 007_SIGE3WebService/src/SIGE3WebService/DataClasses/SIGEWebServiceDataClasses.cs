@@ -370,7 +370,7 @@ namespace SIGEWebService.DataClasses
     }
 
     /// <summary>An entry of a user's account.</summary>
-    public class WSMovimento : WSEntity<WSMovimento, Plano>
+    public class WSMovimento : WSEntity<WSMovimento, QuabeLor.Business.Planos.PlanoCC>
     {
         public DateTime Data { get; set; }
         public string Descricao { get; set; }
@@ -379,7 +379,7 @@ namespace SIGEWebService.DataClasses
 
         public static List<WSMovimento> GetMovimentos(long utilizadorID, ContaTipos tipoConta, DateTime dataInicio, DateTime dataFim)
         {
-            return FromList(Plano.SelectList("deleted = 0 AND Data BETWEEN @p2 AND @p3 AND refPlano IN (SELECT ID FROM tblConta WHERE refUtilizador = @p0 AND Tipo = @p1)",
+            return FromList(QuabeLor.Business.Planos.PlanoCC.SelectList("deleted = 0 AND Data BETWEEN @p2 AND @p3 AND refPlano IN (SELECT ID FROM tblConta WHERE refUtilizador = @p0 AND Tipo = @p1)",
                 utilizadorID, (int)tipoConta, dataInicio, dataFim));
         }
     }
