@@ -16,6 +16,10 @@ su postgres -c "dropdb --if-exists --force backend_web_tests"
 export SIGE3_TEST_DB="$BACKEND_PG;Database=backend_web_tests"
 SIGE3_DB=backend_web_tests SIGE3_PORT=8081 SIGE3_FCGI_PORT=9001 bash start-sige3.sh >/dev/null
 export SIGE3_URL=http://127.0.0.1:8081
+# 005 on 8083 with a database of its own, for the forward between the two apps
+su postgres -c "dropdb --if-exists --force backend_carregamento_tests"
+CARREGAMENTO_DB=backend_carregamento_tests CARREGAMENTO_PORT=8083 CARREGAMENTO_FCGI_PORT=9003 bash start-carregamento.sh >/dev/null
+export CARREGAMENTO_URL=http://127.0.0.1:8083 CARREGAMENTO_TEST_DB="$BACKEND_PG;Database=backend_carregamento_tests"
 
 passed=0; failed=0
 results=$(mktemp -d)

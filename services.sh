@@ -76,7 +76,7 @@ server {
 NGINX
   nginx -s reload
   for i in $(seq 60); do
-    curl -sf -m 60 -o /dev/null "http://127.0.0.1:$port/UpdateInfo.asmx" && break
+    curl -sf -m 60 -o /dev/null "http://127.0.0.1:$port/$(basename "$(ls "$folder"/*.asmx | head -1)")" && break
     sleep 1
   done
 }

@@ -1,5 +1,4 @@
 using QuabeLor.BusinessLayer.Config;
-using QuabeLor.BusinessLayer.Consumption;
 using QuabeLor.Applications.SIGE3;
 using System;
 using System.Collections.Generic;

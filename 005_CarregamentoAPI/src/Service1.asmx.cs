@@ -6,13 +6,13 @@ using QuabeLor;
 using QuabeLor.Sige3.Business;
 
 
-using QuabeLor.Sige3.Business.Documentos;
 using QuabeLor.BusinessLayer;
 using QuabeLor.BusinessLayer.Config;
 using QuabeLor.Data.Sige3;
 using QuabeLor.Business.Utilizadores;
 using QuabeLor.Business.Documentos;
 using QuabeLor.Business.Planos;
+using QuabeLor.Enums;
 using CarregamentoAPI.RedirectAPI;
 using Result = QuabeLor.Result;
 using Applications = QuabeLor.Applications;

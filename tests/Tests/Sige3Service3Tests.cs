@@ -103,7 +103,8 @@ namespace Backend.Tests
             var id = ws.SalvarEscalaoExternalID(new WSEscalao { Nome = "A", ExternalID = e }).Value;
             Assert.Equal(id, ws.SalvarEscalaoExternalID(new WSEscalao { Nome = "A1", ExternalID = e }).Value);
             Assert.Equal("A1", ws.GetEscalaoByExternalID(e).Nome);
-            Assert.NotEqual(id, ws.SalvarAnoExternalID(new WSAno { Nome = "7", ExternalID = Unique("A") }).Value);
+            var a = Unique("A");
+            Assert.Equal(ws.SalvarAnoExternalID(new WSAno { Nome = "7", ExternalID = a }).Value, ws.GetAnoByExternalID(a).ID);
             Assert.True(ws.SalvarTurmaExternalID(new WSTurma { Nome = "7A", ExternalID = Unique("T") }).Ok);
             Assert.True(ws.SalvarDisciplinaExternalID(new WSDisciplina { Nome = "Físico-Química", ExternalID = Unique("D") }).Ok);
             var h = Unique("H");

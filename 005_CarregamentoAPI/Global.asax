@@ -1,0 +1,1 @@
+<%@ Application Inherits="CarregamentoAPI.Global" Language="C#" %>
