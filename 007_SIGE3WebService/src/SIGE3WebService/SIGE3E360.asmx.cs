@@ -2,6 +2,7 @@ namespace SIGE3WebService
 {
     using System.Web;
     using System.Web.Services;
+    using QuabeLor.Business.Config.RedeSIGE.Postos;
     using BusinessLayer;
     using QuabeLor.Sige3.Business;
     using System.Data.SqlClient;

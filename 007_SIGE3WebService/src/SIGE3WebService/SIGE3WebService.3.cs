@@ -17,6 +17,7 @@ using QuabeLor.Business.Utilizadores;
 using QuabeLor.Data;
 using QuabeLor.Data.Comum;
 using QuabeLor.Data.Sige3;
+using QuabeLor.Enums;
 using QuabeLor.Resources;
 using QuabeLor.Sige3.Business;
 using QuabeLor.Utils;

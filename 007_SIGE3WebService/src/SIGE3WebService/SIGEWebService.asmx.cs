@@ -14,6 +14,7 @@ using QuabeLor.Business.Cartoes;
 using QuabeLor.Business.Entidades;
 using QuabeLor.Business.Turmas;
 using QuabeLor.Types;
+using QuabeLor.Types.Enums;
 using QuabeLor.Data.Sige3;
 using QuabeLor.Sige3.Business;
 using SIGEWebService.DataClasses;
