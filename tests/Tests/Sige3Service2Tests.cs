@@ -49,10 +49,11 @@ namespace Backend.Tests
                 new WSProcessoEstablecimento { Processo = processo, EstablecimentoID = e1 },
                 new WSProcessoEstablecimento { Processo = processo + 1, EstablecimentoID = e2 }
             };
-            var r = ws.SalvarUtilizadorMulti(new WSUtilizador { Nome = "Inês", Tipo = UtilizadorTipos.Aluno, ExternalID = ext, DataNascimento = new DateTime(2014, 3, 1), Escalao = new WSEscalao { ID = escalao } }, processos);
+            var r = ws.SalvarUtilizadorMulti(new WSUtilizador { Nome = "Inês", Tipo = UtilizadorTipos.Aluno, ExternalID = ext, DataNascimento = new DateTime(2014, 3, 1), Escalao = new WSEscalao { ID = escalao }, SaidaLivre = true }, processos);
             Assert.True(r.Ok, r.Message);
             Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM tblUtilizadorProcessoEstablecimento WHERE refUtilizador = @p0", r.Value));
-            Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM tblUtilizadorAnoLectivo WHERE refUtilizador = @p0 AND refEscalao = @p1", r.Value, escalao));
+            Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM tblUtilizadorAnoLectivo WHERE refUtilizador = @p0", r.Value));
+            Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM tblUtilizadorAnoLectivo WHERE refUtilizador = @p0 AND refEscalao = @p1 AND AcessoLivre", r.Value, escalao));
 
             var again = ws.SalvarUtilizadorMulti(new WSUtilizador { Nome = "Inês M.", Tipo = UtilizadorTipos.Aluno, ExternalID = ext, DataNascimento = new DateTime(1800, 1, 1) }, processos.Take(1).ToList());
             Assert.Equal(r.Value, again.Value);

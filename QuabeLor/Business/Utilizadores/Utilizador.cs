@@ -139,6 +139,14 @@ namespace QuabeLor.Business.Utilizadores
         [NoColumn] public bool SaidaLivre { get { return UtilizadorAnoLectivo.AcessoLivre; } set { UtilizadorAnoLectivo.AcessoLivre = value; } }
         [NoColumn] public bool SaidaUltimoTempo { get { return UtilizadorAnoLectivo.AcessoUltimoTempo; } set { UtilizadorAnoLectivo.AcessoUltimoTempo = value; } }
 
+        /// <summary>This year's establishment of the user (a 0 leaves it as it is).</summary>
+        [NoColumn]
+        public long EstablecimentoID
+        {
+            get { return UtilizadorAnoLectivo.refEstabelecimento; }
+            set { if (value > 0) UtilizadorAnoLectivo.refEstabelecimento = value; }
+        }
+
         /// <summary>
         /// Saves the year's row read or changed through the user; a new one is made at the default
         /// establishment with the user's level.

@@ -49,9 +49,7 @@ namespace SIGEWebService.DataClasses
         public WSUtilizador(Utilizador u)
         {
             QuabeLor.ObjectCopy.CopyProperties(u, this);
-            var ual = u.UtilizadorAnoLectivo;
-            EstablecimentoID = ual.refEstabelecimento;
-            AnolectivoID = ual.refAnoLectivo;
+            AnolectivoID = u.UtilizadorAnoLectivo.refAnoLectivo;
             Escalao = WSEscalao.GetByID(u.refEscalao);
         }
 
@@ -141,7 +139,6 @@ namespace SIGEWebService.DataClasses
             }
             QuabeLor.ObjectCopy.CopyProperties(this, u, new List<string> { "ID", "deleted" });   // the access settings, onto the year's row
             var ual = u.UtilizadorAnoLectivo;
-            if (EstablecimentoID > 0) ual.refEstabelecimento = EstablecimentoID;
             if (Escalao != null) ual.refEscalao = Escalao.ID;
             if (!ual.UpdateOrInsert()) return Result<long>.Error(ual.ErrorMsg());
             return r;
