@@ -19,7 +19,7 @@ namespace QuabeLor.Sige3.Business
         {
             get
             {
-                var id = Database.ExecuteScalar("SELECT ID FROM tblAnoLectivo WHERE now() BETWEEN DataInicio AND DataFim ORDER BY ID DESC LIMIT 1");
+                var id = Database.ExecuteScalar("SELECT ID FROM tblAnoLectivo WHERE deleted = 0 AND now() BETWEEN DataInicio AND DataFim ORDER BY ID DESC LIMIT 1");
                 return id == null ? 0 : System.Convert.ToInt64(id);
             }
         }

@@ -47,10 +47,16 @@ namespace QuabeLor.Business.Utilizadores.Contas
             get { return ID; }
         }
 
+        /// <summary>The user's account of that type, null when there is none.</summary>
+        public static UtilizadorConta Get(Sige3Database db, long utilizadorID, ContaTipos tipo)
+        {
+            return GetWhere<UtilizadorConta>(db, "refUtilizador = @p0 AND Tipo = @p1 AND deleted = 0", utilizadorID, (int)tipo);
+        }
+
         /// <summary>The user's account of that type, made when missing.</summary>
         public static UtilizadorConta GetOrCreate(Sige3Database db, long utilizadorID, ContaTipos tipo)
         {
-            var conta = GetWhere<UtilizadorConta>(db, "refUtilizador = @p0 AND Tipo = @p1 AND deleted = 0", utilizadorID, (int)tipo);
+            var conta = Get(db, utilizadorID, tipo);
             if (conta != null) return conta;
             conta = new UtilizadorConta(db) { refUtilizador = utilizadorID, Tipo = tipo };
             return conta.Insert() > 0 ? conta : null;

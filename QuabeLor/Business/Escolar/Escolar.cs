@@ -72,7 +72,7 @@ namespace QuabeLor.Business.NotasFaltas
         /// <summary>The school year of today.</summary>
         public static AnoLectivo GetActivo()
         {
-            return GetWhere("deleted = 0 AND now() BETWEEN DataInicio AND DataFim");
+            return GetByID(QuabeLor.Sige3.Business.Sige3AppBase.AnoLectivoID);
         }
     }
 

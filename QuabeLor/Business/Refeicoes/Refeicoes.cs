@@ -46,6 +46,12 @@ namespace QuabeLor.Business.Refeicoes
         public long refProduto { get; set; }
         public decimal Valor { get; set; }
         public bool Exportada { get; set; }
+
+        /// <summary>The user's meal of that day and period, null when there is none.</summary>
+        public static Refeicao Get(long utilizadorID, DateTime data, long periodo)
+        {
+            return GetWhere("deleted = 0 AND refUtilizador = @p0 AND Data = @p1 AND refPeriodo = @p2", utilizadorID, data.Date, periodo);
+        }
     }
 }
 

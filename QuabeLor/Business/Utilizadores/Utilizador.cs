@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using QuabeLor.Business.Cartoes;
 using QuabeLor.Business.Images;
 using QuabeLor.Business.Turmas;
@@ -52,7 +53,7 @@ namespace QuabeLor.Business.Utilizadores
 
         public UtilizadorConta GetConta(ContaTipos tipo)
         {
-            return DBEntityBase.GetWhere<UtilizadorConta>(Database, "refUtilizador = @p0 AND Tipo = @p1 AND deleted = 0", ID, (int)tipo);
+            return UtilizadorConta.Get(Database, ID, tipo);
         }
 
         private Cartao _cartao;
@@ -127,7 +128,7 @@ namespace QuabeLor.Business.Utilizadores
             get
             {
                 return _anoLectivo ?? (_anoLectivo =
-                    DBEntityBase.GetWhere<UtilizadorAnoLectivo>(Database, "refUtilizador = @p0 AND refAnoLectivo = @p1", ID, Sige3AppBase.AnoLectivoID)
+                    UtilizadorAnoLectivoList.SelectAllByUtilizadorAnoLectivo(Database, ID, Sige3AppBase.AnoLectivoID).FirstOrDefault()
                     ?? new UtilizadorAnoLectivo(Database) { refAnoLectivo = Sige3AppBase.AnoLectivoID });
             }
         }

@@ -303,11 +303,6 @@ namespace SIGE3WebService.DataClasses
         public long refPeriodo { get; set; }
         public bool Exportada { get; set; }
 
-        private static Refeicao Find(Utilizador u, DateTime data, long periodo)
-        {
-            return Refeicao.GetWhere("deleted = 0 AND refUtilizador = @p0 AND Data = @p1 AND refPeriodo = @p2", u.ID, data.Date, periodo);
-        }
-
         /// <summary>Books each meal with the zero-cost product; the errors of those that could not be booked.</summary>
         public static List<Result> CompraRefeicaoPeriodosSemCusto(Utilizador utilizador, List<WSMarcarRefeicao> refeicoes)
         {
@@ -316,7 +311,7 @@ namespace SIGE3WebService.DataClasses
             foreach (var r in refeicoes)
             {
                 if (Periodo.GetByID(r.refPeriodo) == null) { erros.Add(Result.Error("Período inválido: " + r.refPeriodo)); continue; }
-                if (Find(utilizador, r.Data, r.refPeriodo) != null) { erros.Add(Result.Error("Refeição já marcada: " + r.Data.ToString("yyyy-MM-dd") + " " + r.refPeriodo)); continue; }
+                if (Refeicao.Get(utilizador.ID, r.Data, r.refPeriodo) != null) { erros.Add(Result.Error("Refeição já marcada: " + r.Data.ToString("yyyy-MM-dd") + " " + r.refPeriodo)); continue; }
                 var refeicao = new Refeicao(Sige3AppBase.Database) { refUtilizador = utilizador.ID, Data = r.Data.Date, refPeriodo = r.refPeriodo, refProduto = produto.ID, Valor = 0 };
                 if (refeicao.Insert() == 0) erros.Add(Result.Error(refeicao.ErrorMsg()));
             }
@@ -329,7 +324,7 @@ namespace SIGE3WebService.DataClasses
             var erros = new List<Result>();
             foreach (var r in refeicoes)
             {
-                var refeicao = Find(utilizador, r.Data, r.refPeriodo);
+                var refeicao = Refeicao.Get(utilizador.ID, r.Data, r.refPeriodo);
                 if (refeicao == null) { erros.Add(Result.Error("Refeição não existe: " + r.Data.ToString("yyyy-MM-dd") + " " + r.refPeriodo)); continue; }
                 refeicao.Exportada = true;
                 if (!refeicao.Update()) erros.Add(Result.Error(refeicao.ErrorMsg()));
@@ -354,7 +349,7 @@ namespace SIGE3WebService.DataClasses
             var erros = new List<Result>();
             foreach (var r in refeicoes)
             {
-                var refeicao = Refeicao.GetWhere("deleted = 0 AND refUtilizador = @p0 AND Data = @p1 AND refPeriodo = @p2", utilizador.ID, r.Data.Date, r.refPeriodo);
+                var refeicao = Refeicao.Get(utilizador.ID, r.Data, r.refPeriodo);
                 if (refeicao == null) { erros.Add(Result.Error("Refeição não existe: " + r.Data.ToString("yyyy-MM-dd") + " " + r.refPeriodo)); continue; }
                 refeicao.deleted = QuabeLor.Data.Deleteds.Deleted;
                 if (!refeicao.Update()) erros.Add(Result.Error(refeicao.ErrorMsg()));
