@@ -6,7 +6,7 @@ namespace MDBinterfaceBusiness
     /// Base frame and decoder. A message is a lead character, address byte, type byte, data,
     /// checksum byte, and one more trailing character, all in hex text.
     /// </summary>
-    public class MDBinterfaceFrame
+    public partial class MDBinterfaceFrame
     {
         public int TypeOfFrame { get; private set; }
         public int DeviceAddress { get; private set; }
@@ -168,13 +168,9 @@ namespace MDBinterfaceBusiness
             frame.CheckSum = auxFrame.CheckSum;
             frame.SubCommand = auxFrame.SubCommand;
             frame.TypeOfFrame = auxFrame.TypeOfFrame;
+            frame.Message = msg;
             if (frame.Parse()) return frame;
             return null;
-        }
-
-        public override string ToString()
-        {
-            return string.Format("Address {0:X2}, Type {1:X2}, Cmd {2:X2}, Content = \"{3}\"", DeviceAddress, TypeOfFrame, SubCommand, DataStr);
         }
 
         public virtual bool Parse(){

@@ -173,14 +173,13 @@ namespace MDBinterfaceTests
         }
 
         [Fact]
-        public void FactoryRefusesBadFramesAndShowsGoodOnes()
+        public void FactoryRefusesBadFramesAndTypesGoodOnes()
         {
             Assert.Null(MDBinterfaceFrame.Factory("$0805#"));
             Assert.Null(MDBinterfaceFrame.Factory("$000501C7#"));                    // bad checksum
             Assert.Null(MDBinterfaceFrame.Factory("$7701002F#"));                    // unknown address
             var door = MDBinterfaceFrame.Factory("$00050126#");
             Assert.IsType<Frame_MDBinterface_DoorStatus>(door);
-            Assert.Equal("Address 00, Type 05, Cmd 00, Content = \"01\"", door.ToString());
         }
     }
 
