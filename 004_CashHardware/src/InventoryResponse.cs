@@ -66,10 +66,10 @@ namespace CashHardware
 
             //Necessario calcular se é possivel dar o troco.
             for (int i = Notas.Count - 1; i >= 0; i--)
-                logica(Notas[i].Valor, Notas[i].Qtd, ref disponivel);
+                logica(Notas[i].ValorUnitario, Notas[i].Qtd, ref disponivel);
             
             for (int i = Moedas.Count - 1; i >= 0; i--)
-                logica(Moedas[i].Valor, Moedas[i].Qtd, ref disponivel);
+                logica(Moedas[i].ValorUnitario, Moedas[i].Qtd, ref disponivel);
             
             // Change counts as payable only when the greedy pass leaves exactly zero. For example,
             // 7.50 owed with two notes of 5 takes one note and stops at 2.50.

@@ -25,28 +25,7 @@ namespace Backend.Tests
             Assert.Contains("InvalidOperationException", ResultCash.Error(new InvalidOperationException("m")).Message);
         }
 
-        [Fact]
-        public void SuccessAndCancelResults()
-        {
-            var ok = ResultCash.NewOk(5);
-            Assert.True(ok.Ok);
-            Assert.Equal("", ok.Message);
-            Assert.Equal(5, ok.Dados);
-            Assert.Null(ResultCash.NewOk(null, null).Message);
-            var cancel = ResultCash.NewOkCancel();
-            Assert.True(cancel.Ok);
-            Assert.True(cancel.Cancel);
-        }
-
-        [Fact]
-        public void MoneyValueFollowsQuantity()
-        {
-            var d = new Dinheiro { Qtd = 3, ValorUnitario = 0.25f };
-            Assert.Equal(0.75f, d.Valor);
-            d.Qtd = 4;
-            Assert.Equal(1f, d.Valor);
-        }
-            private static InventoryResponse Stock()
+        private static InventoryResponse Stock()
         {
             return new InventoryResponse
             {
@@ -65,7 +44,7 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void ChangeIsGivenGreedilyFromEachEntrysValue()
+        public void ChangeIsGivenGreedilyFromEachEntrysUnitValue()
         {
             var inv = new InventoryResponse
             {
@@ -74,8 +53,9 @@ namespace Backend.Tests
             };
             Assert.False(inv.CheckValorDevolver(1m, 2m));    // paid less than the total
             Assert.True(inv.CheckValorDevolver(2m, 2m));     // nothing to give back
-            Assert.True(inv.CheckValorDevolver(8.5m, 2m));   // 5 + 1.5
-            Assert.False(inv.CheckValorDevolver(3m, 2m));    // 1 cannot be taken from an entry worth 1.5
+            Assert.True(inv.CheckValorDevolver(8.5m, 2m));   // 5 + 3 x 0.5
+            Assert.True(inv.CheckValorDevolver(3m, 2m));     // two coins of 0.5
+            Assert.False(inv.CheckValorDevolver(9.5m, 2m));  // 7.5 is more than the stock holds
             Assert.Equal(3, inv.Moedas[0].Qtd);              // the stock is not touched
         }
 

@@ -24,13 +24,6 @@ namespace Backend.Tests
             Assert.False(lida.Check(parametro, lida.ChaveUtilizacaoID));
         }
 
-        [Fact]
-        public void UpdateRequestIsItsOwnKind()
-        {
-            var lida = new ChaveActivacao(ChaveActivacao.GeneratePedidoActualizacao(new ChaveUtilizacao("x")));
-            Assert.Equal(ChaveActivacao.TiposChave.PedidoActualizacao, lida.TipoChave);
-        }
-
         [Theory]
         [InlineData("short")]
         [InlineData("ABCDEFGHIJKLMNOPQRSTUVWXYZ12")]

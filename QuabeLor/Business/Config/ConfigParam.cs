@@ -190,14 +190,7 @@ namespace QuabeLor.Applications
                     /// <summary>The product of zero-cost meals (Gestor.IntegracaoProdutoCustoZero, a product code), or null.</summary>
                     public static Produto IntegracaoProdutoCustoZero
                     {
-                        get
-                        {
-                            var codigo = ConfigParamList.Get("Gestor.IntegracaoProdutoCustoZero");
-                            if (string.IsNullOrEmpty(codigo)) return null;
-                            var list = new ProdutoList(Sige3AppBase.Database);
-                            list.SelectByCodigo(codigo);
-                            return list.Count == 0 ? null : list[0];
-                        }
+                        get { return ProdutoList.GetByCodigo(ConfigParamList.Get("Gestor.IntegracaoProdutoCustoZero")); }
                     }
                 }
             }
