@@ -610,8 +610,9 @@ $$ LANGUAGE sql;
 CREATE FUNCTION Plano_InsertWithID(p_id bigint, p_data timestamp, p_descricao text, p_igonar boolean, p_saldoinicial boolean, p_mes integer,
     p_pc text, p_refdocumento bigint, p_reffechocaixa bigint, p_refplano bigint, p_upd timestamp, p_usr text, p_valor numeric) RETURNS bigint AS $$
     INSERT INTO tblPlano (ID, Data, Descricao, Igonar, IsSaldoInicial, Mes, PC, refDocumento, refFechoCaixa, refPlano, UPD, USR, Valor)
-    VALUES (p_id, p_data, p_descricao, p_igonar, p_saldoinicial, p_mes, p_pc, p_refdocumento, p_reffechocaixa, p_refplano, p_upd, p_usr, p_valor)
-    RETURNING ID
+    VALUES (p_id, p_data, p_descricao, p_igonar, p_saldoinicial, p_mes, p_pc, p_refdocumento, p_reffechocaixa, p_refplano, p_upd, p_usr, p_valor);
+    SELECT setval('tblPlano_id_seq', MAX(ID)) FROM tblPlano;   -- the instance's own entries go on after it
+    SELECT p_id
 $$ LANGUAGE sql;
 
 -- Marks a user and a document as sent to the ERP.
@@ -639,6 +640,9 @@ CREATE FUNCTION Horario_DeleteByExternalids(p_ids text) RETURNS integer AS $$
         RETURNING 1)
     SELECT COUNT(*)::integer FROM d
 $$ LANGUAGE sql;
+
+-- The document type of kind Outro, which the documents the services write (refTipoDocumento 0) read as.
+INSERT INTO tblTipoDocumento (ID, Nome, Tipo) VALUES (0, 'Outro', 0);
 
 -- The four reports of the web service; their filter values are @inicio, @fim, @dia and @ids.
 INSERT INTO tblQuery (ID, Nome, QuerySQL) VALUES

@@ -27,22 +27,21 @@ namespace QuabeLor.WebServices.Inovar
         }
     }
 
-    /// <summary>Recharges registered by each employee in a period (what report 203 shows).</summary>
+    /// <summary>Recharges registered in a period (what report 203 shows by employee).</summary>
     public class InovarCarregamentosPorFuncionario
     {
-        public string Funcionario { get; set; }
         public decimal Total { get; set; }
     }
 
     public class InovarCarregamentosPorFuncionarioList : List<InovarCarregamentosPorFuncionario>
     {
+        /// <summary>One row: the period's total of all the employees.</summary>
         public void Select(DateTime inicio, DateTime fim)
         {
             Clear();
-            foreach (DataRow r in Sige3AppBase.Database.Select(
-                "SELECT COALESCE(u.Nome, '') AS Funcionario, SUM(d.Total) AS Total FROM tblDocumento d LEFT JOIN tblUtilizador u ON u.ID = d.refOperador " +
-                "WHERE d.deleted = 0 AND d.Tipo = 1 AND d.Data BETWEEN @p0 AND @p1 GROUP BY u.Nome ORDER BY Total DESC", inicio, fim).Rows)
-                Add(new InovarCarregamentosPorFuncionario { Funcionario = (string)r[0], Total = Convert.ToDecimal(r[1]) });
+            var r = Sige3AppBase.Database.Select(
+                "SELECT COALESCE(SUM(Total), 0) FROM tblDocumento WHERE deleted = 0 AND Tipo = 1 AND Data BETWEEN @p0 AND @p1", inicio, fim).Rows[0];
+            Add(new InovarCarregamentosPorFuncionario { Total = Convert.ToDecimal(r[0]) });
         }
     }
 

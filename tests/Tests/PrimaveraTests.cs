@@ -68,7 +68,11 @@ namespace Backend.Tests
             Insert("tblDocumentoLinha", "refDocumento, Descricao, Quant, PrecoUnitario", d, "Senha", 2m, 1.46m);
             Insert("tblDocumentoPagamento", "refDocumento, refModoPagamento, Total", d, num, 3.5m);
 
-            var doc = erp.GetDocuments("primavera", "<PASSWORD>").Single();
+            var outro = Insert("tblDocumento", "Num, Data, refUtilizador, refConta, Total", 13L, new DateTime(2036, 1, 3), u, conta, 1m);   // no type, as the services write them
+
+            var docs = erp.GetDocuments("primavera", "<PASSWORD>");
+            Assert.Equal(SIGEToPrimavera.DataClasses.TipoDoc.Outro, docs.Single(x => x.Cabecalho.idMov == outro).Cabecalho.TipoDoc);
+            var doc = docs.Single(x => x.Cabecalho.idMov == d);
             Assert.Equal(processo.ToString(), doc.Cabecalho.NumeroAluno);
             Assert.Equal(SIGEToPrimavera.DataClasses.TipoDoc.ADCS, doc.Cabecalho.TipoDoc);     // debit note of a replaced account
             Assert.Equal(d, doc.Cabecalho.idMov);
@@ -76,7 +80,7 @@ namespace Backend.Tests
             Assert.Equal(SIGEToPrimavera.DataClasses.TiposPagamento.Num, doc.ModosRecebimento.Single().TipoPagamento);
             Assert.Equal("Password Inválida", Assert.Throws<Exception>(() => erp.GetDocuments("primavera", "x")).Message);
 
-            erp.ReturnMovements("primavera", "<PASSWORD>", d.ToString(), "");
+            erp.ReturnMovements("primavera", "<PASSWORD>", d + "," + outro, "");
             Assert.Empty(erp.GetDocuments("primavera", "<PASSWORD>"));
             erp.ReturnStudents("primavera", "<PASSWORD>", u.ToString(), "");
             Assert.NotEqual(DBNull.Value, Scalar("SELECT DataEnvioPrimavera FROM tblUtilizador WHERE ID = @p0", u));

@@ -47,7 +47,8 @@ namespace Backend.Tests
             Assert.Contains("(Carregamentos | 2 | 15", resumo);
             Assert.Contains("(Vendas | 1 | 1.3", resumo);
 
-            Assert.Equal(15m, ws.InovarCarregamentosTotal(dia, fim));
+            Insert("tblDocumento", "Tipo, Data, refOperador, Total", 1, dia.AddHours(11), u, 25m);    // another operator's recharge
+            Assert.Equal(40m, ws.InovarCarregamentosTotal(dia, fim));
             Assert.Equal(0m, ws.InovarCarregamentosTotal(fim.AddDays(10), fim.AddDays(11)));
             var receitas = ws.InovarReceitasRefeitorioTotal(dia, fim);
             Assert.Equal(new[] { 2.19m, 0.73m, 1.46m }, new[] { receitas.Total, receitas.Subsidiado, receitas.NaoSubsidiado });

@@ -64,6 +64,8 @@ namespace Backend.Tests
             pa.SetTransaction(new PrintAnyWay.SetTransationModel { UserIdentity = processo.ToString(), Amount = 50, Decimals = 2 });
             Assert.Equal(-4.5m, Saldo(normal));                       // more than the prizes: the normal account
             Assert.Equal(-0.1m, Saldo(premios));
+            Assert.Equal(2, pa.SetTransaction(new PrintAnyWay.SetTransationModel { UserIdentity = processo.ToString(), Amount = 100000, Decimals = 2 }).Status);
+            Assert.Equal(-4.5m, Saldo(normal));                       // more than the money: refused, nothing charged
             Assert.Equal(1, pa.GetBudget(new PrintAnyWay.GetBudgetModel { UserIdentity = "abc" }).Status);
             Assert.Null(pa.GetBudget(new PrintAnyWay.GetBudgetModel { UserIdentity = "1" }));
             Assert.Equal(1, pa.SetTransaction(new PrintAnyWay.SetTransationModel { UserIdentity = "1", Amount = 1 }).Status);
@@ -145,6 +147,9 @@ namespace Backend.Tests
             var id = 6000000 + new Random().Next(100000);
             Assert.True(api.TransferInfo(new carregamento::QuabeLor.WebServices.DataClasses.WSPlanoCC { ID = id, Data = DateTime.Now, PC = "x", USR = "x", UPD = DateTime.Now, Valor = 1 }).Ok);
             Assert.Equal(1L, Scalar("SELECT COUNT(*) FROM tblPlano WHERE ID = @p0", (long)id));
+            var tz = Unique("TY");
+            Assert.Equal(0, api.setRecharge(100, processo, 0, tz, "MBWAY"));      // the app's own entries go on after the one received
+            Assert.True(Convert.ToInt64(Scalar("SELECT p.ID FROM tblPlano p JOIN tblDocumentoAPI a ON a.refDocumento = p.refDocumento WHERE a.TransactionID = @p0", tz)) > id);
         }
     }
 }

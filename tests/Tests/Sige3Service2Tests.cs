@@ -17,8 +17,11 @@ namespace Backend.Tests
             var ws = Service;
             var processo = 20000L + new Random().Next(10000);
             var ext = Unique("U");
-            var r = ws.SalvarUtilzador2(new WSUtilizador { Nome = "Rita", Processo = processo, Tipo = UtilizadorTipos.Aluno, ExternalID = ext });
+            var escalao = Insert("tblEscalao", "Nome", "B");
+            Func<long, object> comEscalao = id => Scalar("SELECT COUNT(*) FROM tblUtilizador u JOIN tblUtilizadorAnoLectivo a ON a.refUtilizador = u.ID WHERE u.ID = @p0 AND u.refEscalao = @p1 AND a.refEscalao = @p1", id, escalao);
+            var r = ws.SalvarUtilzador2(new WSUtilizador { Nome = "Rita", Processo = processo, Tipo = UtilizadorTipos.Aluno, ExternalID = ext, Escalao = new WSEscalao { ID = escalao } });
             Assert.True(r.Ok, r.Message);
+            Assert.Equal(1L, comEscalao(r.Value));      // the level on the user and this year's row
             Assert.Equal(r.Value, ws.SalvarUtilzador2(new WSUtilizador { Nome = "Rita Sousa", Processo = processo, Tipo = UtilizadorTipos.Aluno, ExternalID = Unique("U") }).Value);
             Assert.Equal("Rita Sousa", Scalar("SELECT Nome FROM tblUtilizador WHERE ID = @p0", r.Value));
             Assert.Equal("Alteração do tipo de utilizador não é permitida",
@@ -30,7 +33,8 @@ namespace Backend.Tests
             Assert.Equal(f.Value, ws.SalvarUtilzador2(new WSUtilizador { Nome = "Carlos Lima", Tipo = UtilizadorTipos.Funcionario, NContribuinte = nif, ExternalID = Unique("F") }).Value);
 
             var fExt = ws.GetUtilizador(f.Value).ExternalID;
-            Assert.Equal(f.Value, ws.SalvarUtilzadorByExternID(new WSUtilizador { Nome = "C. Lima", Tipo = UtilizadorTipos.Funcionario, ExternalID = fExt }).Value);
+            Assert.Equal(f.Value, ws.SalvarUtilzadorByExternID(new WSUtilizador { Nome = "C. Lima", Tipo = UtilizadorTipos.Funcionario, ExternalID = fExt, Escalao = new WSEscalao { ID = escalao } }).Value);
+            Assert.Equal(1L, comEscalao(f.Value));
             Assert.False(ws.SalvarUtilzadorByExternID(new WSUtilizador { Nome = "X", Tipo = UtilizadorTipos.Aluno, ExternalID = fExt }).Ok);
             Assert.Equal("Utilizador:" + f.Value, Scalar("SELECT Registo FROM tblRegistoAcessoInformacao ORDER BY ID DESC LIMIT 1"));
         }
@@ -54,6 +58,7 @@ namespace Backend.Tests
             Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM tblUtilizadorProcessoEstablecimento WHERE refUtilizador = @p0", r.Value));
             Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM tblUtilizadorAnoLectivo WHERE refUtilizador = @p0", r.Value));
             Assert.Equal(2L, Scalar("SELECT COUNT(*) FROM tblUtilizadorAnoLectivo WHERE refUtilizador = @p0 AND refEscalao = @p1 AND AcessoLivre", r.Value, escalao));
+            Assert.Equal(escalao, ws.GetUtilizadorByExternalID(ext).Escalao.ID);     // read from this year's row
 
             var again = ws.SalvarUtilizadorMulti(new WSUtilizador { Nome = "Inês M.", Tipo = UtilizadorTipos.Aluno, ExternalID = ext, DataNascimento = new DateTime(1800, 1, 1) }, processos.Take(1).ToList());
             Assert.Equal(r.Value, again.Value);

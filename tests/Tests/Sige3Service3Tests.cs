@@ -48,7 +48,7 @@ namespace Backend.Tests
             var u = Insert("tblUtilizador", "Nome, ExternalID", "Rita", Unique("U"));
             Insert("tblUtilizador", "Nome", "Outro");
             Scalar("INSERT INTO tblUtilizadorGrupos VALUES (@p0, @p1)", u, g);
-            Assert.Equal(1L, SIGE3WebService.SIGE3WebService.GetTotaisUtilizadorByGrupo(g).Single().ComExternalID);
+            Assert.Equal(1L, ws.GetTotaisUtilizadorByGrupo(g).Single().ComExternalID);
         }
 
         [Fact]

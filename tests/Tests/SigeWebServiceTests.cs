@@ -31,6 +31,7 @@ namespace Backend.Tests
             Assert.True(ws.AtribuirSerialByExternalID("S2", ext2).Ok);      // a new card in possession, valid for 3 years
             Assert.Equal(DateTime.Today.AddYears(3), Convert.ToDateTime(Scalar("SELECT DataValidade FROM tblCartao WHERE refUtilizador = @p0", u2)).Date);
             Assert.Equal(1, Scalar("SELECT Estado FROM tblCartao WHERE refUtilizador = @p0", u2));
+            Assert.Equal("S2", Scalar("SELECT Serial FROM tblCartao WHERE refUtilizador = @p0", u2));
             Assert.False(ws.AtribuirSerialByExternalID("S", "NOPE").Ok);
             ws.ActualizarChaveUtilizador(processo, ext + "X");               // the user changes now
             Assert.Contains(ws.GetCartoesAtivosComUtilizadorAtualizadosDepoisDe(DateTime.Now.AddMinutes(-5)), c => c.refUtilizador == u);

@@ -93,6 +93,7 @@ namespace SIGE3WebService
                 else
                 {
                     MioApplicationBase.Log("A gravar utilizador OK" + utilizador.Processo, System.Diagnostics.EventLogEntryType.Warning);
+                    if (utilizador.Escalao != null) SetEscalao(ret.Value, utilizador.Escalao.ID);
                     RegistoAcessoInformacaoHelper.LogCreateOrUpdate(oldByExt, oldUser);
                 }
 
@@ -299,6 +300,7 @@ namespace SIGE3WebService
             }
 
             Result<long> ret = ObjectCopy.Copy(utilizador, Utilizador.GetByExternalID);
+            if (ret.Ok && utilizador.Escalao != null) SetEscalao(ret.Value, utilizador.Escalao.ID);
 
             Utilizador newUser = Utilizador.GetByID(ret.Value);
 

@@ -153,7 +153,7 @@ namespace SIGE3WebService
         }
 
         [WebMethod]
-        public static List<WSTotaisExternalID> GetTotaisUtilizadorByGrupo(long grupoid)
+        public List<WSTotaisExternalID> GetTotaisUtilizadorByGrupo(long grupoid)
         {
             return WSTotaisExternalID.GetTotaisUtilizadorByGrupo(grupoid);
         }

@@ -78,6 +78,7 @@ namespace SIGE3WebService
                 {
                     Cartao cc = new Cartao(Sige3AppBase.Database);
                     cc.CardNumber = u.Processo;
+                    cc.Serial = serial;
                     cc.Tipo = CartaoTipo.Default;
                     cc.Estado = CartaoEstados.EmPosse;
                     cc.refEstablecimento = Establecimento.GetDefaultEntidade();

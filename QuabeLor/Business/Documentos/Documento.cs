@@ -98,8 +98,8 @@ namespace QuabeLor.Business.Documentos
 
         /// <summary>
         /// Numbers the document in its series, stores it and its lines, charges its total to the account
-        /// and writes the account's plan entry, in one transaction. With an analysis, the account's
-        /// balance after the charge decides first.
+        /// and writes the account's plan entry, in one transaction. The account's balance after the
+        /// charge decides first: by the analysis given, else a charge the money does not cover is refused.
         /// </summary>
         public IntegrateResult InsertAndIntegrate(bool movimentar = true, Func<QuabeLor.Business.Utilizadores.Contas.UtilizadorConta, QuabeLor.Business.Pos.AnaliseSaldoResult> analiseSaldo = null, object p3 = null)
         {
@@ -108,11 +108,8 @@ namespace QuabeLor.Business.Documentos
             Total = 0;
             foreach (var l in Linhas) Total += l.Total;
             var charge = Tipo == DocumentoTipos.Carregamento ? -Total : Total;
-            if (analiseSaldo != null)
-            {
-                var depois = new QuabeLor.Business.Utilizadores.Contas.UtilizadorConta(Database) { Tipo = conta.Tipo, Saldo = conta.Saldo + charge };
-                if (!analiseSaldo(depois).IsOk) return new IntegrateResult(this, "Saldo insuficiente");
-            }
+            var depois = new QuabeLor.Business.Utilizadores.Contas.UtilizadorConta(Database) { Tipo = conta.Tipo, Saldo = conta.Saldo + charge };
+            if (analiseSaldo != null ? !analiseSaldo(depois).IsOk : charge > 0 && depois.SaldoInv < 0) return new IntegrateResult(this, "Saldo insuficiente");
             Database.StartTransactionIfStartedByMe();
             try
             {

@@ -50,7 +50,7 @@ namespace SIGEWebService.DataClasses
         {
             QuabeLor.ObjectCopy.CopyProperties(u, this);
             AnolectivoID = u.UtilizadorAnoLectivo.refAnoLectivo;
-            Escalao = WSEscalao.GetByID(u.refEscalao);
+            Escalao = WSEscalao.GetByID(u.UtilizadorAnoLectivo.refEscalao > 0 ? u.UtilizadorAnoLectivo.refEscalao : u.refEscalao);   // this year's level, else the user's
         }
 
         public string Nome { get; set; }
