@@ -15,7 +15,7 @@ namespace MDBinterfaceBusiness
 
         public override bool Parse()
         {
-            if (DataStr.Length == 6)
+            if (DataStr.Length == 4)
             {
                 Funds = GetInt(0, DataStr);
                 MDBlevel = 1;

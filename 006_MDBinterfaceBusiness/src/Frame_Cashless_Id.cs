@@ -17,9 +17,8 @@ namespace MDBinterfaceBusiness
 
         public override bool Parse()
         {
-            // Only needs more than 2 characters, yet the reads go up to character 59. A shorter
-            // reply makes Substring throw.
-            if (DataStr.Length > 2)
+            // The reads go up to character 59.
+            if (DataStr.Length >= 60)
             {
                 manufacturerCode = "";
                 for (int ifs = 1; ifs < 4; ifs++)

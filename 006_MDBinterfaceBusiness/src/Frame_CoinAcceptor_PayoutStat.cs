@@ -10,9 +10,8 @@ namespace MDBinterfaceBusiness
 
         public override bool Parse()
         {
-            // The last byte is not counted. More than 17 bytes of data would overflow the 16-entry
-            // array.
-            int numberOfTubes = ((DataStr.Length) - 2) / 2;
+            // More than 16 bytes of data would overflow the 16-entry array.
+            int numberOfTubes = DataStr.Length / 2;
             coinQtd = new int[16];
             for (int i = 0; i < numberOfTubes; i++) coinQtd[i] = GetByte(i * 2, DataStr);
             for (int i = numberOfTubes; i < 16; i++) coinQtd[i] = 0;

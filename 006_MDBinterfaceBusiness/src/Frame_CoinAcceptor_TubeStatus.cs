@@ -33,6 +33,7 @@ namespace MDBinterfaceBusiness
             }
             catch(Exception e){
                 Console.WriteLine(e);
+                return false;
             }
             return true;
         }

@@ -17,10 +17,8 @@ namespace MDBinterfaceBusiness
 
         public override bool Parse()
         {
-            // The check asks for 28 characters, but the software version is read at characters 52
-            // to 55. A reply of 28 to 55 characters throws ArgumentOutOfRangeException at the
-            // Substring call.
-            if (DataStr.Length >= 28)
+            // 28 bytes: the software version is read at characters 52 to 55.
+            if (DataStr.Length >= 56)
             {
                 // Convert Manufacturer Code to string
                 manufacturerCode = "";

@@ -49,7 +49,7 @@ namespace MDBinterfaceBusiness
         #region Object overriding
         public override String ToString()
         {
-            return string.Format("Type {3:X2}, Cmd {2:X2}, Content = \"{0}\" : {1}", MessageData, State, TypeOfFrame, DeviceAddress);
+            return string.Format("Addr {3:X2}, Type {2:X2}, Content = \"{0}\" : {1}", MessageData, State, TypeOfFrame, DeviceAddress);
         }
         #endregion
 
@@ -67,7 +67,7 @@ namespace MDBinterfaceBusiness
 
             int messagelen = frame.Length;
 
-            if (messagelen < 8)
+            if (messagelen < 12)
             {
                 State = FrameStates.InvalidFrameLength;
             } else
@@ -81,14 +81,14 @@ namespace MDBinterfaceBusiness
                 else
                 {
                     // The checksum is the two hex digits just before #.
-                    int chksum = GetByte(frame.Length - 6, frame, 2);
+                    int chksum = GetByte(frame.Length - 5, frame, 2);
                     // check Checksum
                     int checkNode = 0;
                     // Sums the characters between $ and the checksum, the same range buildMessage
                     // sums on send. Only the low byte is compared.
-                    for (int i = 1; i < (frame.Length - 6); ++i)
+                    for (int i = 1; i < (frame.Length - 5); ++i)
                     {
-                        checkNode += (byte)MessageData[i - 1];
+                        checkNode += (byte)frame[i];
                     }
                     checkNode &= 0xFF;
                     if (checkNode != chksum)
@@ -102,9 +102,8 @@ namespace MDBinterfaceBusiness
                     DeviceAddress = (byte)GetByte(1, frame, 2);
                     TypeOfFrame = (byte)GetByte(3, frame, 2);
                     SubCommand = (byte)GetByte(5, frame, 2);
-                    // This keeps everything from index 2 except the last 4 characters, so it still
-                    // includes the type, sub-command and checksum digits.
-                    DataStr = frame.Substring(2, frame.Length - 4);
+                    // The data runs from after the sub-command to the checksum.
+                    DataStr = frame.Substring(7, frame.Length - 12);
                     return Parse();
                 } else
                 {

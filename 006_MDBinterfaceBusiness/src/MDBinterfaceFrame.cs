@@ -68,10 +68,9 @@ namespace MDBinterfaceBusiness
                         break;
                     case 0x0f:
                         // Frames with a subcommand take it from the first data byte, so data
-                        // starts two characters later. This Substring keeps Length-8 characters,
-                        // which runs up to the trailer.
+                        // starts two characters later and still ends before the checksum.
                         auxFrame.SubCommand = GetByte(5, msg);
-                        auxFrame.DataStr = msg.Substring(7, msg.Length - 8);
+                        auxFrame.DataStr = msg.Substring(7, msg.Length - 10);
                         if (auxFrame.SubCommand == 0x00) frame = new Frame_CoinAcceptor_Version();
                         else if (auxFrame.SubCommand == 0x04) frame = new Frame_CoinAcceptor_PayoutPool();
                         else if (auxFrame.SubCommand == 0x03) frame = new Frame_CoinAcceptor_PayoutStat();
@@ -107,13 +106,13 @@ namespace MDBinterfaceBusiness
                 {
                     case 0x11:
                         auxFrame.SubCommand = GetByte(5, msg);
-                        auxFrame.DataStr = msg.Substring(7, msg.Length - 8);
+                        auxFrame.DataStr = msg.Substring(7, msg.Length - 10);
                         if (auxFrame.SubCommand == 0x00) frame = new Frame_Cashless_Setup();
                         else return null;
                         break;
                     case 0x12:
                         auxFrame.SubCommand = GetByte(5, msg);
-                        auxFrame.DataStr = msg.Substring(7, msg.Length - 8);
+                        auxFrame.DataStr = msg.Substring(7, msg.Length - 10);
                         if (auxFrame.SubCommand == 0x03) frame = new Frame_Cashless_BeginSession();
                         else if (auxFrame.SubCommand == 0x04) frame = new Frame_Cashless_CancelSession();
                         else if (auxFrame.SubCommand == 0x0e) frame = new Frame_Cashless_RevalueAck(false);
@@ -124,7 +123,7 @@ namespace MDBinterfaceBusiness
                         break;
                     case 0x13:
                         auxFrame.SubCommand = GetByte(5, msg);
-                        auxFrame.DataStr = msg.Substring(7, msg.Length - 8);
+                        auxFrame.DataStr = msg.Substring(7, msg.Length - 10);
                         if (auxFrame.SubCommand == 0x04) frame = new Frame_Cashless_EndSession();
                         else return null;
                         break;
@@ -133,7 +132,7 @@ namespace MDBinterfaceBusiness
                         break;
                     case 0x17:
                         auxFrame.SubCommand = GetByte(5, msg);
-                        auxFrame.DataStr = msg.Substring(7, msg.Length - 8);
+                        auxFrame.DataStr = msg.Substring(7, msg.Length - 10);
                         if (auxFrame.SubCommand == 0x00) frame = new Frame_Cashless_Id();
                         else return null;
                         break;

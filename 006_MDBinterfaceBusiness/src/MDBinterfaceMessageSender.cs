@@ -180,7 +180,7 @@ namespace MDBinterfaceBusiness {
                 return DoWaitForData(str, response);
             }
         }
-        BoolResult DoWaitForData(String str, string response = "") {
+        BoolResult DoWaitForData(String str, string response = "", int busy = 0) {
             // Both flags are reset before writing so that a reply left over from an earlier
             // command is not taken as this one's.
             receivedresponse = false;
@@ -205,9 +205,11 @@ namespace MDBinterfaceBusiness {
                                 break;
                             }
                         case MDBinterfaceConst.PC_BUSY:
-                            // On BUSY the whole command is sent again and the wait starts over.
-                            // There is no limit on how many times this repeats.
-                            return DoWaitForData(str, response);
+                            // On BUSY the whole command is sent again and the wait starts over,
+                            // up to 100 times, about as long as the reply window.
+                            if (busy < 100)
+                                return DoWaitForData(str, response, busy + 1);
+                            return BoolResult.Error("Device Busy");
                         case MDBinterfaceConst.PC_UNKNOWNCOMMAND:
                             return BoolResult.Error("Unknown Command");
                     }
@@ -257,8 +259,10 @@ namespace MDBinterfaceBusiness {
                                         continue;
                                     }
                                 }
+                                // Any other frame is passed over: sending the command again
+                                // would pay out a second time.
                                 receivedresponse = false;
-                                return DoWaitForData(str, response);
+                                continue;
                             case "BillType":
                                 if (responsedata is Frame_BillValidator_BillType) {
                                     return BoolResult.NewOk("Message Sent", responsedata);

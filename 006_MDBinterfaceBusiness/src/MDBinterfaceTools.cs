@@ -14,9 +14,8 @@ namespace MDBinterfaceBusiness {
             return res;
 		}
 		/// <summary>
-		/// This always prints two decimal digits with a comma and a euro sign. For example, 7, 2
-		/// and 5 give "0,35€". With more than two places the fraction is not padded to match, and
-		/// the product can overflow int.
+		/// Prints the fraction with as many digits as decimal places, after a comma, and a euro
+		/// sign. For example, 7, 2 and 5 give "0,35€". The product can overflow int.
 		/// </summary>
 		public static string ConvertToMoneyAsStr(int value, int decimalPlaces, int coinScale ) {
             int intvalue = value;
@@ -24,7 +23,7 @@ namespace MDBinterfaceBusiness {
             intvalue *= coinScale;
             int decpart = intvalue % pow;
             int intpart = intvalue / pow;
-            return string.Format("{0},{1:D2}€", intpart, decpart);
+            return string.Format("{0},{1}€", intpart, decpart.ToString("D" + decimalPlaces));
 
         }
 		

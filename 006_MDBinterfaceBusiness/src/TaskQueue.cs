@@ -14,15 +14,22 @@ namespace MDBinterfaceBusiness {
         Thread thread;
         public void Add(Sub s) {
             Tasks.Enqueue(s);
-            if (thread == null)
-                Start();
+            lock (Tasks.SyncRoot) {
+                if (thread == null)
+                    Start();
+            }
         }
 
         public void ExecuteNext() {
             // Count and Dequeue are separate calls, which is only consistent when a single
             // consumer thread runs them.
-            if (Tasks.Count > 0)
-                ((Sub)Tasks.Dequeue())();
+            if (Tasks.Count > 0) {
+                try {
+                    ((Sub)Tasks.Dequeue())();
+                } catch (System.Exception e) {
+                    System.Console.WriteLine(e);
+                }
+            }
         }
 
         public void Start() {
@@ -34,6 +41,7 @@ namespace MDBinterfaceBusiness {
                     Thread.Sleep(1);
                 }
             })));
+            thread.IsBackground = true;
             thread.Start();
         }
 

@@ -7,7 +7,7 @@ Commands on stdin push what the devices would do on their own, or change the boa
   coin N        a coin of type N deposited in its tube (coin acceptor poll frame)
   door 0|1      the door closed / opened            card ID     a card read by the interface
   session F     a cashless session begins with funds F (cents)
-  busy / unknown  the next command is answered BUSY / unknown command once
+  busy [N] / unknown  the next (N) command(s) answered BUSY / the next unknown command
   unplug AA / plug AA   the device at address AA (hex) answers "not connected" / answers again
 """
 import os, sys, threading, tty
@@ -15,7 +15,7 @@ import os, sys, threading, tty
 ACK, NACK, NOTCONN, UNKNOWN, BUSY = "*", "!", "-", "?", "."
 CREDITS = [5, 10, 20, 50, 100, 200]          # coin credits in units of the coin scale
 state = {"tubes": [10, 10, 8, 6, 4, 2] + [0] * 10, "coins": True, "bills": False,
-         "cashless": False, "funds": 0, "busy": False, "unknown": False, "unplugged": set(), "door": 0}
+         "cashless": False, "funds": 0, "busy": 0, "unknown": False, "unplugged": set(), "door": 0}
 lock = threading.Lock()
 master, slave = os.openpty()
 tty.setraw(slave)
@@ -109,7 +109,7 @@ def command(msg):
         state["unknown"] = False
         return send(UNKNOWN)
     if state["busy"]:
-        state["busy"] = False
+        state["busy"] -= 1
         return send(BUSY)
     if addr in state["unplugged"]:
         return send(NOTCONN)
@@ -153,7 +153,9 @@ def console():
         elif what == "session":
             state["funds"] = int(arg)
             send(frame(0x10, 0x12, "03%04X" % state["funds"]))
-        elif what in ("busy", "unknown"):
+        elif what == "busy":
+            state["busy"] = int(arg or 1)
+        elif what == "unknown":
             state[what] = True
         elif what in ("unplug", "plug"):
             (state["unplugged"].add if what == "unplug" else state["unplugged"].discard)(int(arg, 16))

@@ -89,6 +89,7 @@ namespace MDBinterfaceTests
                 Assert.Equal(1, paid.coinQtd[3]);
                 Assert.Equal(1, paid.coinQtd[2]);
                 Assert.Equal(7, Assert.IsType<Frame_CoinAcceptor_TubeStatus>(s.Request_CA_TubeStatus().Data).coinQtd[2]);
+                Assert.Equal(1, Assert.IsType<Frame_CoinAcceptor_PayoutStat>(s.Request_CA_DispenseValue(200).Data).coinQtd[5]);   // the last tube's count
                 Assert.Equal("Invalid Value", s.Request_CA_DispenseCoin(16).Message);
             }
         }
@@ -106,6 +107,8 @@ namespace MDBinterfaceTests
                 var again = board.Sender.Request_CA_TubeStatus();
                 Assert.True(again.Ok);
                 Assert.IsType<Frame_CoinAcceptor_TubeStatus>(again.Data);
+                board.Push("busy 1000");                                  // a board that stays busy is given up on
+                Assert.Equal("Device Busy", board.Sender.Request_MI_Ping().Message);
             }
         }
 
@@ -180,6 +183,29 @@ namespace MDBinterfaceTests
             Assert.Null(MDBinterfaceFrame.Factory("$7701002F#"));                    // unknown address
             var door = MDBinterfaceFrame.Factory("$00050126#");
             Assert.IsType<Frame_MDBinterface_DoorStatus>(door);
+
+            // with a subcommand the data still ends before the checksum
+            Assert.Equal("05", MDBinterfaceFrame.Factory(Frame("080F0405", "#")).DataStr);
+            Assert.Equal("0123", MDBinterfaceFrame.Factory(Frame("1013040123", "#")).DataStr);
+            Assert.Equal(4, Assert.IsType<Frame_Cashless_BeginSession>(MDBinterfaceFrame.Factory(Frame("1012030004", "#"))).Funds);
+            // version and id replies too short for their fields are refused
+            Assert.Null(MDBinterfaceFrame.Factory(Frame("080F00" + new string('4', 40), "#")));
+            Assert.Null(MDBinterfaceFrame.Factory(Frame("101700" + new string('4', 40), "#")));
+
+            // Set: sub-command, data, checksum, # and two more characters
+            var set = new MDBinterfaceFrame();
+            Assert.True(set.Set(Frame("080F04AB", "#\r\n")));
+            Assert.Equal(MDBinterfaceFrame.FrameStates.Successful, set.State);
+            Assert.Equal("AB", set.DataStr);
+            Assert.False(set.Set("$080F04AB00#\r\n"));
+            Assert.Equal(MDBinterfaceFrame.FrameStates.FailedChecksum, set.State);
+        }
+
+        static string Frame(string body, string end)
+        {
+            int sum = 0;
+            foreach (var c in body) sum += c;
+            return "$" + body + (sum & 0xFF).ToString("X2") + end;
         }
     }
 
