@@ -69,9 +69,10 @@ namespace QuabeLor.Copyright
         public static string identifier(string wmiClass, string wmiProperty)
         {
             string result = "";
-            ManagementClass mc = new ManagementClass(wmiClass);
-            ManagementObjectCollection moc = mc.GetInstances();
+            using (ManagementClass mc = new ManagementClass(wmiClass))
+            using (ManagementObjectCollection moc = mc.GetInstances())
             foreach (ManagementObject mo in moc)
+            using (mo)
             {
                 if (result == "")
                 {

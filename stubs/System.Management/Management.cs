@@ -7,11 +7,13 @@ using System.Linq;
 
 namespace System.Management
 {
-    public class ManagementClass
+    public class ManagementClass : IDisposable
     {
         private readonly string _class;
 
         public ManagementClass(string path) { _class = path; }
+
+        public void Dispose() { }
 
         public ManagementObjectCollection GetInstances()
         {
@@ -61,11 +63,13 @@ namespace System.Management
         }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         private readonly Dictionary<string, object> _props;
 
         internal ManagementObject(Dictionary<string, object> props) { _props = props; }
+
+        public void Dispose() { }
 
         public object this[string propertyName]
         {
@@ -78,13 +82,15 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly ManagementObject[] _items;
 
         internal ManagementObjectCollection(ManagementObject[] items) { _items = items; }
 
         public IEnumerator GetEnumerator() => _items.GetEnumerator();
+
+        public void Dispose() { }
     }
 
     public class ManagementException : Exception
