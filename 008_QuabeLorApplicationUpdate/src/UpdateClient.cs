@@ -216,7 +216,7 @@ namespace QuabeLor.ApplicationUpdate
                 }
 
                 Step = 4;
-                bool IsForced = GetFile("ForceUpdate", "");
+                bool IsForced = GetFile("ForceUpdate", GetAppFolder());
                 Step = 5;
                 if (IsForced)
                 {
@@ -236,7 +236,7 @@ namespace QuabeLor.ApplicationUpdate
                         Int32.TryParse(SeqStr, out SeqUpdt);
                     }
                     Step = 8;
-                    IsForced = GetFile(_Aplicacao.Name + "ForceUpdate", "");
+                    IsForced = GetFile(_Aplicacao.Name + "ForceUpdate", GetAppFolder());
                     Step = 9;
                     if (IsForced)
                     {
@@ -432,7 +432,7 @@ namespace QuabeLor.ApplicationUpdate
             FileInfo FI = new FileInfo(Filename);
             if (FI.Exists == false)
                 return false;
-            if (FI.CreationTime < DateTime.Now.AddMinutes(10))
+            if (FI.CreationTime > DateTime.Now.AddMinutes(-10))
                 return false;
 
             return true;

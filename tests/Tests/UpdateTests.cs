@@ -129,9 +129,9 @@ namespace Backend.Tests
             Assert.Equal(UpdateClientState.FailToGetFile, missing.UpdateClientState);
         }
 
-        string RunExample()
+        string RunExample(string workingDirectory = null)
         {
-            var psi = new ProcessStartInfo("mono", "UpdateExample.exe") { WorkingDirectory = _app, UseShellExecute = false, RedirectStandardOutput = true };
+            var psi = new ProcessStartInfo("mono", Path.Combine(_app, "UpdateExample.exe")) { WorkingDirectory = workingDirectory ?? _app, UseShellExecute = false, RedirectStandardOutput = true };
             psi.EnvironmentVariables["UPDATE_URL"] = Url;
             psi.EnvironmentVariables["UPDATE_DB"] = Db;
             var p = Process.Start(psi);
@@ -166,11 +166,11 @@ namespace Backend.Tests
             Assert.Equal(new[] { "Updater.upd" }, Directory.GetFiles(_app, "*.upd").Select(Path.GetFileName));
             Assert.Contains("Updater.exeActualizado.", System.IO.File.ReadAllText(Path.Combine(_app, "Update.log")));
 
-            // A forced update: a new sequence in ForceUpdate fetches every file again, once
+            // A forced update: a new sequence in ForceUpdate fetches every file again, once, also when started from another folder
             System.IO.File.WriteAllText(Path.Combine(_server, "ForceUpdate"), "7");
             System.IO.File.WriteAllText(Path.Combine(_server, "data.txt"), "forced data");
             System.IO.File.Delete(Path.Combine(_app, "runs.log"));
-            Assert.Contains("Updater.exe takes over", RunExample());
+            Assert.Contains("Updater.exe takes over", RunExample(Path.GetTempPath()));
             Assert.Equal("forced data", System.IO.File.ReadAllText(Path.Combine(_app, "data.txt")));
             Assert.Equal(new[] { "2", "2" }, System.IO.File.ReadAllLines(Path.Combine(_app, "runs.log")));
         }
