@@ -19,10 +19,10 @@ namespace CarregamentoAPI
                 if (_Parametros != null)
                     return _Parametros;
 
-                _Parametros = new ConfigParamList(Sige3AppBase.Database);
-                _Parametros.SelectByChave("UrlRedirectAPI");
+                ConfigParamList parametros = new ConfigParamList(Sige3AppBase.Database);
+                parametros.SelectByChave("UrlRedirectAPI");
 
-                return _Parametros;
+                return _Parametros = parametros;
             }
         }
 

@@ -41,7 +41,7 @@ namespace CarregamentoAPI
 
                 TokenResponse Response = null;
 
-                WebResponse webres = req.GetResponse();
+                using WebResponse webres = req.GetResponse();
                 //Now we ask if the response was OK
                 if (webres == null)
                     return string.Empty;
@@ -108,7 +108,7 @@ namespace CarregamentoAPI
 
                 TransactionResponse Response = null;
 
-                WebResponse webres = req.GetResponse();
+                using WebResponse webres = req.GetResponse();
                 //Now we ask if the response was OK
                 if (webres == null)
                     return null;

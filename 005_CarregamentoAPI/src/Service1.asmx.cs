@@ -60,6 +60,8 @@ namespace CarregamentoAPI
                         case "OBRONIA" :
                             string token = MBRentarelAPI.getTokenToTransaction();
                             TransactionResponse res = MBRentarelAPI.askTransaction(token, valor, telemovel.Trim(), u.Processo.ToString());
+                            if (res == null)
+                                return Result<long>.Error("Pedido de transacção falhou");
                             if (int.Parse(res.statusCode) == 0)
                             {
                                 long movid = QuabeLor.Business.Documentos.DocumentoAPI.InsertMovimento(res.id, 0, DateTime.Now, telemovel, Identificador, u.UtilizadorID, valor, TiposDocumentoMBWay.Indefinido, TipoPaymentProvider.OEN, false, "", "");
@@ -199,8 +201,9 @@ namespace CarregamentoAPI
                                             Applications.MioApplicationBase.Log("URL: a redireccionar " + pcc.ID);
                                         
                                         List<string> erros = new List<string>();
-                                        WSPlanoCC wspcc = CopyObject(pcc);
+                                        WSPlanoCC wspcc = pcc == null ? null : CopyObject(pcc);
 
+                                        if (wspcc != null)
                                         foreach (string s in BaseAPI.Urls)
                                         {
                                             try
@@ -212,9 +215,9 @@ namespace CarregamentoAPI
                                                 wsr.TransferInfoCompleted += new TransferInfoCompletedEventHandler(clientecarr_TransferInfoCompleted);
                                                 wsr.TransferInfoAsync(wspcc);
                                             }
-                                            catch
+                                            catch (Exception ex)
                                             {
-
+                                                Applications.MioApplicationBase.Log("URL: erro a redireccionar " + s + " " + ex.Message);
                                             }
                                         }
 

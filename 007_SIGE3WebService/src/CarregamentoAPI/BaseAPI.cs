@@ -16,10 +16,10 @@ namespace CarregamentoAPI
                 if (_Parametros != null)
                     return _Parametros;
 
-                _Parametros = new ConfigParamList(Sige3AppBase.Database);
+                var parametros = new ConfigParamList(Sige3AppBase.Database);
 
-                _Parametros.SelectByChave("UrlRedirectAPI");
-                return _Parametros;
+                parametros.SelectByChave("UrlRedirectAPI");
+                return _Parametros = parametros;
             }
 
         }

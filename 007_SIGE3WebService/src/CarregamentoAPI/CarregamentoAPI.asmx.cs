@@ -55,6 +55,8 @@ namespace CarregamentoAPI
                             var token = MBRentarelAPI.getTokenToTransaction();
 
                             var transationresp = MBRentarelAPI.askTransaction(token, valor, telemovel.Trim(), utilizador.Processo.ToString());
+                            if (transationresp == null)
+                                return Result<long>.Error("Pedido de transacção falhou");
 
                             switch (int.Parse(transationresp.statusCode))
                             {
@@ -184,8 +186,9 @@ namespace CarregamentoAPI
                         if (pcc != null)
                             Applications.MioApplicationBase.Log("URL: a redireccionar " + pcc.ID.ToString());
 
-                        var plano = CopyObject(pcc);
+                        var plano = pcc == null ? null : CopyObject(pcc);
 
+                        if (plano != null)
                         foreach (string surl in BaseAPI.Urls)
                         {
                             try
@@ -198,7 +201,7 @@ namespace CarregamentoAPI
                                 clientecarr.TransferInfoCompleted += new RedirectAPI.TransferInfoCompletedEventHandler(clientecarr_TransferInfoCompleted);
                                 clientecarr.TransferInfoAsync(plano);
                             }
-                            catch { }
+                            catch (Exception exr) { Applications.MioApplicationBase.Log("URL: erro a redireccionar " + surl + " " + exr.Message); }
                         }
 
                     }

@@ -42,7 +42,7 @@ namespace CarregamentoAPI
 
                 TokenResponse responseTk = null;
 
-                var httpResponse = request.GetResponse();
+                using var httpResponse = request.GetResponse();
 
                 if (httpResponse == null)
                     return "";
@@ -106,7 +106,7 @@ namespace CarregamentoAPI
 
                 TransactionResponse response = null;
 
-                var httpResponse = request.GetResponse();
+                using var httpResponse = request.GetResponse();
 
                 if (httpResponse == null)
                     return null;
