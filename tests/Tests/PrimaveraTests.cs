@@ -45,7 +45,9 @@ namespace Backend.Tests
             if (Scalar("SELECT ID FROM tblIva WHERE Codigo = '00'") == null) Insert("tblIva", "Codigo", "00");
             var art = Unique("A");
             Assert.True(erp.SaveArtigo(new WSPrimavera.WSPArtigo { Artigo = art, Descricao = "Sumo", IVA = iva, Familia = fam, PVP1 = 0.8f }).Ok);
-            Assert.True(erp.SaveArtigo(new WSPrimavera.WSPArtigo { Artigo = art, Descricao = "Sumo natural", IVA = iva, Familia = fam, PVP1 = 0.9f }).Ok);
+            Assert.Equal(Scalar("SELECT ID FROM tblIva WHERE Codigo = @p0", iva), Scalar("SELECT refIva FROM tblProduto WHERE Codigo = @p0", art));
+            Assert.True(erp.SaveArtigo(new WSPrimavera.WSPArtigo { Artigo = art, Descricao = "Sumo natural", IVA = "00", Familia = fam, PVP1 = 0.9f }).Ok);
+            Assert.Equal(Scalar("SELECT ID FROM tblIva WHERE Codigo = '00'"), Scalar("SELECT refIva FROM tblProduto WHERE Codigo = @p0", art));
             Assert.Equal("Sumo natural", Scalar("SELECT Descricao FROM tblProduto WHERE Codigo = @p0", art));
             Assert.Equal("Código de IVA Inválido: NOPE", erp.SaveArtigo(new WSPrimavera.WSPArtigo { Artigo = art, IVA = "NOPE", Familia = fam }).Message);
             Assert.Equal("Código de Família Inválido: NOPE", erp.SaveArtigo(new WSPrimavera.WSPArtigo { Artigo = art, IVA = iva, Familia = "NOPE" }).Message);

@@ -47,6 +47,9 @@ namespace Backend.Tests
             Assert.Equal(26.0, Convert.ToDouble(Scalar("SELECT SUM(CASE WHEN Tipo = 1 THEN -Quant ELSE Quant END) FROM tblProdutoIO WHERE refProduto = @p0", p)));
             Assert.Equal(new DateTime(2026, 1, 5), Scalar("SELECT MIN(Data) FROM tblProdutoIO WHERE refProduto = @p0", p));
             Assert.Equal("Produto inválido", ws.MovimentarStockByID(-1, ProdutoIOTipo.Saida, 1, arm, "", 0).Message);
+            Assert.False(ws.MovimentarStock(ext, ProdutoIOTipo.Entrada, 1, "NOPE", "", 0).Ok);      // no such store: refused
+            Assert.False(ws.MovimentarStockByID(p, ProdutoIOTipo.Saida, 1, -1, "", 0).Ok);
+            Assert.False(ws.MovimentarStockDataByID(p, ProdutoIOTipo.Saida, 1, -1, "", 0, DateTime.Today).Ok);
 
             Assert.Contains(ws.GetAllArmazem(), x => x.ID == arm);
             Assert.Contains(ws.GetAllProdutoWithExternalID(), x => x.ID == p);

@@ -21,10 +21,13 @@ namespace Backend.Tests
             var u = Aluno();
             var a = Unique("T");
             var ta = Insert("tblTurma", "Nome, ExternalID", "7A", a);
-            var tb = Insert("tblTurma", "Nome, ExternalID", "7B", Unique("T"));
+            var b = Unique("T");
+            var tb = Insert("tblTurma", "Nome, ExternalID", "7B", b);
             Assert.True(ws.UtilizadorDefenirTurmas(u, new List<string> { a }).Ok);
             Assert.Equal(ta.ToString(), Turmas(u));
             Assert.Equal("Não existe turma com o id: NOPE", ws.UtilizadorDefenirTurmas(u, new List<string> { "NOPE" }).Message);
+            Assert.False(ws.UtilizadorDefenirTurmas(u, new List<string> { b, "NOPE" }).Ok);
+            Assert.Equal(ta.ToString(), Turmas(u));                  // refused whole: the classes stay
             Assert.False(ws.UtilizadorDefenirTurmas(u, new List<string>()).Ok);
 
             Assert.True(ws.UtilizadorAdicionarTurma(u, tb).Ok);   // the user's other classes go

@@ -61,13 +61,16 @@ namespace Backend.Tests
             var t = pa.SetTransaction(new PrintAnyWay.SetTransationModel { UserIdentity = processo.ToString(), Amount = 10, Decimals = 2 });
             Assert.Equal(0, t.Status);
             Assert.Equal(-0.1m, Saldo(premios));                     // 0.10 paid by the prizes account
+            Assert.Equal(10, t.Budject);                              // what is left, in cents
+            Assert.Equal(1, pa.SetTransaction(new PrintAnyWay.SetTransationModel { UserIdentity = processo.ToString(), Amount = -10, Decimals = 2 }).Status);
+            Assert.Equal(-0.1m, Saldo(premios));                     // a negative amount is refused
             pa.SetTransaction(new PrintAnyWay.SetTransationModel { UserIdentity = processo.ToString(), Amount = 50, Decimals = 2 });
             Assert.Equal(-4.5m, Saldo(normal));                       // more than the prizes: the normal account
             Assert.Equal(-0.1m, Saldo(premios));
             Assert.Equal(2, pa.SetTransaction(new PrintAnyWay.SetTransationModel { UserIdentity = processo.ToString(), Amount = 100000, Decimals = 2 }).Status);
             Assert.Equal(-4.5m, Saldo(normal));                       // more than the money: refused, nothing charged
             Assert.Equal(1, pa.GetBudget(new PrintAnyWay.GetBudgetModel { UserIdentity = "abc" }).Status);
-            Assert.Null(pa.GetBudget(new PrintAnyWay.GetBudgetModel { UserIdentity = "1" }));
+            Assert.Equal(1, pa.GetBudget(new PrintAnyWay.GetBudgetModel { UserIdentity = "1" }).Status);
             Assert.Equal(1, pa.SetTransaction(new PrintAnyWay.SetTransationModel { UserIdentity = "1", Amount = 1 }).Status);
         }
 

@@ -74,10 +74,15 @@ namespace Backend.Tests
             var ws = Service;
             var com = Insert("tblTurma", "Nome, ExternalID", "Com", Unique("T"));
             var sem = Insert("tblTurma", "Nome", "Sem");
-            // as written: "WithExternalID" removes the ones with one
-            Assert.Contains(ws.GetAllTurmaWithExternalID(), t => t.ID == sem);
-            Assert.DoesNotContain(ws.GetAllTurmaWithExternalID(), t => t.ID == com);
-            Assert.Contains(ws.GetAllTurmaWithoutExternalID(), t => t.ID == com);
+            Assert.Contains(ws.GetAllTurmaWithExternalID(), t => t.ID == com);
+            Assert.DoesNotContain(ws.GetAllTurmaWithExternalID(), t => t.ID == sem);
+            Assert.Contains(ws.GetAllTurmaWithoutExternalID(), t => t.ID == sem);
+            var e = Insert("tblEscalao", "Nome, ExternalID", "C", Unique("E"));
+            Assert.Contains(ws.GetAllEscalaoWithExternalID(), x => x.ID == e);
+            Assert.DoesNotContain(ws.GetAllEscalaoWithoutExternalID(), x => x.ID == e);
+            var g = Insert("tblUtilizadorGrupo", "Nome, ExternalID", "G", Unique("G"));
+            Assert.Contains(ws.GetAllUtilizadorGrupoWithExternalID(), x => x.ID == g);
+            Assert.DoesNotContain(ws.GetAllUtilizadorGrupoWithoutExternalID(), x => x.ID == g);
             var h = Insert("tblHorario", "refTurma, ExternalID", com, Unique("H"));
             Assert.Contains(ws.GetAllHorarioWithExternalID(), x => x.ID == h);
             Assert.DoesNotContain(ws.GetAllHorarioWithoutExternalID(), x => x.ID == h);
@@ -85,6 +90,8 @@ namespace Backend.Tests
             var ext = Unique("U");
             var u = Insert("tblUtilizador", "Nome, ExternalID", "Rita", ext);
             Scalar("INSERT INTO tblUtilizadorTurma VALUES (@p0, @p1)", u, com);
+            Assert.Contains(ws.GetAllUtilizadorWithExternalID(), x => x.ID == u);
+            Assert.DoesNotContain(ws.GetAllUtilizadorWithoutExternalID(), x => x.ID == u);
             Assert.Equal(new[] { h }, ws.GetHorarioByUtilizadorID(u).Select(x => x.ID));
             Assert.Equal(new[] { h }, ws.GetHorarioByExternalID(ext).Select(x => x.ID));
             Assert.Empty(ws.GetHorarioByExternalID("NOPE"));

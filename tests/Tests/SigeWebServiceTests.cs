@@ -52,6 +52,8 @@ namespace Backend.Tests
             Assert.Equal(new[] { "Multa refeição", "Bar", "Papelaria" }, ws.GetMovimentos(u, ContaTipos.Normal, DateTime.Today, DateTime.Now.AddMinutes(1)).Select(m => m.Descricao));
             Assert.Equal(2, ws.GetMovimentos(u, ContaTipos.AlunoComSubsidio, DateTime.Today, DateTime.Now.AddMinutes(1)).Count);   // set, returned
             Assert.False(ws.SetSaldoSubsidio(-1, 1).Ok);
+            Assert.False(ws.Venda(-1, 1m, "Bar").Ok);                          // no such user: refused, not a crash
+            Assert.Null(ws.GetSaldosByExternal("NOPE"));
         }
 
         [Fact]
@@ -121,13 +123,14 @@ namespace Backend.Tests
             var anoLectivo = Insert("tblAnoLectivo", "Nome", "2035/36");
             Assert.Contains(ws.GetAnosLectivos(), x => x.ID == anoLectivo);
             var a = Insert("tblAno", "Nome, ExternalID", "9", Unique("A"));
-            Assert.Contains(ws.GetAllAnoWithoutExternalID(), x => x.ID == a);       // as written: "without" keeps those with one
-            Assert.DoesNotContain(ws.GetAllAnoWithExternalID(), x => x.ID == a);
+            Assert.Contains(ws.GetAllAnoWithExternalID(), x => x.ID == a);
+            Assert.DoesNotContain(ws.GetAllAnoWithoutExternalID(), x => x.ID == a);
             var c = Insert("tblTurmaCiclo", "Nome", "2º");
-            Assert.Contains(ws.GetAllCicloWithExternalID(), x => x.ID == c);
+            Assert.Contains(ws.GetAllCicloWithoutExternalID(), x => x.ID == c);
+            Assert.DoesNotContain(ws.GetAllCicloWithExternalID(), x => x.ID == c);
             var d = Insert("tblDisciplina", "Nome", "EV");
-            Assert.Contains(ws.GetAllDisciplinaWithExternalID(), x => x.ID == d);
-            Assert.DoesNotContain(ws.GetAllDisciplinaWithoutExternalID(), x => x.ID == d);
+            Assert.Contains(ws.GetAllDisciplinaWithoutExternalID(), x => x.ID == d);
+            Assert.DoesNotContain(ws.GetAllDisciplinaWithExternalID(), x => x.ID == d);
         }
     }
 }

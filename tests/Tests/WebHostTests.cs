@@ -11,13 +11,15 @@ namespace Backend.Tests
     {
         private static readonly string Url = Environment.GetEnvironmentVariable("SIGE3_URL") ?? "http://127.0.0.1:8081";
 
-        private static HttpStatusCode Post(string method, string token, out string body)
+        private static HttpStatusCode Post(string method, string token, out string body, string service = "SIGE3WebService.asmx", string form = "")
         {
-            var req = (HttpWebRequest)WebRequest.Create(Url + "/SIGE3WebService.asmx/" + method);
+            var req = (HttpWebRequest)WebRequest.Create(Url + "/" + service + "/" + method);
             req.Method = "POST";
             req.ContentType = "application/x-www-form-urlencoded";
             if (token != null) req.Headers["token"] = token;
-            req.ContentLength = 0;
+            var data = Encoding.UTF8.GetBytes(form);
+            req.ContentLength = data.Length;
+            using (var s = req.GetRequestStream()) s.Write(data, 0, data.Length);
             try
             {
                 using (var resp = (HttpWebResponse)req.GetResponse())
@@ -52,9 +54,24 @@ namespace Backend.Tests
             Assert.Equal(HttpStatusCode.Unauthorized, Post("GetAllAno", null, out body));
             Assert.Equal(HttpStatusCode.Unauthorized, Post("GetAllAno", SIGE3WebService.AuthenticationManager.GenerateToken("inovar", "other", "1"), out body));
             Assert.Equal(HttpStatusCode.Unauthorized, Post("GetAllAno", SIGE3WebService.AuthenticationManager.GenerateToken("codevision", password, "1"), out body));
-            Assert.Equal(HttpStatusCode.OK, Post("GetAllAno", SIGE3WebService.AuthenticationManager.GenerateToken("inovar", password, "638000000000000000"), out body));
+            Assert.Equal(HttpStatusCode.OK, Post("GetAllAno", SIGE3WebService.AuthenticationManager.GenerateToken("inovar", password, DateTime.Now.Ticks.ToString()), out body));
             Assert.Contains("ArrayOfWSAno", body);
             Assert.Equal(HttpStatusCode.Unauthorized, Post("GetAllAno", "bm90IGEgdG9rZW4=", out body));
+            Assert.Equal(HttpStatusCode.Unauthorized, Post("GetAllAno", SIGE3WebService.AuthenticationManager.GenerateToken("inovar", password, "638000000000000000"), out body));   // an old token
+
+            // a sale from a vending machine needs the token of the rentarel login
+            Scalar("DELETE FROM tblConfigParam WHERE Chave = 'Sistema.WebServicePasswordRentarel'");
+            Insert("tblConfigParam", "Chave, Valor", "Sistema.WebServicePasswordRentarel", password);
+            var sale = "saleMachineID=-1&userIdentity=1&productCode=X&productDescription=X&amount=1";
+            Assert.Equal(HttpStatusCode.Unauthorized, Post("CreateSale", null, out body, "Rentarel.asmx", sale));
+            Assert.Equal(HttpStatusCode.OK, Post("CreateSale", SIGE3WebService.AuthenticationManager.GenerateToken("rentarel", password, DateTime.Now.Ticks.ToString()), out body, "Rentarel.asmx", sale));
+            Assert.Contains("Posto não existe", body);
+
+            // the ERP confirms the movements it took
+            var d = Insert("tblDocumento", "Serie", "X");
+            WebSalesTests.Soap(Url + "/SIGEToPrimavera.asmx", "http://tempuri.org/", "ReturnMovements",
+                "<userName>primavera</userName><password>&lt;PASSWORD&gt;</password><ListaMovimentos>" + d + "</ListaMovimentos><dataHora></dataHora>");
+            Assert.NotEqual(DBNull.Value, Scalar("SELECT DataEnvioPrimavera FROM tblDocumento WHERE ID = @p0", d));
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Backend.Tests
         private static readonly string Sige3Url = Environment.GetEnvironmentVariable("SIGE3_URL") ?? "http://127.0.0.1:8081";
         private static readonly string CarregamentoUrl = Environment.GetEnvironmentVariable("CARREGAMENTO_URL") ?? "http://127.0.0.1:8083";
 
-        private static string Soap(string url, string ns, string method, string body)
+        internal static string Soap(string url, string ns, string method, string body)
         {
             var req = (HttpWebRequest)WebRequest.Create(url);
             req.Method = "POST";

@@ -20,6 +20,7 @@ namespace PrintAnyWay
     {
         static SIGE3WebServiceApp App;
         static bool Started;
+        static readonly object StartLock = new object();
         [WebMethod]
         public GetBudgetRequestData GetBudget(GetBudgetModel user)
         {
@@ -49,7 +50,7 @@ namespace PrintAnyWay
                     else
                     {
                         MioApplicationBase.Log("Utilizador desconhecido" + processo, System.Diagnostics.EventLogEntryType.Error);
-                        return null;
+                        return new GetBudgetRequestData { BcVersion = "1", Status = 1, StatusDescription = " Erro, utilizador/conta inválida" };
                     }
                 }
                 else
@@ -72,11 +73,14 @@ namespace PrintAnyWay
         }
         public PrintAnyWayWS()
         {
-            if (!Started)
+            lock (StartLock)
             {
-                Started = true;
-                App = new SIGE3WebServiceApp();
-                MioApplicationBase.Run(App);
+                if (!Started)
+                {
+                    Started = true;
+                    App = new SIGE3WebServiceApp();
+                    MioApplicationBase.Run(App);
+                }
             }
         }
 
@@ -105,6 +109,16 @@ namespace PrintAnyWay
                         BcVersion = "1",
                         Status = 1,
                         StatusDescription = "Erro, utilizador/conta inválida"
+                    };
+                }
+
+                if (model.Amount < 0)
+                {
+                    return new TransactionResponceData
+                    {
+                        BcVersion = "1",
+                        Status = 1,
+                        StatusDescription = "Erro, valor inválido"
                     };
                 }
 
@@ -138,7 +152,7 @@ namespace PrintAnyWay
                         StatusDescription = "Sucesso",
                         BcVersion = "1",
                         Decimals = model.Decimals,
-                        Budject = model.Amount,
+                        Budject = (int)(utilizador.GetSaldoPrioritario(QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, null) * (decimal)(int)Math.Pow(10, model.Decimals)),
                         RequestDT = Sige3AppBase.Now.ToString(),
                         TransactionAmount = model.Amount,
                         TransactionId = r.Documento.ID.ToString(),

@@ -19,6 +19,8 @@ namespace SIGE3WebService
     {
         private const string _alg = "HmacSHA256";
         private const string _salt = "<salt>";
+        // A token carries the ticks (DateTime.Now) it was made at and is refused five minutes away from them.
+        private const long TokenLifetime = 5 * TimeSpan.TicksPerMinute;
         private static NLog.Logger Log = LogManager.GetCurrentClassLogger(); 
         public static string GenerateToken(string username, string password, string ticks)
         {
@@ -63,6 +65,7 @@ namespace SIGE3WebService
                     string login = hashArr[1];
                     string ticks = hashArr[2];
                     string storedPassword = "";
+                    if (Math.Abs(DateTime.Now.Ticks - long.Parse(ticks)) > TokenLifetime) return false;
                     if(!((login.ToLower() == "codevision") || (login.ToLower() == "inovar") || (login.ToLower() == "webservice") || (login.ToLower() == "edubox"))){return false;}
                     if (login.ToLower() == "codevision") storedPassword = Sige.Sistema.Params.WebServicePasswordCodevision;
                     if (login.ToLower() == "inovar") storedPassword = Sige.Sistema.Params.WebServicePasswordInovar;
@@ -77,8 +80,10 @@ namespace SIGE3WebService
                     
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                Log.Error(ex, "IsTokenValid");
+            }
 
             return result;
         }
@@ -96,6 +101,7 @@ namespace SIGE3WebService
                     string login = hashArr[1];
                     string ticks = hashArr[2];
                     string storedPassword = pass;
+                    if (Math.Abs(DateTime.Now.Ticks - long.Parse(ticks)) > TokenLifetime) return false;
                     if (!((login.ToLower() == "codevision") || (login.ToLower() == "inovar") || (login.ToLower() == "rentarel"))) { return false; }
                     Log.Debug("login:" + login);
 

@@ -70,6 +70,14 @@ namespace SIGE3WebService
             {
                 AuthenticationManager.AuthenticateRequest(Request, Response);
             }
+            else if (Request.FilePath.ToLower().Contains("rentarel.asmx") && !AuthenticationManager.IsTokenValid(Request.Headers["token"], QuabeLor.Business.MioApplication.SIGE.Sistema.Params.WebServicePasswordRentarel))
+            {
+                Response.StatusDescription = "Unauthorized";
+                Response.StatusCode = 401;
+
+                Response.Flush();
+                HttpContext.Current.ApplicationInstance.CompleteRequest();
+            }
         }
 
         protected void Application_Error(object sender, EventArgs e)

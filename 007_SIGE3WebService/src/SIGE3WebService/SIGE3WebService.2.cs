@@ -47,7 +47,7 @@ namespace SIGE3WebService
 
             Result<long> ret;
 
-            MioApplicationBase.Log("A gravar utilizador " + utilizador.Processo, System.Diagnostics.EventLogEntryType.Warning);
+            MioApplicationBase.Log("A gravar utilizador " + utilizador?.Processo, System.Diagnostics.EventLogEntryType.Warning);
             string JSON = "";
             
 
@@ -279,7 +279,7 @@ namespace SIGE3WebService
                 MioApplicationBase.Log(ex);
 
             }
-            Utilizador oldByExt = Utilizador.GetByExternalID(utilizador.ExternalID);
+            Utilizador oldByExt = Utilizador.GetByExternalID(utilizador?.ExternalID);
 
 
             if (oldByExt != null && utilizador != null && oldByExt.Tipo != utilizador.Tipo)
@@ -301,6 +301,7 @@ namespace SIGE3WebService
 
             Result<long> ret = ObjectCopy.Copy(utilizador, Utilizador.GetByExternalID);
             if (ret.Ok && utilizador.Escalao != null) SetEscalao(ret.Value, utilizador.Escalao.ID);
+            if (ret.NotOk) return ret;
 
             Utilizador newUser = Utilizador.GetByID(ret.Value);
 
@@ -313,7 +314,7 @@ namespace SIGE3WebService
         public List<WSEscalao> GetAllEscalaoWithExternalID()
         {
             List<WSEscalao> list = WSEscalao.GetAll();
-            list.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
+            list.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
             return list;
         }
 
@@ -321,7 +322,7 @@ namespace SIGE3WebService
         public List<WSEscalao> GetAllEscalaoWithoutExternalID()
         {
             List<WSEscalao> list = WSEscalao.GetAll();
-            list.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
+            list.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
             return list;
         }
 
@@ -329,7 +330,7 @@ namespace SIGE3WebService
         public List<WSTurma> GetAllTurmaWithExternalID()
         {
             List<WSTurma> list = WSTurma.GetAll();
-            list.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
+            list.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
             return list;
         }
 
@@ -337,7 +338,7 @@ namespace SIGE3WebService
         public List<WSTurma> GetAllTurmaWithoutExternalID()
         {
             List<WSTurma> list = WSTurma.GetAll();
-            list.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
+            list.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
             return list;
         }
 
@@ -346,7 +347,7 @@ namespace SIGE3WebService
         {
             RegistoAcessoInformacaoHelper.Log("Utilizadores:", "Read", "tblUtilizador");
             List<WSUtilizador> list = WSUtilizador.GetAll();
-            list.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
+            list.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
             return list;
         }
 
@@ -355,7 +356,7 @@ namespace SIGE3WebService
         {
             RegistoAcessoInformacaoHelper.Log("Utilizadores:", "Read", "tblUtilizador");
             List<WSUtilizador> list = WSUtilizador.GetAll();
-            list.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
+            list.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
             return list;
         }
 
@@ -363,7 +364,7 @@ namespace SIGE3WebService
         public List<WSUtilizadorGrupo> GetAllUtilizadorGrupoWithExternalID()
         {
             List<WSUtilizadorGrupo> list = WSUtilizadorGrupo.GetAll();
-            list.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
+            list.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
             return list;
         }
 
@@ -371,7 +372,7 @@ namespace SIGE3WebService
         public List<WSUtilizadorGrupo> GetAllUtilizadorGrupoWithoutExternalID()
         {
             List<WSUtilizadorGrupo> list = WSUtilizadorGrupo.GetAll();
-            list.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
+            list.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
             return list;
         }
 
@@ -392,6 +393,8 @@ namespace SIGE3WebService
         public List<WSHorario> GetHorarioByUtilizadorID(long utilizadorID)
         {
             Utilizador utilizador = Utilizador.GetByID(utilizadorID);
+
+            if (utilizador == null) return new List<WSHorario>();
 
             return WSHorario.Convert(utilizador.GetHorarioProprio());
         }
@@ -433,7 +436,7 @@ namespace SIGE3WebService
         public void MarkDocumentosAsExported(List<long> ExportedIDs)
         {
 
-            MioApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; MarkDocumentosAsExported; " + ExportedIDs.ToArray().ToString());
+            MioApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; MarkDocumentosAsExported; " + string.Join(",", ExportedIDs));
 
             foreach (long item in ExportedIDs)
                 Sige3AppBase.Database.PropertiesProvider.DocumentoTransferidoSetDataEnvio(item);

@@ -366,7 +366,7 @@ namespace SIGE3WebService
         public Result<bool> SalvarNotasFaltas(string UtilizadorExternalID, List<WSNotasDisciplinas> notas)
         {
             #region LOG
-            MioApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; SalvarNotasFaltas; " + UtilizadorExternalID + ", " + notas.ToArray());
+            MioApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; SalvarNotasFaltas; " + UtilizadorExternalID + ", " + Newtonsoft.Json.JsonConvert.SerializeObject(notas));
 
             #endregion LOG
 

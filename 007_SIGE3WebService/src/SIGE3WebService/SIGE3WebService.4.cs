@@ -197,6 +197,7 @@ namespace SIGE3WebService
             CalteviaApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; MovimentarStock; " + produtoExternalID + ", " + (int)tipo + ", " + quant + ", " + armazemExternalID + ", " + descricao + ", " + precounitario);
             var produto = Produto.GetByExternalID(produtoExternalID);
             var armazem = Armazem.GetByExternalID(armazemExternalID);
+            if (armazem == null) return Result.Error("Armazém inválido: " + armazemExternalID);
 
             var IO = new ProdutoIO(Sige3AppBase.Database);
             IO.Produto = produto;
@@ -225,6 +226,7 @@ namespace SIGE3WebService
             CalteviaApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; MovimentarStockByID; " + produtoID + ", " + (int)tipo + ", " + quant + ", " + idArmazem + ", " + descricao + ", " + precounitario);
             var produto = Produto.GetByID(Sige3AppBase.Database,produtoID);
             var armazem = Armazem.GetByID(idArmazem);
+            if (armazem == null) return Result.IDInvalido(idArmazem, "Armazém");
 
             var IO = new ProdutoIO(Sige3AppBase.Database);
             IO.Produto = produto;
@@ -248,6 +250,7 @@ namespace SIGE3WebService
             CalteviaApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; MovimentarStockDataByID; " + produtoID + ", " + (int)tipo + ", " + quant + ", " + idArmazem + ", " + descricao + ", " + precounitario + ", " + data);
             var produto = Produto.GetByID(Sige3AppBase.Database, produtoID);
             var armazem = Armazem.GetByID(idArmazem);
+            if (armazem == null) return Result.IDInvalido(idArmazem, "Armazém");
 
             var IO = new ProdutoIO(Sige3AppBase.Database);
             IO.Produto = produto;
@@ -371,7 +374,7 @@ namespace SIGE3WebService
         [WebMethod]
         public List<Result> SalvarUtilizadorZona(List<WSUtilizadorZona> zonas)
         {
-            CalteviaApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; SalvarUtilizadorZona; " + zonas.ToArray());
+            CalteviaApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; SalvarUtilizadorZona; " + Newtonsoft.Json.JsonConvert.SerializeObject(zonas));
             return WSUtilizadorZona.SalvarLista(zonas);
         }
 

@@ -75,7 +75,7 @@ namespace SIGE3WebService
                 if (r.Ok && u.AcesoWeb != Pass) r = Result.Error("Pin errado.");
             }
 
-            if (r.NotOk) AcessoPortalInvalido.Registar("127.0.0.1", user, Pass, System.DateTime.Now.AddHours(2));
+            if (r.NotOk) AcessoPortalInvalido.Registar(HttpContext.Current?.Request.UserHostAddress, user, "", System.DateTime.Now.AddHours(2));
             
 
             return r;

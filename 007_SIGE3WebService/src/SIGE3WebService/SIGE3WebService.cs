@@ -44,8 +44,8 @@ namespace SIGE3WebService
             {
                 Sige3AppBase.Log(ex);
             }
-            Sige3AppBase.Log("A salvar utilizador " + utilizador.Processo, EventLogEntryType.Warning);
-            if (utilizador.Tipo == (UtilizadorTipos)(-1000))
+            Sige3AppBase.Log("A salvar utilizador " + utilizador?.Processo, EventLogEntryType.Warning);
+            if (utilizador != null && utilizador.Tipo == (UtilizadorTipos)(-1000))
                 utilizador.Tipo = (UtilizadorTipos)(-8);
 
             LogicalException.CheckNull(utilizador, "utilizador");
@@ -480,6 +480,8 @@ namespace SIGE3WebService
 
             var ut = QuabeLor.Business.Utilizadores.Utilizador.GetByID(UtilizadorID);
             if (ut == null) return Result<bool>.Error("Não existe utilizador com o id: " + UtilizadorID);
+            var falta = TurmaExternalids.FindIndex(e => QuabeLor.Business.Turmas.Turma.GetByExternalID(e) == null);
+            if (falta >= 0) return Result<bool>.Error("Não existe turma com o id: " + TurmaExternalids[falta]);
             ut.Turmas.RemoveTurmas(true);
             foreach (var e in TurmaExternalids)
             {

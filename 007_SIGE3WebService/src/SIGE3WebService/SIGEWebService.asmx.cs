@@ -113,6 +113,7 @@ namespace SIGE3WebService
                 if (u == null)
                 {
                     Log.Error("GetSaldosByExternal:Não existe utilizador com o externalID:" + externalID);
+                    return null;
                 }
                 return new WSSaldos()
                 {
@@ -244,6 +245,7 @@ namespace SIGE3WebService
             MioApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; Multa; "
                 + UtilizadorID.ToString() + ", " + Valor.ToString() + ", " + descricao);
             var u = WSUtilizador.GetByID(UtilizadorID);
+            if (u == null) return Result<bool>.Error("Não exsite utilizador com o id " + UtilizadorID.ToString());
             return u.Multar(Valor, descricao);
         }
 
@@ -253,6 +255,7 @@ namespace SIGE3WebService
             MioApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; Venda; "
                 + Processo.ToString() + ", " + Valor.ToString() + ", " + descricao);
             var u = (WSUtilizador)Utilizador.GetByProcessoTipo(Processo, (int)UtilizadorTipos.Aluno); // serve para os alunos
+            if (u == null) return Result<bool>.Error("Não exsite utilizador com o processo " + Processo.ToString());
             return u.Multar(Valor, descricao);
         }
 
@@ -262,6 +265,7 @@ namespace SIGE3WebService
             MioApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; VendaTipo; "
                 + Processo.ToString() + ", " + Valor.ToString() + ", " + descricao + ", " + utipo.ToString());
             var u = (WSUtilizador)Utilizador.GetByProcessoTipo(Processo, (int)utipo);
+            if (u == null) return Result<bool>.Error("Não exsite utilizador com o processo " + Processo.ToString());
             return u.Multar(Valor, descricao);
         }
 
@@ -297,7 +301,7 @@ namespace SIGE3WebService
         public List<WSAno> GetAllAnoWithExternalID()
         {
             var l = WSAno.GetAll();
-            l.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
+            l.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
             return l;
         }
 
@@ -305,7 +309,7 @@ namespace SIGE3WebService
         public List<WSAno> GetAllAnoWithoutExternalID()
         {
             var l = WSAno.GetAll();
-            l.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
+            l.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
             return l;
         }
 
@@ -319,7 +323,7 @@ namespace SIGE3WebService
         public List<WSCiclo> GetAllCicloWithExternalID()
         {
             var l = WSCiclo.GetAll();
-            l.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
+            l.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
             return l;
         }
 
@@ -327,7 +331,7 @@ namespace SIGE3WebService
         public List<WSCiclo> GetAllCicloWithoutExternalID()
         {
             var l = WSCiclo.GetAll();
-            l.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
+            l.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
             return l;
         }
 
@@ -398,7 +402,7 @@ namespace SIGE3WebService
         public List<WSDisciplina> GetAllDisciplinaWithExternalID()
         {
             var l = WSDisciplina.GetAll();
-            l.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
+            l.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
             return l;
         }
 
@@ -406,7 +410,7 @@ namespace SIGE3WebService
         public List<WSDisciplina> GetAllDisciplinaWithoutExternalID()
         {
             var l = WSDisciplina.GetAll();
-            l.RemoveAll(p => string.IsNullOrEmpty(p.ExternalID));
+            l.RemoveAll(p => !string.IsNullOrEmpty(p.ExternalID));
             return l;
         }
 

@@ -38,11 +38,15 @@ namespace SIGE3WebService {
 		private Logger Log = LogManager.GetCurrentClassLogger();
 		static private SIGE3WebServiceApp App;
 
+		static readonly object StartLock = new object();
+
 		public SIGE3WebService() {
-			if (!Started) {
-				Started = true;
-				App = new SIGE3WebServiceApp();
-				SIGE3WebServiceApp.Run(App);
+			lock (StartLock) {
+				if (!Started) {
+					Started = true;
+					App = new SIGE3WebServiceApp();
+					SIGE3WebServiceApp.Run(App);
+				}
 			}
 		}
 
@@ -191,9 +195,9 @@ namespace SIGE3WebService {
 		[WebMethod]
 		public QuabeLor.Result<long> SalvarHorarioSalaProfessor(WSHorario horario, QuabeLor.WebServices.DataClasses.WSSala sala, string ProfessorExternalID) {
 			MioApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; SalvarHorarioSalaProfessor; ");
-			WriteLog("SalvarHorarioSalaProfessor " + horario.ExternalID);
+			WriteLog("SalvarHorarioSalaProfessor " + horario?.ExternalID);
 			WriteLog("Professor " + ProfessorExternalID);
-			WriteLog("Sala " + sala.ExternalID);
+			WriteLog("Sala " + sala?.ExternalID);
 			LogicalException.CheckNull(horario, "horario");
 			LogicalException.CheckNull(sala, "sala");
 			var h = QuabeLor.Business.Utilizadores.Horarios.Horario.GetByExternalID(horario.ExternalID);

@@ -267,7 +267,7 @@ namespace SelsaBex
             
             foreach (var t in TransactionData)
             {
-                texto += t.Data.ToString() + "\r\n";
+                texto += string.Join(", ", t.Data) + "\r\n";
             }
             return texto;
         }

@@ -21,14 +21,18 @@ namespace WSPrimavera
 
         private static QuabeLor.Applications.SIGE3.SIGE3WebServiceApp App;
         private static bool Started;
+        private static readonly object StartLock = new object();
 
         public WSPrimavera()
         { 
-            if (!Started)
+            lock (StartLock)
             {
-                Started = true;
-                App = new QuabeLor.Applications.SIGE3.SIGE3WebServiceApp();
-                QuabeLor.Applications.MioApplicationBase.Run(App);
+                if (!Started)
+                {
+                    Started = true;
+                    App = new QuabeLor.Applications.SIGE3.SIGE3WebServiceApp();
+                    QuabeLor.Applications.MioApplicationBase.Run(App);
+                }
             }
         }
 
@@ -274,12 +278,7 @@ namespace WSPrimavera
             i.Descricao = Descricao;
             i.EAN = CodBarras;
             i.Unidade = UnidadeBase;
-            if (IsNew)
-            {
-                var ivList = new QuabeLor.Business.Taxes.IVA.IvaList(QuabeLor.Sige3.Business.Sige3AppBase.Database);
-                ivList.SelectByCodigo("00");
-                i.Iva = ivList.FirstOrDefault();
-            }
+            i.Iva = tmpIva;
             i.Familia =tmpFamilia;
             i.PrecoBase = (Decimal)PVP1;
             i.refProdutoPlanoProfile = PerfilFinanceiro;

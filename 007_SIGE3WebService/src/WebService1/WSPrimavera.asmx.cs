@@ -55,6 +55,7 @@ namespace WebService1
             }
         }
 
+        [WebMethod]
         public void ReturnMovements(string userName, string password, string ListaMovimentos, string dataHora)
         {
             CheckPassword(userName, password);

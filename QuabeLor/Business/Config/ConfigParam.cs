@@ -52,6 +52,7 @@ namespace QuabeLor.Business.MioApplication.SIGE
             public static string WebServicePasswordCodevision { get { return ConfigParamList.Get("Sistema.WebServicePasswordCodevision"); } }
             public static string WebServicePasswordInovar { get { return ConfigParamList.Get("Sistema.WebServicePasswordInovar"); } }
             public static string WebServicePasswordEdubox { get { return ConfigParamList.Get("Sistema.WebServicePasswordEdubox"); } }
+            public static string WebServicePasswordRentarel { get { return ConfigParamList.Get("Sistema.WebServicePasswordRentarel"); } }
         }
     }
 }
