@@ -16,7 +16,7 @@ namespace Calsaren
             <Exponent>AQAB</Exponent>
         </RSAKeyValue>";
         private static System.Security.Cryptography.RSACryptoServiceProvider _CryptoProvider;
-        private static System.Security.Cryptography.SHA1 s;
+        private static System.Security.Cryptography.SHA1 _Sha1;
 
 
         public static void InitUnicard()
@@ -59,35 +59,35 @@ namespace Calsaren
         public static string Encriptold(string value)
         {
             //E alocação da alocação do provedor criptográfico utilizado para a encriptação da string
-            if (s == null)
-                s = System.Security.Cryptography.SHA1.Create();
+            if (_Sha1 == null)
+                _Sha1 = System.Security.Cryptography.SHA1.Create();
 
             //Transforma as senha em bytes
-            byte[] a = (new System.Text.ASCIIEncoding()).GetBytes(value);
+            byte[] bytes = (new System.Text.ASCIIEncoding()).GetBytes(value);
             //Realiza a encriptação usando o SHA1
-            byte[] b = CryptoProvider.SignData(a, "SHA1");
+            byte[] signature = CryptoProvider.SignData(bytes, "SHA1");
             //Realiza a devolve da Encriptação
-            return Convert.ToBase64String(b);
+            return Convert.ToBase64String(signature);
         }
         public static string Encript(string value, bool angola)
         {
             //E alocação da alocação do provedor criptográfico utilizado para a encriptação da string
-            if (s == null)
-                s = System.Security.Cryptography.SHA1.Create();
+            if (_Sha1 == null)
+                _Sha1 = System.Security.Cryptography.SHA1.Create();
 
             //Transforma as senha em bytes
-            byte[] a = (new System.Text.ASCIIEncoding()).GetBytes(value);
-            System.Security.Cryptography.SHA1Managed shaM = new SHA1Managed();
-            byte[] hash = shaM.ComputeHash(a); 
+            byte[] bytes = (new System.Text.ASCIIEncoding()).GetBytes(value);
+            System.Security.Cryptography.SHA1Managed sha1 = new SHA1Managed();
+            byte[] hash = sha1.ComputeHash(bytes); 
             if (IsNew() & angola)
             {
                 ChavePrivada = @"<RSAKeyValue><!-- YOUR_ALTERNATE_RSA_PRIVATE_KEY --></RSAKeyValue>";
             }
 
             //Realiza a encriptação usando o SHA1
-            byte[] b = CryptoProvider.SignHash(hash, null);
+            byte[] signature = CryptoProvider.SignHash(hash, null);
             //Realiza a devolve da Encriptação
-            return Convert.ToBase64String(b);
+            return Convert.ToBase64String(signature);
         }
 
         private static string ChavePrivada = @"
