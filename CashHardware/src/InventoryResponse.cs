@@ -31,30 +31,30 @@ namespace CashHardware
         /// </summary>
         internal float GetTotal()
         {
-            var t = (float)0.0;
+            float total = 0;
           
             foreach (var item in Moedas)
             {
                 if (item != null)
-                    t += item.Valor;
+                    total += item.Valor;
             }
 
             foreach (var item in Notas)
             {
                 if (item != null)
-                    t += item.Valor;
+                    total += item.Valor;
             }
 
-            return t;
+            return total;
         }
 
         /// <summary>
-        /// Change owed is p - total. It is paid greedily from the last list entry back to the
+        /// Change owed is valorPago - total. It is paid greedily from the last list entry back to the
         /// first, so it runs largest first only when the lists are in ascending order.
         /// </summary>
-        internal bool CheckValorDevolver(decimal p, decimal total)
+        internal bool CheckValorDevolver(decimal valorPago, decimal total)
         {
-            var disponivel = p - total;
+            var disponivel = valorPago - total;
 
 
             if (disponivel < 0)
@@ -66,10 +66,10 @@ namespace CashHardware
 
             //Necessario calcular se é possivel dar o troco.
             for (int i = Notas.Count - 1; i >= 0; i--)
-                logica(Notas[i].ValorUnitario, Notas[i].Qtd, ref disponivel);
+                DescontarTroco(Notas[i].ValorUnitario, Notas[i].Qtd, ref disponivel);
             
             for (int i = Moedas.Count - 1; i >= 0; i--)
-                logica(Moedas[i].ValorUnitario, Moedas[i].Qtd, ref disponivel);
+                DescontarTroco(Moedas[i].ValorUnitario, Moedas[i].Qtd, ref disponivel);
             
             // Change counts as payable only when the greedy pass leaves exactly zero. For example,
             // 7.50 owed with two notes of 5 takes one note and stops at 2.50.
@@ -77,24 +77,24 @@ namespace CashHardware
         }
 
         /// <summary>
-        /// Takes din from troco until the stock runs out or din exceeds what is left. invt is a
+        /// Takes valorUnitario from troco until the stock runs out or valorUnitario exceeds what is left. quantidade is a
         /// copy, so the caller's Qtd never changes. The return value is always false and is
         /// ignored.
         /// </summary>
-        private bool logica(float din, int invt, ref decimal troco)
+        private bool DescontarTroco(float valorUnitario, int quantidade, ref decimal troco)
         {
-            if (invt == 0)
+            if (quantidade == 0)
                 return false;
 
-            if (din > (float)troco)
+            if (valorUnitario > (float)troco)
                 return false;
 
-            troco = troco - (decimal)din;
-            invt--;
+            troco = troco - (decimal)valorUnitario;
+            quantidade--;
             // Rounds to two places so that float-to-decimal noise does not stop the remainder from
             // reaching zero.
             troco = Math.Round(troco, 2);
-            return logica(din, invt, ref troco);
+            return DescontarTroco(valorUnitario, quantidade, ref troco);
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace CashHardware
             foreach (var item in Moedas)
             {
                 if (item != null)
-                    s += $"{ "|" +((int) item.ValorUnitario)}: {item.Valor}";
+                    s += $"|{(int)item.ValorUnitario}: {item.Valor}";
             }
 
             return s;
@@ -118,7 +118,7 @@ namespace CashHardware
             foreach (var item in Notas)
             {
                 if (item != null)
-                    s += $"{"|" + ((int) item.ValorUnitario)}: {item.Valor}";
+                    s += $"|{(int)item.ValorUnitario}: {item.Valor}";
             }
 
             return s;
