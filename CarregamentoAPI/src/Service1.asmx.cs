@@ -103,7 +103,7 @@ namespace CarregamentoAPI
             try
             {
                 Applications.MioApplicationBase.Log("TransferInfo " + plano.ID + "|" + plano.Data + "|" + plano.Descricao + "|" + plano.Igonar + "|"+ plano.IsSaldoInicial+ "|" + plano.Mes+"|"+plano.PC+"|"+plano.refDocumento+"|"+plano.refFechoCaixa+"|"+plano.refPlano+"|"+plano.UPD+"|"+plano.USR+"|"+plano.Valor);
-                object res = Sige3AppBase.Database.PropertiesProvider.Plano_InsertWithID(
+                Sige3AppBase.Database.PropertiesProvider.Plano_InsertWithID(
                 plano.ID,plano.Data,plano.Descricao,plano.Igonar,plano.IsSaldoInicial,plano.Mes,plano.PC,plano.refDocumento,
                 plano.refFechoCaixa,plano.refPlano,plano.UPD,plano.USR,plano.Valor);
                 return Result.NewOk();

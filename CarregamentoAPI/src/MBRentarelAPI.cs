@@ -86,15 +86,15 @@ namespace CarregamentoAPI
                 req.Headers.Add("Authorization", token);
                 Stream stream = req.GetRequestStream();
 
-                TransactionRequester tokenrequest = new TransactionRequester();
+                TransactionRequester transactionrequest = new TransactionRequester();
 
-                tokenrequest.valor = valor;
-                tokenrequest.telemovel = telemovel;
-                tokenrequest.requester = "Q";
-                tokenrequest.id = processo;
+                transactionrequest.valor = valor;
+                transactionrequest.telemovel = telemovel;
+                transactionrequest.requester = "Q";
+                transactionrequest.id = processo;
                 
 
-                string json = JsonConvert.SerializeObject(tokenrequest);
+                string json = JsonConvert.SerializeObject(transactionrequest);
 
                 QuabeLor.Applications.MioApplicationBase.Log(json);
                 // Convert JSON string to a byte array 
@@ -122,9 +122,9 @@ namespace CarregamentoAPI
                 //Then we read the content of the response
                 using (TextReader reader = new StreamReader(res.GetResponseStream(), true))
                 {
-                    string totaslog = reader.ReadToEnd();
-                    QuabeLor.Applications.MioApplicationBase.Log(totaslog);
-                    Response = JsonConvert.DeserializeObject<TransactionResponse>(totaslog);
+                    string jsonresposta = reader.ReadToEnd();
+                    QuabeLor.Applications.MioApplicationBase.Log(jsonresposta);
+                    Response = JsonConvert.DeserializeObject<TransactionResponse>(jsonresposta);
                 }
                 return Response;
             }
