@@ -22,25 +22,25 @@ namespace MDBinterfaceBusiness
             {
                 // Convert Manufacturer Code to string
                 manufacturerCode = "";
-                for (int ifs = 0; ifs < 3; ifs++)
+                for (int i = 0; i < 3; i++)
                 {
-                    byte val = GetByte(ifs * 2, DataStr);
+                    byte val = GetByte(i * 2, DataStr);
                     manufacturerCode = manufacturerCode + Convert.ToString((char)val);
                 }
 
                 // Convert Serial Number Code to string
                 serialNumber = "";
-                for (int ifs = 3; ifs < 15; ifs++)
+                for (int i = 3; i < 15; i++)
                 {
-                    byte val = GetByte(ifs * 2, DataStr);
+                    byte val = GetByte(i * 2, DataStr);
                     serialNumber = serialNumber + Convert.ToString((char)val);
                 }
 
                 // Convert Model Number to string
                 modelNumber = "";
-                for (int ifs = 15; ifs < 26; ifs++)
+                for (int i = 15; i < 26; i++)
                 {
-                    byte val = GetByte(ifs * 2, DataStr);
+                    byte val = GetByte(i * 2, DataStr);
                     modelNumber = modelNumber + Convert.ToString((char)val);
                 }
                 // Kept as 4 raw hex characters, not converted to text.

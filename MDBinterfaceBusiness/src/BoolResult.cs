@@ -25,21 +25,21 @@ namespace MDBinterfaceBusiness
     }
 
     public static BoolResult NewOk(string message) {
-      BoolResult errorResult = new BoolResult();
-      errorResult.Message = message;
-      errorResult.Ok = true;
-      return errorResult;
+      BoolResult okResult = new BoolResult();
+      okResult.Message = message;
+      okResult.Ok = true;
+      return okResult;
     }
 
     /// <summary>
     /// Success result carrying a payload, such as a parsed frame.
     /// </summary>
     public static BoolResult NewOk(string message, object data) {
-      BoolResult errorResult = new BoolResult();
-      errorResult.Message = message;
-      errorResult.Data = data;
-      errorResult.Ok = true;
-      return errorResult;
+      BoolResult okResult = new BoolResult();
+      okResult.Message = message;
+      okResult.Data = data;
+      okResult.Ok = true;
+      return okResult;
     }
 
     /// <summary>

@@ -83,15 +83,15 @@ namespace MDBinterfaceBusiness
                     // The checksum is the two hex digits just before #.
                     int chksum = GetByte(frame.Length - 5, frame, 2);
                     // check Checksum
-                    int checkNode = 0;
+                    int sum = 0;
                     // Sums the characters between $ and the checksum, the same range buildMessage
                     // sums on send. Only the low byte is compared.
                     for (int i = 1; i < (frame.Length - 5); ++i)
                     {
-                        checkNode += (byte)frame[i];
+                        sum += (byte)frame[i];
                     }
-                    checkNode &= 0xFF;
-                    if (checkNode != chksum)
+                    sum &= 0xFF;
+                    if (sum != chksum)
                         State = FrameStates.FailedChecksum;
                     else
                         State = FrameStates.Successful;

@@ -58,20 +58,17 @@ namespace MDBinterfaceBusiness {
             return WaitForData("$0804CC#", "CoinType");
         }
         public BoolResult Disable_BV_BillAcceptance() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_BILLVALIDATOR, MDBinterfaceConst.PC_BILLVALIDATOR_DEACTIVATE);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_BILLVALIDATOR, MDBinterfaceConst.PC_BILLVALIDATOR_DEACTIVATE);
             return WaitForData(buildMessage(Str), "BillType");
         }
         public BoolResult Enable_BV_BillAcceptance() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_BILLVALIDATOR, MDBinterfaceConst.PC_BILLVALIDATOR_ACTIVATE);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_BILLVALIDATOR, MDBinterfaceConst.PC_BILLVALIDATOR_ACTIVATE);
             return WaitForData(buildMessage(Str), "BillType");
         }
         public BoolResult Request_CA_DispenseCoin(int index) {
             // Coin indexes 0 to 15 are accepted. Negative values are not checked here.
             if (index < 16) {
-                string Str = "";
-                Str = String.Format("{0:X2}{1:X2}{2:X2}", MDBinterfaceConst.ADD_MDB_COINACCEPTOR, MDBinterfaceConst.PC_COINACCEPTOR_DISPENSECOIN, index);
+                string Str = String.Format("{0:X2}{1:X2}{2:X2}", MDBinterfaceConst.ADD_MDB_COINACCEPTOR, MDBinterfaceConst.PC_COINACCEPTOR_DISPENSECOIN, index);
                 return WaitForData(buildMessage(Str), "");
             } else
                 return BoolResult.Error("Invalid Value");
@@ -82,91 +79,74 @@ namespace MDBinterfaceBusiness {
         /// digits.
         /// </summary>
         public BoolResult Request_CA_DispenseValue(int value) {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}{2:X2}", MDBinterfaceConst.ADD_MDB_COINACCEPTOR, MDBinterfaceConst.PC_COINACCEPTOR_DISPENSEVALUE, value);
+            string Str = String.Format("{0:X2}{1:X2}{2:X2}", MDBinterfaceConst.ADD_MDB_COINACCEPTOR, MDBinterfaceConst.PC_COINACCEPTOR_DISPENSEVALUE, value);
             return WaitForData(buildMessage(Str), "PayoutStat");
         }
         public BoolResult Request_MI_Version() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_MDBINTERFACE, MDBinterfaceConst.PC_MDBINTERFACE_VERSION);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_MDBINTERFACE, MDBinterfaceConst.PC_MDBINTERFACE_VERSION);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_MI_Reset() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_MDBINTERFACE, MDBinterfaceConst.PC_MDBINTERFACE_RESET);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_MDBINTERFACE, MDBinterfaceConst.PC_MDBINTERFACE_RESET);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_MI_Status() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_MDBINTERFACE, MDBinterfaceConst.PC_MDBINTERFACE_STATUS);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_MDBINTERFACE, MDBinterfaceConst.PC_MDBINTERFACE_STATUS);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_MI_Ping() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_MDBINTERFACE, MDBinterfaceConst.PC_MDBINTERFACE_PING);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_MDBINTERFACE, MDBinterfaceConst.PC_MDBINTERFACE_PING);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_BILLVALIDATOR_IsConnected() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_BILLVALIDATOR, MDBinterfaceConst.PC_BILLVALIDATOR_CONNECTED);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_BILLVALIDATOR, MDBinterfaceConst.PC_BILLVALIDATOR_CONNECTED);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_BILLVALIDATOR_Setup() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_BILLVALIDATOR, MDBinterfaceConst.PC_BILLVALIDATOR_SETUP);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_BILLVALIDATOR, MDBinterfaceConst.PC_BILLVALIDATOR_SETUP);
             return WaitForData(buildMessage(Str), "");
         }
         
 
         public BoolResult Request_CASHLESS_IsConnected() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_CONNECTED);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_CONNECTED);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_CASHLESS_Setup() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_SETUP);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_SETUP);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_CASHLESS_Config() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_CONFIG);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_CONFIG);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_CASHLESS_Activate() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_ACTIVATE);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_ACTIVATE);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_CASHLESS_Deactivate() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_DEACTIVATE);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_DEACTIVATE);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_CASHLESS_Cancel() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_CANCEL);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_CANCEL);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_CASHLESS_SessionComplete() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_SESSIONCOMPLETE);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_SESSIONCOMPLETE);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_CASHLESS_Revalue(int value) {
-            string Str = "";
             // X4 writes the amount as four hex digits, so 0 to 65535 keeps the frame length fixed.
-            Str = String.Format("{0:X2}{1:X2}{2:X4}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_REVALUE, value);
+            string Str = String.Format("{0:X2}{1:X2}{2:X4}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_REVALUE, value);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_CASHLESS_VendReq(int value, int product) {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}{2:X4}{3:X4}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_VEND, value, product);
+            string Str = String.Format("{0:X2}{1:X2}{2:X4}{3:X4}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_VEND, value, product);
             return WaitForData(buildMessage(Str), "");
         }
         public BoolResult Request_CASHLESS_VendSuccess() {
-            string Str = "";
-            Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_VENDSUCCESS);
+            string Str = String.Format("{0:X2}{1:X2}", MDBinterfaceConst.ADD_MDB_CASHLESS_1, MDBinterfaceConst.PC_CASHLESS_VENDSUCCESS);
             return WaitForData(buildMessage(Str), "");
         }
 

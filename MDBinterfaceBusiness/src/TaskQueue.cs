@@ -34,13 +34,13 @@ namespace MDBinterfaceBusiness {
 
         public void Start() {
             Running = true;
-            thread = new Thread(new ThreadStart(new Sub(delegate {
+            thread = new Thread(delegate () {
                 while (Running) {
                     ExecuteNext();
                     // Polls every millisecond, even when the queue is empty.
                     Thread.Sleep(1);
                 }
-            })));
+            });
             thread.IsBackground = true;
             thread.Start();
         }

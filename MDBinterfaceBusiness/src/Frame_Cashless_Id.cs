@@ -21,23 +21,23 @@ namespace MDBinterfaceBusiness
             if (DataStr.Length >= 60)
             {
                 manufacturerCode = "";
-                for (int ifs = 1; ifs < 4; ifs++)
+                for (int i = 1; i < 4; i++)
                 {
-                    byte val = GetByte(ifs * 2, DataStr);
+                    byte val = GetByte(i * 2, DataStr);
                     manufacturerCode = manufacturerCode + Convert.ToString((char)val);
                 }
 
                 serialNumber = "";
-                for (int ifs = 4; ifs < 16; ifs++)
+                for (int i = 4; i < 16; i++)
                 {
-                    byte val = GetByte(ifs * 2, DataStr);
+                    byte val = GetByte(i * 2, DataStr);
                     serialNumber = serialNumber + Convert.ToString((char)val);
                 }
 
                 modelNumber = "";
-                for (int ifs = 16; ifs < 28; ifs++)
+                for (int i = 16; i < 28; i++)
                 {
-                    byte val = GetByte(ifs * 2, DataStr);
+                    byte val = GetByte(i * 2, DataStr);
                     modelNumber = modelNumber + Convert.ToString((char)val);
                 }
 

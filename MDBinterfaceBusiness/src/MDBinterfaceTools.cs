@@ -7,11 +7,10 @@ namespace MDBinterfaceBusiness {
 		/// 5 and 2 places give 35 / 100 = 0.35.
 		/// </summary>
 		public static decimal ConvertToMoney(int value, int decimalPlaces, int coinScale ) {
-            decimal decvalue = (decimal)value;
+            decimal decvalue = value;
             decimal pow = (decimal)Math.Pow(10, decimalPlaces);
             decvalue *= coinScale;
-            decimal res = decvalue / pow;
-            return res;
+            return decvalue / pow;
 		}
 		/// <summary>
 		/// Prints the fraction with as many digits as decimal places, after a comma, and a euro
