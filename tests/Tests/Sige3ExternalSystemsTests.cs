@@ -9,7 +9,7 @@ using static Backend.Tests.Sige3;
 
 namespace Backend.Tests
 {
-    public class Sige3Service2Tests
+    public class Sige3ExternalSystemsTests
     {
         [Fact]
         public void UsersFromOutsideSystemsAreFoundBeforeTheyAreSaved()

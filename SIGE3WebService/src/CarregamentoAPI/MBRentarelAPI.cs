@@ -25,13 +25,13 @@ namespace CarregamentoAPI
 
                 var postData = request.GetRequestStream();
 
-                TokenRequest client = new TokenRequest();
+                TokenRequest tokenRequest = new TokenRequest();
 
-                client.client_id = Params.Integracoes.RENTAREL_APICliente;
-                client.client_secret = Params.Integracoes.RENTAREL_APIPass;
-                client.grant_type = Params.Integracoes.RENTAREL_APITipo;
+                tokenRequest.client_id = Params.Integracoes.RENTAREL_APICliente;
+                tokenRequest.client_secret = Params.Integracoes.RENTAREL_APIPass;
+                tokenRequest.grant_type = Params.Integracoes.RENTAREL_APITipo;
 
-                string json = JsonConvert.SerializeObject(client);
+                string json = JsonConvert.SerializeObject(tokenRequest);
 
                 var encoding = new UTF8Encoding();
                 var normBytes = encoding.GetBytes(json);
@@ -86,14 +86,14 @@ namespace CarregamentoAPI
 
                 var postData = request.GetRequestStream();
 
-                TransactionRequester client = new TransactionRequester();
+                TransactionRequester transactionRequest = new TransactionRequester();
 
-                client.valor = valor;
-                client.telemovel = telemovel;
-                client.requester = "Q";
-                client.id = processo;
+                transactionRequest.valor = valor;
+                transactionRequest.telemovel = telemovel;
+                transactionRequest.requester = "Q";
+                transactionRequest.id = processo;
 
-                string json = JsonConvert.SerializeObject(client);
+                string json = JsonConvert.SerializeObject(transactionRequest);
 
                 MioApplicationBase.Log(json);
 

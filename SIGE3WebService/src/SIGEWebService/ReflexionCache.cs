@@ -5,7 +5,7 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 
-namespace ConsoleApplication1
+namespace SIGEWebService
 {
     /// <summary>Turns lists of objects into DataSets, one column per public property (kept per type).</summary>
     public class ReflexionCache

@@ -8,7 +8,7 @@ using static Backend.Tests.Sige3;
 
 namespace Backend.Tests
 {
-    public class Sige3Service3Tests
+    public class Sige3StockTotalsLookupsTests
     {
         [Fact]
         public void StockAtADateAndSetByAnInventoryMovement()
