@@ -48,7 +48,7 @@ namespace Backend.Tests
         {
             var ws = Service;
             var blank = System.Runtime.Remoting.Metadata.W3cXsd2001.SoapHexBinary.Parse(
-                System.IO.File.ReadAllText(typeof(Sige3CardTests).Assembly.Location.Replace("Backend.Tests.dll", "") + "../../../../../SIGE3WebService/src/SIGE3WebService/SIGE3WebService.Reports.cs")
+                System.IO.File.ReadAllText(typeof(Sige3CardTests).Assembly.Location.Replace("Backend.Tests.dll", "") + "../../../../../SIGE3WebService/src/SIGE3WebService/SIGE3WebService.asmx.cs")
                 .Split(new[] { "stringFoto == \"" }, StringSplitOptions.None)[1].Split('"')[0]).Value;
             var r = ws.AlterarFoto(-1, blank);
             Assert.True(r.Ok);

@@ -72,10 +72,10 @@ namespace SIGE3WebService {
 			var period = new RPTDatePeriod(inicio, fim);
 			var filterParams = new FiltrosParametrosList();
 			filterParams.Add(new FiltrosParametros(ParamentroTipos.Periodo, new List<object> { period }, filtro));
-			var filtro1 = relatorio.Filtros.Find(p => p.Tipo == FiltroTipos.Entradas && p.Titulo == "Família");
-			var f = new List<object>(GetList(filtro1).GetAsLista().FindAll(p => familiasids.Contains((long)p[0].Value)).ConvertAll(p => (object)p));
-			if (f.Count > 0)
-				filterParams.Add(new FiltrosParametros(ParamentroTipos.TabelaUtilizadores, f, filtro1));
+			var filtroFamilia = relatorio.Filtros.Find(p => p.Tipo == FiltroTipos.Entradas && p.Titulo == "Família");
+			var familias = new List<object>(GetList(filtroFamilia).GetAsLista().FindAll(p => familiasids.Contains((long)p[0].Value)).ConvertAll(p => (object)p));
+			if (familias.Count > 0)
+				filterParams.Add(new FiltrosParametros(ParamentroTipos.TabelaUtilizadores, familias, filtroFamilia));
 			return ExportReportToByteArray(relatorio, filterParams);
 		}
 
@@ -236,9 +236,9 @@ namespace SIGE3WebService {
 		[WebMethod]
 		public QuabeLor.Result<bool> SalvarListaHorarioSalaProfessor(WSDisciplina disciplina, DateTime datai, DateTime dataf, DiasSemana dia, QuabeLor.WebServices.DataClasses.WSSala sala, string ProfessorExternalID, List<string> externalids) {
 			var json = Newtonsoft.Json.JsonConvert.SerializeObject(disciplina);
-			var json1 = Newtonsoft.Json.JsonConvert.SerializeObject(sala);
-			var json2 = String.Join(", ", externalids.ToArray());
-			MioApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; SalvarListaHorarioSalaProfessor; Disciplina: " + json + "; Data Início " + datai + "; Data Fim " + dataf + "; Dia " + dia + "; Sala: " + json1 + "; Professor ExternalID: " + ProfessorExternalID + "; ExternalIDs : " + json2 + "; ");
+			var jsonSala = Newtonsoft.Json.JsonConvert.SerializeObject(sala);
+			var listaExternalIds = String.Join(", ", externalids.ToArray());
+			MioApplicationBase.LogCustomInFile("webService", DateTime.Now.ToString("HH:mm:ss") + "; SalvarListaHorarioSalaProfessor; Disciplina: " + json + "; Data Início " + datai + "; Data Fim " + dataf + "; Dia " + dia + "; Sala: " + jsonSala + "; Professor ExternalID: " + ProfessorExternalID + "; ExternalIDs : " + listaExternalIds + "; ");
 			LogicalException.CheckNull(disciplina, "disciplina");
 			LogicalException.CheckNull(sala, "sala");
 			return WSUtilizador.SalvarBySalaProcessorLista(disciplina, datai, dataf, dia, sala, ProfessorExternalID, externalids);
