@@ -34,14 +34,14 @@ namespace PrintAnyWay
                     if (utilizador != null)
                     {
                         MioApplicationBase.Log("Utilizador not null" + processo, System.Diagnostics.EventLogEntryType.Error);
-                        var contaPrioritaria = utilizador.GetSaldoPrioritario(QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, null);
-                        var decimais = System.BitConverter.GetBytes(decimal.GetBits(contaPrioritaria)[3])[2];
+                        var saldoPrioritario = utilizador.GetSaldoPrioritario(QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, null);
+                        var decimais = System.BitConverter.GetBytes(decimal.GetBits(saldoPrioritario)[3])[2];
 
-                        MioApplicationBase.Log("Utilizador not null saldo= " + contaPrioritaria + " " + processo, System.Diagnostics.EventLogEntryType.Error);
+                        MioApplicationBase.Log("Utilizador not null saldo= " + saldoPrioritario + " " + processo, System.Diagnostics.EventLogEntryType.Error);
                         return new GetBudgetRequestData
                         {
                             BcVersion = "1",
-                            Budget = (int)(contaPrioritaria * (decimal)(int)Math.Pow((double)10, (double)decimais)),
+                            Budget = (int)(saldoPrioritario * (decimal)(int)Math.Pow(10, decimais)),
                             Decimals = decimais,
                             Status = 0,
                             StatusDescription = "Sucesso"
@@ -125,13 +125,13 @@ namespace PrintAnyWay
                 var documento = new QuabeLor.Business.Documentos.Documento(Sige3AppBase.Database);
                 var now = Sige3AppBase.Now;
                 var serie = QuabeLor.Business.MioApplication.SIGE.Params.Serie.GetSerie(now, QuabeLor.Types.Enums.TipoConfiguracaoSerie.Loja);
-                documento.FillUtilizador(serie, now, utilizador.GetContaPrioritaria((decimal)model.Amount / (decimal)(int)Math.Pow(10, model.Decimals), QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, null));
+                documento.FillUtilizador(serie, now, utilizador.GetContaPrioritaria(model.Amount / (decimal)(int)Math.Pow(10, model.Decimals), QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, null));
 
-                var c = utilizador.GetContaPrioritaria((decimal)model.Amount / (decimal)(int)Math.Pow(10, model.Decimals), QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, null);
+                var c = utilizador.GetContaPrioritaria(model.Amount / (decimal)(int)Math.Pow(10, model.Decimals), QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, null);
                 if (c.Tipo == ContaTipos.Premios)
-                    documento.Linhas.AddNormal(QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, 1, new QuabeLor.Business.Produtos.PrecoProduto(0, (decimal)model.Amount / (decimal)(int)Math.Pow(10, model.Decimals)));
+                    documento.Linhas.AddNormal(QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, 1, new QuabeLor.Business.Produtos.PrecoProduto(0, model.Amount / (decimal)(int)Math.Pow(10, model.Decimals)));
                 else
-                    documento.Linhas.AddNormal(QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, 1, new QuabeLor.Business.Produtos.PrecoProduto((decimal)model.Amount / (decimal)(int)Math.Pow(10, model.Decimals), 0));
+                    documento.Linhas.AddNormal(QuabeLor.Business.MioApplication.SIGE.Params.ProdutoImpressao, 1, new QuabeLor.Business.Produtos.PrecoProduto(model.Amount / (decimal)(int)Math.Pow(10, model.Decimals), 0));
 
 
                 var r = documento.InsertAndIntegrate(); //por defeito nao grava o movimento financeiro e conta no caso do atendimento pos

@@ -23,7 +23,6 @@ namespace SIGE3WebService
 
             var sale = new Documento(Sige3AppBase.Database);
             var now = Sige3AppBase.Now;
-            List<QuabeLor.Business.Utilizadores.Contas.ContaTipos> tiposContas = new List<QuabeLor.Business.Utilizadores.Contas.ContaTipos>();
             var posto = QuabeLor.Business.Config.RedeSIGE.Postos.Posto.GetByID(Sige3AppBase.Database, saleMachineID);
 
             if (posto == null)

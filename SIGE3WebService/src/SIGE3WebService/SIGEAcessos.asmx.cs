@@ -16,13 +16,13 @@ namespace SIGE3WebService
         [WebMethod]
         public int UtilizadoresDentro()
         {
-            UtilizadoresDentroList dentro = UtilizadoresDentroList.GetAll();
-            int ct = 0;
-            foreach (UtilizadoresDentro dentros in dentro)
+            UtilizadoresDentroList lista = UtilizadoresDentroList.GetAll();
+            int total = 0;
+            foreach (UtilizadoresDentro dentro in lista)
             {
-                ct += dentros.UtilizadoresDentro;
+                total += dentro.UtilizadoresDentro;
             }
-            return ct;
+            return total;
         }
     }
 }

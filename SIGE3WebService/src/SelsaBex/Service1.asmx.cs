@@ -72,8 +72,7 @@ namespace SelsaBex
                     user = Utilizador.GetByProcessoTipo(num, 0);
                     break;
                 case UniflowKeyTipos.Cartao:
-                    var CodSerieCartao = (UserIdentity);
-                    c = Cartao.GetBySerial(CodSerieCartao);
+                    c = Cartao.GetBySerial(UserIdentity);
                     if (c == null)
                         break;
                     user = Utilizador.GetByID(c.refUtilizador);
@@ -123,8 +122,8 @@ namespace SelsaBex
             WriteLog("SetTransaction BcVersion: " + BcVersion + "|CustomerCode: " + CustomerCode + "|Decimals: " + Decimals + "|UserIdentity: " + UserIdentity + "|Amount: " + Amount);
 
             Context.Request.InputStream.Position = 0;
-            System.IO.TextReader test = new StreamReader(Context.Request.InputStream);
-            QuabeLor.Applications.MioApplicationBase.Log("total: " + test.ReadToEnd());
+            System.IO.TextReader reader = new StreamReader(Context.Request.InputStream);
+            QuabeLor.Applications.MioApplicationBase.Log("total: " + reader.ReadToEnd());
 
             TransactionRequestData d = new TransactionRequestData();
             d.Name = UserIdentity;
@@ -145,8 +144,7 @@ namespace SelsaBex
                     user = Utilizador.GetByProcessoTipo(num, 0);
                     break;
                 case UniflowKeyTipos.Cartao:
-                    var CodSerieCartao = (UserIdentity);
-                    c = Cartao.GetBySerial(CodSerieCartao);
+                    c = Cartao.GetBySerial(UserIdentity);
                     if (c == null)
                         break;
                     user = Utilizador.GetByID(c.refUtilizador);
@@ -204,9 +202,9 @@ namespace SelsaBex
             }
 
             WriteLog("SetTransaction Resposta: " + d.Budget + "|" + d.Status + "|"+d.TransactionID + "|" + d.StatusDescription );
-            Resposta r2 = new Resposta();
-            r2.TransactionRequestData = d;
-            return r2;
+            Resposta resposta = new Resposta();
+            resposta.TransactionRequestData = d;
+            return resposta;
         }
 
         [WebMethod]
