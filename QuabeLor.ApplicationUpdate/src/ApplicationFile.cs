@@ -39,8 +39,8 @@ namespace QuabeLor.ApplicationUpdate
       this._BuildVersion = Info.ProductBuildPart;
       this._RevisionVersion = Info.ProductPrivatePart;
 
-      FileInfo pi = new FileInfo(Path);
-      this._Name = pi.Name;
+      FileInfo fileInfo = new FileInfo(Path);
+      this._Name = fileInfo.Name;
     }
 
     #endregion
@@ -50,21 +50,21 @@ namespace QuabeLor.ApplicationUpdate
     public static ApplicationFile Parse(string Version)
     {
       ApplicationFile Result = new ApplicationFile();
-      string[] splt = Version.Split(new char[] { '.' });
-      if (splt.Length != 4)
+      string[] parts = Version.Split(new char[] { '.' });
+      if (parts.Length != 4)
         return null;
 
       int intResult;
-      if (int.TryParse(splt[0], out intResult))
+      if (int.TryParse(parts[0], out intResult))
       {
         Result.MajorVersion = intResult;
-        if (int.TryParse(splt[1], out intResult))
+        if (int.TryParse(parts[1], out intResult))
         {
           Result.MinorVersion = intResult;
-          if (int.TryParse(splt[2], out intResult))
+          if (int.TryParse(parts[2], out intResult))
           {
             Result.BuildVersion = intResult;
-            if (int.TryParse(splt[3], out intResult))
+            if (int.TryParse(parts[3], out intResult))
             {
               Result.RevisionVersion = intResult;
               return Result;

@@ -338,7 +338,7 @@ namespace QuabeLor.ApplicationUpdate
         }
         public bool GetUpdates(Mode mode,bool service)
         {
-            bool StartedUpdate = false; ;
+            bool StartedUpdate = false;
             if (IsForceUpdateResume)
             {
                 return false;
@@ -364,13 +364,13 @@ namespace QuabeLor.ApplicationUpdate
                 Report("Inicio de Actualizações");
                 try
                 {
-                    string Arg1 = 1.ToString();
+                    string ArgUpdateType = ((int)UpdateType.NewerFiles).ToString();
                     if (ForceUpdateState == true)
-                        Arg1 = 0.ToString();
+                        ArgUpdateType = ((int)UpdateType.AllFile).ToString();
 
                     string folder = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
-                    string Updater = Path.Combine(folder, "Updater.exe");
-                    string Parameters = Arg1+" " +
+                    string Updater = Path.Combine(folder, UpdaterExe);
+                    string Parameters = ArgUpdateType+" " +
                         _Aplicacao.Name + " " +
                         _ServerUrl + " " +
                          ((int)mode).ToString()
@@ -379,18 +379,18 @@ namespace QuabeLor.ApplicationUpdate
                         +" "+ EstablishmentUpdateUID
                         +"  New";
                     
-                            bool Log1 = Log2("A iniciar " + Updater + " " + Parameters);
+                            bool logged = Log2("A iniciar " + Updater + " " + Parameters);
                       
                     ProcessStartInfo psi = new ProcessStartInfo(Updater, Parameters);
                    
-                    if (Log1 == false)
+                    if (logged == false)
                     {
                         psi.UseShellExecute = true;
                         psi.Verb = "runas";
                        
                     }
 
-                    Process p = System.Diagnostics.Process.Start(psi);
+                    System.Diagnostics.Process.Start(psi);
 
                     Report("Close App");
                     CloseApp();
@@ -636,7 +636,6 @@ namespace QuabeLor.ApplicationUpdate
                     int I = 0;
                     while (I < hr.ContentLength)
                     {
-                        int length = I + 1000 > hr.ContentLength ? (int)hr.ContentLength - I : 1000;
                         byte[] b = br.ReadBytes(100);
                         if (b.Length == 0)
                             throw new EndOfStreamException();
@@ -747,7 +746,7 @@ namespace QuabeLor.ApplicationUpdate
         public static UpdateApplication GetLocalApplicationInfo(string directoryName, string appName)
         {
             string filename;
-            UpdateApplication ser = null;
+            UpdateApplication appInfo = null;
             FileInfo FiApp = new FileInfo(appName);
             Report(directoryName + ";" + appName);
             if (FiApp.Extension.ToUpper() == ".EXE" || FiApp.Extension.ToUpper() == ".XML")
@@ -763,19 +762,19 @@ namespace QuabeLor.ApplicationUpdate
                 {
                     XmlSerializer sxml = new XmlSerializer(typeof(UpdateApplication));
                     StreamWriter swxml = File.CreateText(filename);
-                    ser = new UpdateApplication();
-                    ser.Name = appName;
-                    ser.DirectoryOnServer = "";
-                    ser.Aplication = new ApplicationFile();
-                    ser.Aplication.Name = appName + ".EXE";
-                    ser.MaxDBVersion = GetAppDBVersion();
-                    sxml.Serialize(swxml, ser);
+                    appInfo = new UpdateApplication();
+                    appInfo.Name = appName;
+                    appInfo.DirectoryOnServer = "";
+                    appInfo.Aplication = new ApplicationFile();
+                    appInfo.Aplication.Name = appName + ".EXE";
+                    appInfo.MaxDBVersion = GetAppDBVersion();
+                    sxml.Serialize(swxml, appInfo);
                     swxml.Close();
                 }
                 using (FileStream fs = File.OpenRead(filename))
                 {
                     XmlSerializer xs = new XmlSerializer(typeof(UpdateApplication));
-                    ser = (UpdateApplication)xs.Deserialize(fs);
+                    appInfo = (UpdateApplication)xs.Deserialize(fs);
                 }
             }
 
@@ -783,14 +782,14 @@ namespace QuabeLor.ApplicationUpdate
             {
                 Report("Erro:" + ex.ToString());
             }
-            return ser;
+            return appInfo;
         }
 
         private static string GetAppDBVersion()
         {
-            string pV = Application.ProductVersion;
-            string[] Seq = pV.Split(new char[] { '.' });
-            return Seq[1] + "." + Seq[2];
+            string productVersion = Application.ProductVersion;
+            string[] parts = productVersion.Split(new char[] { '.' });
+            return parts[1] + "." + parts[2];
 
         }
         #endregion
@@ -839,7 +838,7 @@ namespace QuabeLor.ApplicationUpdate
             get
             {
                 string LogFilename;
-                LogFilename = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location); ;
+                LogFilename = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 LogFilename = Path.Combine(LogFilename, "Update.log");
                 return LogFilename;
             }
@@ -880,14 +879,14 @@ namespace QuabeLor.ApplicationUpdate
             }
             return false;
         }
-        public static void Log(String p)
+        public static void Log(String Message)
         {
 
             try
             {
 
                 string Filename;
-                Filename = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);;
+                Filename = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 Filename = Path.Combine(Filename, "Update.log");
 
                 if (!File.Exists(Filename))
@@ -898,7 +897,7 @@ namespace QuabeLor.ApplicationUpdate
 
                 using (StreamWriter w = new StreamWriter(Filename, true))
                 {
-                    w.WriteLine(DateTime.Now.ToString() + " - " + p);
+                    w.WriteLine(DateTime.Now.ToString() + " - " + Message);
                 }
 
 
@@ -910,14 +909,14 @@ namespace QuabeLor.ApplicationUpdate
 
 
         }
-        public static bool Log2(String p)
+        public static bool Log2(String Message)
         {
 
             try
             {
 
                 string Filename;
-                Filename = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location); ;
+                Filename = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 Filename = Path.Combine(Filename, "Update.log");
 
                 if (!File.Exists(Filename))
@@ -928,7 +927,7 @@ namespace QuabeLor.ApplicationUpdate
 
                 using (StreamWriter w = new StreamWriter(Filename, true))
                 {
-                    w.WriteLine(DateTime.Now.ToString() + " - " + p);
+                    w.WriteLine(DateTime.Now.ToString() + " - " + Message);
                 }
                 return true;
 
@@ -948,7 +947,7 @@ namespace QuabeLor.ApplicationUpdate
             {
 
                 string Filename;
-                Filename = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location); ;
+                Filename = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                 Filename = Path.Combine(Filename, "Update.log");
                 if (File.Exists(Filename))
                 {
@@ -977,10 +976,10 @@ namespace QuabeLor.ApplicationUpdate
             {
                 DB = new DatabaseHelper(ConnString);
 
-                DbDataReader V = DB.ExecuteReader("corVersao_LoadLast");
-                if(V.Read() )
+                DbDataReader reader = DB.ExecuteReader("corVersao_LoadLast");
+                if(reader.Read() )
                 {
-                    Result = V.GetString(3) + "." + V.GetString(2);
+                    Result = reader.GetString(3) + "." + reader.GetString(2);
                 }
 
             }
@@ -1015,7 +1014,7 @@ namespace QuabeLor.ApplicationUpdate
                 Report("A substituir ficheiros.");
                 for (int I = 0; I < _FilesToUpdate.Count; I++)
                 {
-                    ReportProgress("A substituir ficheiro: " + _FilesToUpdate[I].Name, (int)((100 * I) / _FilesToUpdate.Count));
+                    ReportProgress("A substituir ficheiro: " + _FilesToUpdate[I].Name, (100 * I) / _FilesToUpdate.Count);
                     if (!BelongsToUpdater(_FilesToUpdate[I]))
                     {
                         string destFileName = CombineInFolder(_AppFolder, _FilesToUpdate[I].Name);
@@ -1054,7 +1053,7 @@ namespace QuabeLor.ApplicationUpdate
                     {
                         sourceFileName = CombineInFolder(_AppFolder, _FilesToUpdate[I].Name);
                         destFileName = CombineInFolder(_BackupFolder, _FilesToUpdate[I].Name);
-                        ReportProgress("A efectuar backup de: " + _FilesToUpdate[I].Name, (int)((100 * I) / _FilesToUpdate.Count));
+                        ReportProgress("A efectuar backup de: " + _FilesToUpdate[I].Name, (100 * I) / _FilesToUpdate.Count);
                         if (File.Exists(sourceFileName))
                             File.Copy(sourceFileName, destFileName, true);
                         else
@@ -1137,8 +1136,8 @@ namespace QuabeLor.ApplicationUpdate
         {
             Report("A inicar o serviço." + name);
             
-            ServiceController psi = new ServiceController(name);
-            psi.Start(new string[] { false.ToString() });
+            ServiceController service = new ServiceController(name);
+            service.Start(new string[] { false.ToString() });
         }
 
 

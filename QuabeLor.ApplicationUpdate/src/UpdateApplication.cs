@@ -34,10 +34,10 @@ namespace QuabeLor.ApplicationUpdate
     {
       this._Aplication = new ApplicationFile(Path);
 
-      FileInfo pi = new FileInfo(Path);
+      FileInfo fileInfo = new FileInfo(Path);
       // Drops the last four characters, so "App.exe" gives "App"; the name must be at least four
       // characters long or Remove throws.
-      this._Name = pi.Name.Remove(pi.Name.Length - 4);
+      this._Name = fileInfo.Name.Remove(fileInfo.Name.Length - 4);
       this._DirectoryOnServer = this._Name;
 
       this._Files = new List<ApplicationFile>();
@@ -150,10 +150,10 @@ namespace QuabeLor.ApplicationUpdate
 
     private string FixVersion(string Version)
     {
-      string[] splt = Version.Split(new char[] { '.' });
-      if (splt.Length == 4)
+      string[] parts = Version.Split(new char[] { '.' });
+      if (parts.Length == 4)
         return Version;
-      else if (splt.Length == 3)
+      else if (parts.Length == 3)
         return "0." + Version;
 
       throw new Exception("String de Versão Invalida:" + Version);
