@@ -77,9 +77,9 @@ namespace CashHardware
         }
 
         /// <summary>
-        /// Takes valorUnitario from troco until the stock runs out or valorUnitario exceeds what is left. quantidade is a
-        /// copy, so the caller's Qtd never changes. The return value is always false and is
-        /// ignored.
+        /// Takes valorUnitario from troco until the stock runs out or valorUnitario exceeds what is
+        /// left. quantidade is a copy, so the caller's Qtd never changes. The return value is always
+        /// false and is ignored.
         /// </summary>
         private bool DescontarTroco(float valorUnitario, int quantidade, ref decimal troco)
         {
